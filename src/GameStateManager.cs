@@ -1,0 +1,54 @@
+using UnityEngine;
+
+public enum GameState
+{
+    None = 0,
+    MenueState = 1,
+    IncidentState = 2,
+    plotDown = 3,
+    CrabCardState = 4,
+    GameState = 5,
+    LevelStartState = 6,
+	LevelBegin = 7,
+	dropState = 8,
+	LevelPause = 9,
+	AwardState = 10,
+	RequestState=11
+}
+	
+public enum IncidentType
+{	
+	None = 0,
+	dolphin,
+	Bird,
+	workerEngine,
+	EngineBreak,
+	roller,
+	fishBomber,
+	seagullBomb
+}
+	
+public enum PropState
+{
+	None = 0,
+	Balance,
+	ClearDrop,
+	LevelBomb,
+	FirstPieceBomb
+}
+
+public class GameStateManager
+{	
+	public static GameState curGameState = GameState.None;
+	 
+	public static GameState preGameState;
+	
+	/// <summary>
+	/// Keeps the previous state so callers can return to it after a pause or pop-up.
+	/// </summary>
+	public static void SetGameState(GameState state)
+	{
+		preGameState = curGameState;
+		curGameState = state;
+	}
+}
