@@ -6,14 +6,14 @@ public class GameStartMainUI : MonoBehaviour {
 	GameObject login;
 	// Use this for initialization
 	void Start () {
-	MIREROUtils.startMain = this;
+	JMFUtils.startMain = this;
 	login1=GameObject.Find("Login1");
 	login2=GameObject.Find("Login2");
 	login=GameObject.Find("Login");
 	login1.SetActive(false);
 	login2.SetActive(false);
-		LoginInfo lfo	=MIREROUtils.loginMgr.loginInfo;
-		if (lfo.preLoginType == LoginType.None || lfo.preLoginType == LoginType.tourist) {
+		LoginInfo lfo	=JMFUtils.loginMgr.loginInfo;
+		if (lfo.preLoginType == LoginType.none || lfo.preLoginType == LoginType.tourist) {
 			login2.SetActive(true);
 			login2.transform.FindChild("Login").GetComponent<tk2dSprite>().SetSprite("fish_login03");
 		}else if (lfo.preLoginType == LoginType.QQLogin) {

@@ -1,20 +1,5 @@
 using UnityEngine;
 
-public enum GameState
-{
-    None = 0,
-    MenueState = 1,
-    IncidentState = 2,
-    plotDown = 3,
-    CrabCardState = 4,
-    GameState = 5,
-    LevelStartState = 6,
-	LevelBegin = 7,
-	dropState = 8,
-	LevelPause = 9,
-	AwardState = 10,
-	RequestState=11
-}
 	
 public enum IncidentType
 {	

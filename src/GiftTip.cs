@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-public enum GiftType { deluxeGift, newbieGift };
 
 public class GiftTip : MonoBehaviour {
 

@@ -300,7 +300,7 @@ public class LJSDK : MonoBehaviour
                 JMFUtils.loginMgr.curUserID = actionResult.Get<string>("Uid");
                 JMFUtils.loginMgr.SessionId = actionResult.Get<string>("Sid");
                 //普通登录
-                if (JMFUtils.loginMgr.preLoginType != LoginType.Guest)
+                if (JMFUtils.loginMgr.preLoginType != LoginType.tourist)
                 {
                     JMFUtils.loginMgr.InitClient(LoginStateManager.ServerSyc.Send);
                 }

@@ -59,7 +59,7 @@ public class MessageControlUI : MonoBehaviour {
 	void Awake(){
 		// Registered in Awake so MessageEvent buttons can reach this instance through the shared
 		// static field before Start runs.
-		MIREROUtils.messageControlUI=this;
+		JMFUtils.messageControlUI=this;
 	}
 	// Use this for initialization
 	void Start () {
@@ -86,7 +86,7 @@ public class MessageControlUI : MonoBehaviour {
 
 	public void AcceptBtnDown()
 	{
-		MIREROUtils.audioScript.playSound(PlayFx.BUTTONCLICK);
+		JMFUtils.audioScript.playSound(PlayFx.BUTTONCLICK);
 		messageHandleType="agree";
 		// Flag 0 collects every unhandled mail; the request is only sent when at least one mail is
 		// left to handle.
@@ -98,7 +98,7 @@ public class MessageControlUI : MonoBehaviour {
 	
 	public void ignoreBtnDown()
 	{
-		MIREROUtils.audioScript.playSound(PlayFx.BUTTONCLICK);
+		JMFUtils.audioScript.playSound(PlayFx.BUTTONCLICK);
 		messageHandleType="ignore";
 		gethandleMessageList (0);
 		if (sendMessageList.Count != 0) {
@@ -127,8 +127,8 @@ public class MessageControlUI : MonoBehaviour {
 	public void SendMessagehandle(string actionType,string scope){
 		// Clearing before adding leaves exactly one error handler, so repeated sends do not stack
 		// handlers.
-		MIREROUtils.transAtionBack=null;
-		MIREROUtils.transAtionBack+=MIREROUtils.shopDataMgr.payErrorBack;
+		JMFUtils.transAtionBack=null;
+		JMFUtils.transAtionBack+=JMFUtils.shopDataMgr.payErrorBack;
 		ActionParam ap = new ActionParam();
 		ap["HandleType"] = actionType;
 		ap["MailType"] =string.Empty;
@@ -188,7 +188,7 @@ public class MessageControlUI : MonoBehaviour {
 				// most recent send.
 				if (messageInfo.MessageType=="Energy" && messageHandleType.Equals("agree"))
 				{
-					MIREROUtils.UserMgr.UpdateVigorNum(1, true);
+					JMFUtils.UserMgr.UpdateVigorNum(1, true);
 				}
 				returnMessageList.Add(messageInfo);
 			}
@@ -316,7 +316,7 @@ public class MessageControlUI : MonoBehaviour {
 	//Dialog with tr select
 
 	public void SelectMessage(Transform tr,string MessageID){
-		MIREROUtils.audioScript.playSound(PlayFx.BUTTONCLICK);
+		JMFUtils.audioScript.playSound(PlayFx.BUTTONCLICK);
 		curSelectMessageID=MessageID;
 		if(curSelectBg!=null) curSelectBg.GetComponent<MeshRenderer>().enabled=false;
 		tr.GetComponent<MeshRenderer>().enabled=true;
@@ -357,10 +357,10 @@ public class MessageControlUI : MonoBehaviour {
 
 	public void SwitchMessageRank(){
 
-		MIREROUtils.audioScript.playSound(PlayFx.BUTTONCLICK);
+		JMFUtils.audioScript.playSound(PlayFx.BUTTONCLICK);
 		bool tem=messageWindow.activeSelf;
 		// tem is the state before the toggle, so the popup opens when the window was hidden.
-		MIREROUtils.PopUpControl.PopUp(PopBlockType.normalWindow,!tem,10);
+		JMFUtils.PopUpControl.PopUp(PopBlockType.normalWindow,!tem,10);
 		if (!tem) {
 			messageWindow.SetActive(true);
 			// The scroll offset is reset before each opening so that CalculateRange measures from
@@ -371,7 +371,7 @@ public class MessageControlUI : MonoBehaviour {
 			// Rows are built only after the server reply, using the list that
 			// UpdateMailDataFromService has just refilled.
 			UpdateMailDataFromService(delegate() {
-				MessageList=MIREROUtils.UserMgr.MessageInfoLst;
+				MessageList=JMFUtils.UserMgr.MessageInfoLst;
 				InitMessage(MessageList);
 			});
 		} else {
@@ -388,7 +388,7 @@ public class MessageControlUI : MonoBehaviour {
 						unhandleMessageNbr++;
 					}
 				}
-				MIREROUtils.userUI.setMessageTips(unhandleMessageNbr);
+				JMFUtils.userUI.setMessageTips(unhandleMessageNbr);
 			});
 		}
 	}
@@ -403,7 +403,7 @@ public class MessageControlUI : MonoBehaviour {
 				int itemlength = result.Get <int> ("MailLength");
 				ActionResult[] heroReduceItem = new ActionResult[itemlength];
 				heroReduceItem = result.Get<ActionResult[]>("MailPack");
-				MIREROUtils.UserMgr.MessageInfoLst.Clear();
+				JMFUtils.UserMgr.MessageInfoLst.Clear();
 					
 				for (int i = 0; i < itemlength; i++) {
 					MessageInfo messageInfo=new MessageInfo();
@@ -416,8 +416,8 @@ public class MessageControlUI : MonoBehaviour {
 					messageInfo.SendDate =heroReduceItem[i].Get<System.DateTime>("SendDate");
 					messageInfo.headImg=heroReduceItem[i].Get<string>("headImg");
 					messageInfo.curLevel=heroReduceItem[i].Get<int>("ReachLvl");
-					MIREROUtils.UserMgr.MessageInfoLst.Add(messageInfo);
-					MIREROUtils.userUI.setMessageTips(MIREROUtils.UserMgr.MessageInfoLst.Count);
+					JMFUtils.UserMgr.MessageInfoLst.Add(messageInfo);
+					JMFUtils.userUI.setMessageTips(JMFUtils.UserMgr.MessageInfoLst.Count);
 				}
 				ContinueAction();
 			}
@@ -436,15 +436,15 @@ public class MessageControlUI : MonoBehaviour {
 		float twtime=tweenTime;
 		LeanTween.pause (messageWindow);
 		if (!sw) {
-			MIREROUtils.NorMalWindowTween (messageWindow, to, (twtime*0.6f), true);
+			JMFUtils.NorMalWindowTween (messageWindow, to, (twtime*0.6f), true);
 		}else{
 			twtime=tweenTime*0.6f;
-			MIREROUtils.NorMalWindowTween (messageWindow, to, (twtime*0.4f), false);
+			JMFUtils.NorMalWindowTween (messageWindow, to, (twtime*0.4f), false);
 		}
 		yield return new WaitForSeconds(twtime);
 		if (sw) {
 			messageWindow.SetActive (!sw);
-			MIREROUtils.PopUpControl.ClosePopUp();
+			JMFUtils.PopUpControl.ClosePopUp();
 		}
 
 	}

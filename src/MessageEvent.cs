@@ -7,8 +7,8 @@ public class MessageEvent : MonoBehaviour {
 	/// Sends this row's mail ID to the mail window so only that mail is accepted.
 	/// </summary>
 	public void agreeClick(){
-		if (MIREROUtils.messageControlUI != null) {
-			MIREROUtils.messageControlUI.AcceptOneMessage (MessageID);
+		if (JMFUtils.messageControlUI != null) {
+			JMFUtils.messageControlUI.AcceptOneMessage (MessageID);
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-public enum TipType{none,autodispear,click_dispear,show_and_confirm};
 
 public class PropTip : MonoBehaviour {
 
