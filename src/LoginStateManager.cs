@@ -106,9 +106,17 @@ public class LoginStateManager {
         // only this flow's NetErrorBack answers a failure.
         JMFUtils.transAtionBack = null;
         JMFUtils.transAtionBack += NetErrorBack;
-        // A new guest account is always registered here. Stored touristPid and touristPwd are not
-        // reused on this path.
-        Net.Instance.Send(1002, RegistCallback, null);
+        // A guest registers only once; after that the stored pid and password log in with 1004.
+        if (loginInfo.touristPid == null)
+        {
+            Net.Instance.Send(1002, RegistCallback, null);
+        }
+        else
+        {
+            GameSetting.Instance.Pid = loginInfo.touristPid;
+            GameSetting.Instance.Password = loginInfo.touristPwd;
+            Net.Instance.Send(1004, LoginCallback, null);
+        }
     }
     /// <summary>
     /// Handles network errors during login and sync. It unsubscribes first so it runs at most once

@@ -59,7 +59,7 @@ public class ShopDataManager
         }
         foreach (ShopInfo item in saveDataLst)
         {
-            AllItemHs.Add(item.id, item);
+            AllItemHs[item.id] = item;
         }
     }
 

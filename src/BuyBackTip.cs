@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BuyBackTip : MonoBehaviour
+{
+    public void Init(bool success) { }
+}

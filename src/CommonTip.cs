@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CommonTip : MonoBehaviour
+{
+    public void Init(string str, TipType type, Vector3 pos) { }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FXToggle : MonoBehaviour
+{
+    public void slaveClick(soundButtonType type) { }
+}

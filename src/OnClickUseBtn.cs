@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class OnClickUseBtn : MonoBehaviour
+{
+    public void Init(string id) { }
+}

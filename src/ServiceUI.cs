@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ServiceUI : MonoBehaviour
+{
+    void Awake() { JMFUtils.serviceUI = this; }
+    public void OpenPanel() { }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class onGameShopingTip : MonoBehaviour
+{
+    public void onGameBuyInitData(int id) { }
+}
