@@ -56,8 +56,10 @@ public class Board {
 	public void HitPanel (bool splash) {
 		if (panel == null)
 			return;
-		if ((splash ? panel.pnd.splashDamage (panel) : panel.pnd.gotHit (panel)) && panel.durability <= 0)
-			gm.SetPanel (this, gm.basicPanel, gm.basicPanel.durability);
+		if (splash ? panel.pnd.splashDamage (panel) : panel.pnd.gotHit (panel)) {
+			bool gone = panel.durability <= 0;
+			gm.SetPanel (this, gone ? gm.basicPanel : panel.pnd, gone ? gm.basicPanel.durability : panel.durability);
+		}
 	}
 
 	/// <summary>
@@ -100,6 +102,7 @@ public class Board {
 		gp.destroying = true;
 		gp.thisPiece.GetComponent<PieceTracker> ().enabled = false;
 		gp.thisPiece.GetComponent<PieceDrop> ().DestroyPiece ();
+		gm.StartCoroutine (gm.Breaking ());
 	}
 
 	public void destroyMarked () {

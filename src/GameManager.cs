@@ -545,6 +545,15 @@ public class GameManager : MonoBehaviour {
 		busy--;
 	}
 
+	/// <summary>
+	/// Holds the board active while a broken piece plays its 0.3 s shrink in PieceDrop.
+	/// </summary>
+	public IEnumerator Breaking () {
+		busy++;
+		yield return new WaitForSeconds (0.3f);
+		busy--;
+	}
+
 	public IEnumerator lockJustCreated (Board bd, float time) {
 		GamePiece gp = bd.piece;
 		gp.justCreated = true;

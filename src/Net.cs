@@ -36,6 +36,7 @@ public class Net : MonoBehaviour, IHttpCallback
     /// </summary>
     public void Send(int actionId, Action<ActionResult> callback, ActionParam param = null, bool showLoading = false)
     {
+        Debug.Log("Net.Send " + actionId);
         HttpPackage package = new HttpPackage();
         package.ActionId = actionId;
         package.Action = new GameAction(actionId, callback);

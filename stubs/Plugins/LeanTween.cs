@@ -37,8 +37,8 @@ public class LTDescr
 		Vector3 cur = kind == 0 ? t.position : kind == 1 ? t.localPosition : t.localScale;
 		if (!started) { from = cur; started = true; }
 		passed += dt * dir;
-		if (pingPong && passed >= time) { passed = time; dir = -1; }
-		else if (pingPong && passed <= 0f) { passed = 0f; dir = 1; }
+		if (pingPong && passed > time) { passed = 2f * time - passed; dir = -1; }
+		else if (pingPong && passed < 0f) { passed = -passed; dir = 1; }
 		float r = time > 0f ? Mathf.Clamp01(passed / time) : 1f;
 		Vector3 v = from + (to - from) * Ease(ease, r);
 		if (axis == 0) { cur.x = v.x; v = cur; }

@@ -13,13 +13,13 @@ public class tk2dUIItem : MonoBehaviour
 	public event Action OnDown, OnRelease, OnClick;
 	public tk2dUITouch Touch;
 	public GameObject SendMessageTarget;
-	public string SendMessageOnClickMethodName = "";
+	public string SendMessageOnClickMethodName;
 	bool pressed;
 
 	// Host/test input: a finger goes down on the item at a screen position.
 	public void Press(Vector2 pos)
 	{
-		if (!isActiveAndEnabled) return;
+		if (!enabled || !gameObject.activeInHierarchy) return;
 		Touch.position = pos;
 		if (!pressed) tk2dUIManager.Instance.held.Add(this);
 		pressed = true;
@@ -33,7 +33,7 @@ public class tk2dUIItem : MonoBehaviour
 		tk2dUIManager.Instance.held.Remove(this);
 		OnRelease?.Invoke();
 		OnClick?.Invoke();
-		if (SendMessageTarget != null && SendMessageOnClickMethodName.Length > 0)
+		if (SendMessageTarget != null && !string.IsNullOrEmpty(SendMessageOnClickMethodName))
 			SendMessageTarget.SendMessage(SendMessageOnClickMethodName);
 	}
 

@@ -19,7 +19,6 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -29,7 +28,6 @@ namespace UnityEngine
         static Touch[] touchList = new Touch[0];
 
         public static Vector3 mousePosition { get; set; }
-        public static bool multiTouchEnabled { get; set; } = true;
 
         /// <summary>Host/test: press or release a key (or a mouse button as KeyCode.Mouse0..2); Down/Up read true during the next frame only.</summary>
         public static void SetKey(KeyCode key, bool down)

@@ -32,7 +32,7 @@ namespace UnityEngine
             foreach (var go in objects.ToArray()) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); asyncLoads.Clear();
             pendingLevel = null; inFrame = false; SceneLoader = null;
-            Time.Reset(); Input.Reset(); Debug.Clear(); AndroidJavaObject.Calls.Clear();
+            Time.Reset(); Input.Reset(); Debug.Clear(); PlayerPrefs.Reload(); AndroidJavaObject.Calls.Clear();
             Application.loadedLevelName = ""; Application.HasQuit = false;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
@@ -79,7 +79,7 @@ namespace UnityEngine
                     if (!Alive(t.owner)) { invokes.Remove(t); continue; }
                     if (!Time.Reached(t.due)) continue;
                     if (t.repeat > 0) t.due += t.repeat; else invokes.Remove(t);
-                    Call(t.owner, t.method);
+                    if (!Call(t.owner, t.method)) Debug.LogError("Trying to Invoke method: " + t.owner.GetType().Name + "." + t.method + " couldn't be called.");
                 }
                 foreach (var d in destroys.ToArray())
                     if (Time.Reached(d.Value)) { destroys.Remove(d); DestroyNow(d.Key); }
@@ -116,7 +116,7 @@ namespace UnityEngine
 
         internal static object Invoke(MonoBehaviour mb, string method, object arg, bool withArg, out bool found)
         {
-            MethodInfo m = withArg ? Find(mb.GetType(), method, 1) ?? Find(mb.GetType(), method, 0) : Find(mb.GetType(), method, 0) ?? (arg == null ? null : Find(mb.GetType(), method, 1));
+            MethodInfo m = withArg ? Find(mb.GetType(), method, 1) ?? Find(mb.GetType(), method, 0) : Find(mb.GetType(), method, 0);
             found = m != null;
             if (m == null) return null;
             try { return m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 1 ? new[] { arg } : null, null); }
@@ -180,6 +180,7 @@ namespace UnityEngine
                 DestroyComponent(c, c.gameObject.activeInHierarchy);
                 c.gameObject.components.Remove(c);
             }
+            else if (obj is Transform) Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
             else obj.destroyed = true;
         }
 
@@ -238,11 +239,12 @@ namespace UnityEngine
         static bool Ready(Coroutine co)
         {
             object w = co.wait;
-            if (w is WaitForSeconds) return Time.frameCount > co.frame && Time.Reached(co.until);
+            if (Time.frameCount <= co.frame) return false;
+            if (w is WaitForSeconds) return Time.Reached(co.until);
             if (w is WWW www) return www.isDone;
             if (w is AsyncOperation op) return op.isDone;
             if (w is Coroutine inner) return inner.done;
-            return Time.frameCount > co.frame;
+            return true;
         }
 
         static void Step(Coroutine co)
@@ -269,7 +271,7 @@ namespace UnityEngine
             }
             if (co.done)
                 foreach (var w in coroutines.ToArray())
-                    if (w.wait == co && !w.done) { w.wait = null; Step(w); }
+                    if (w.wait == co && !w.done && Alive(w.owner)) { w.wait = null; Step(w); }
         }
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)

@@ -25,6 +25,7 @@ namespace UnityEngine
             return values;
         }
 
+        internal static void Reload() { loadedFrom = null; }
         static void Set(string key, object value) { Values()[key] = JsonSerializer.SerializeToElement(value); Save(); }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }

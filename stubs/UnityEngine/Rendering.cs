@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public bool orthographic = true;
         public float orthographicSize = 5f;
-        public float nearClipPlane = 0.3f, farClipPlane = 1000f;
         public float aspect { get { return (float)Screen.width / Screen.height; } }
 
         /// <summary>The first enabled camera tagged "MainCamera" in the scene, else the first enabled camera.</summary>
@@ -64,7 +63,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         public Bounds bounds
         {
             get

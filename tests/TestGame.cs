@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Starts the game as the example does: a clean engine, a fresh save folder, the game server stand-in on
+/// loopback, the entry scene (AssetsDataLoad and the sound player), frames until "GameLoad" is asked for.
+/// </summary>
+public static class TestGame
+{
+    public static GameServer.Server Server;
+    /// <summary>Objects a scene holds, placed when the game loads that scene.</summary>
+    public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
+    static int dirCount;
+
+    public static void Boot()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "match3-tests-" + Environment.ProcessId, (++dirCount).ToString());
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+        Restart();
+    }
+
+    /// <summary>Starts the game again on the save folder of the last Boot, as a second run would.</summary>
+    public static void Restart()
+    {
+        Player.Reset();
+        Scenes.Clear();
+        if (Server == null)
+        {
+            Server = new GameServer.Server();
+            Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + Server.Start(0));
+        }
+        foreach (FieldInfo f in typeof(JMFUtils).GetFields(BindingFlags.Public | BindingFlags.Static))
+        {
+            f.SetValue(null, f.FieldType == typeof(ArchiveManager) ? new ArchiveManager()
+                : f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+        }
+        typeof(GameSetting).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        NetWriter.setSessionID(string.Empty);
+        NetWriter.setUserID(string.Empty);
+        GameStateManager.curGameState = GameState.None;
+        ShopDataManager.inpurchase = false;
+        Player.SceneLoader = name =>
+        {
+            Action place;
+            if (Scenes.TryGetValue(name, out place)) place();
+        };
+        GameObject entry = new GameObject("AssetsDataLoad");
+        entry.AddComponent<AssetsDataLoad>();
+        entry.AddComponent<AudioScript>();
+        Run(() => Application.loadedLevelName == "GameLoad");
+    }
+
+    /// <summary>The tourist login, as the login button starts it, until the menu scene is asked for.</summary>
+    public static string Login()
+    {
+        JMFUtils.loginMgr.TouristLogin();
+        Run(() => Application.loadedLevelName == JMFUtils.LeveDataMgr.menuLevelName);
+        return JMFUtils.loginMgr.curUserID;
+    }
+
+    public static void Run(Func<bool> until, int max = 20000)
+    {
+        Assert.True(Player.RunUntil(until, max), "the game did not get there");
+    }
+
+    /// <summary>A GameObject with children made by path ("a/b"), as a scene would hold them.</summary>
+    public static GameObject Obj(string name, Transform parent = null, params string[] children)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null)
+        {
+            go.transform.parent = parent;
+        }
+        foreach (string path in children)
+        {
+            Transform at = go.transform;
+            foreach (string part in path.Split('/'))
+            {
+                Transform next = at.Find(part);
+                at = next != null ? next : Obj(part, at).transform;
+            }
+        }
+        return go;
+    }
+}
