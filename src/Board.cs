@@ -127,7 +127,7 @@ public class Board {
 	}
 
 	public void UseHammer () {
-		if (piece == null || gm.CheckBoardActive () || gm.isGameOver)
+		if (piece == null || gm.CheckBoardActive () || gm.isGameOver || gm.onReset)
 			return;
 		gm.PropMgr.curState = PropType.none;
 		gm.animScript.doAnim (animType.usePropAni, arrayRef [0], arrayRef [1], Vector3.zero);

@@ -470,6 +470,8 @@ public class UserBaseDataManager
     #region 玩家引导
     public void SetGuide(string levelName)
     {
+        if (!CheckGuide(levelName))
+            finishGuideLst.Add(levelName);
     }
 
     /// <summary>

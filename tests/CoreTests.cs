@@ -74,6 +74,9 @@ public class CoreTests
         foreach (string p in new[] { "WinWindow/ScoreTxt", "WinWindow/moneyImg/txt", "FailWindow/tipTXT" })
             Child(ui, p).AddComponent<tk2dTextMesh>();
         ui.AddComponent<WinFailUIControl>();
+        new GameObject("Background").AddComponent<LoadLevelBg>();
+        wc.isScoreGame = true;
+        wc.scoreToReach = 100000;
         setup?.Invoke(gm, wc);
     }
 
@@ -163,6 +166,8 @@ public class CoreTests
         Play();
         Assert.Equal(GameState.OnGame, GameStateManager.curGameState);
         Assert.Same(gm, JMFUtils.gm);
+        Assert.Same(wc, JMFUtils.wc);
+        Assert.True(GameObject.Find("LevelBg1(Clone)"));
         Assert.Empty(gm.FindMatches());
         for (int i = 0; i < 3; i++) PlayAMove();
         Assert.True(Player.RunUntil(() => GameStateManager.curGameState == GameState.GameOver, 2000));
@@ -177,12 +182,13 @@ public class CoreTests
         Assert.Equal(2, JMFUtils.UserMgr.curLevelId);
         Cell(0, 0).Click();
         Assert.Equal(3, wc.moveNum);
+        Assert.Empty(Debug.Errors);
     }
 
     [Fact]
     public void LevelIsLostWhenMovesRunOut()
     {
-        setup = (g, w) => { w.isGetTypesGame = true; w.numToGet = new[] { 500, 0, 0, 0, 0, 0 }; w.allowedMoves = 2; };
+        setup = (g, w) => { w.isScoreGame = false; w.isGetTypesGame = true; w.numToGet = new[] { 500, 0, 0, 0, 0, 0 }; w.allowedMoves = 2; };
         Play(3);
         PlayAMove();
         Assert.Equal(1, wc.MovesLeft);
@@ -194,6 +200,7 @@ public class CoreTests
         Assert.True(fail.activeSelf);
         Assert.Equal("还有" + (500 - wc.gotTypes[0]) + "个精灵没有收集", fail.transform.FindChild("tipTXT").GetComponent<tk2dTextMesh>().text);
         Assert.Null(JMFUtils.LeveDataMgr.GetScoreInfoFromId(1));
+        Assert.Empty(Debug.Errors);
     }
 
     [Fact]
@@ -240,7 +247,7 @@ public class CoreTests
         Board v = Cells().Single(b => b.piece.pd is VerticalPiece);
         Assert.Equal(0, v.arrayRef[0]);
         Assert.Equal(1, v.piece.slotNum);
-        Assert.NotNull(v.piece.thisPiece.GetComponentInChildren<PieceTracker>());
+        Assert.NotNull(v.piece.thisPiece.transform.Find("remove4Ani_v(Clone)").GetComponent<PieceTracker>());
         GameObject[] column = Enumerable.Range(0, 5).Select(y => gm.board[0, y].piece.thisPiece).ToArray();
         GameObject other = gm.board[2, v.arrayRef[1]].piece.thisPiece;
         int score = gm.score;

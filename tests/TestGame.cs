@@ -49,6 +49,7 @@ public static class TestGame
             Action place;
             if (Scenes.TryGetValue(name, out place)) place();
         };
+        Scenes["0 - main menu"] = () => UserUI();
         GameObject entry = new GameObject("AssetsDataLoad");
         entry.AddComponent<AssetsDataLoad>();
         entry.AddComponent<AudioScript>();
@@ -86,5 +87,25 @@ public static class TestGame
             }
         }
         return go;
+    }
+
+    /// <summary>Adds a T to each child at the given paths.</summary>
+    public static void Add<T>(GameObject root, params string[] paths) where T : Component
+    {
+        foreach (string path in paths)
+        {
+            root.transform.Find(path).gameObject.AddComponent<T>();
+        }
+    }
+
+    /// <summary>The profile bar every menu and level scene holds (gold, silver, lives, stars, mail badge).</summary>
+    public static UserDataUI UserUI()
+    {
+        Obj("RightUI", null, "messageBtn/mailNbr");
+        Add<tk2dTextMesh>(Obj("Left", null, "Star/LvTxt"), "Star/LvTxt");
+        GameObject top = Obj("Top", null, "goldCoin/txtnum", "silverCoin/txtnum", "Lives/LvTxt", "Lives/txtCountDownTime");
+        Add<tk2dTextMesh>(top, "goldCoin/txtnum", "silverCoin/txtnum", "Lives/LvTxt", "Lives/txtCountDownTime");
+        Add<ShopEvent2>(top, "Lives");
+        return new GameObject("UserUI").AddComponent<UserDataUI>();
     }
 }

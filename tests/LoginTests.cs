@@ -1,0 +1,142 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LoginTests
+{
+    static GameServer.State.Account Account(string userId)
+    {
+        return TestGame.Server.State.Accounts[userId];
+    }
+
+    [Fact]
+    public void FirstTouristRunRegistersLogsInMakesARoleAndEntersTheMenu()
+    {
+        TestGame.Boot();
+        string uid = TestGame.Login();
+
+        Assert.True(Account(uid).HasRole);
+        Assert.Equal(uid, JMFUtils.ahiveMgr.curUserId);
+        Assert.Equal(1, JMFUtils.firstLoginF);
+        Assert.Equal(LoginType.tourist, JMFUtils.loginMgr.GetSaveData().preLoginType);
+        Assert.Equal(Account(uid).PassportId, JMFUtils.loginMgr.loginInfo.touristPid);
+        Assert.Empty(Debug.Errors);
+    }
+
+    [Fact]
+    public void ReturningPlayerUploadsProgressAndGetsMail()
+    {
+        TestGame.Boot();
+        string uid = TestGame.Login();
+        JMFUtils.UserMgr.goldCoin = 77;
+        JMFUtils.UserMgr.curLevelId = 4;
+        JMFUtils.propDataMgr.SetProp(5, 3, false);
+        Application.Quit();
+        TestGame.Server.State.PutMail(Account(uid), "Energy", "hello", "a gift", null);
+
+        TestGame.Restart();
+        Assert.Equal(uid, TestGame.Login());
+        TestGame.Run(() => JMFUtils.UserMgr.MessageInfoLst.Count == 1);
+
+        Assert.Equal(77, Account(uid).Gold);
+        Assert.Equal(4, Account(uid).ReachLvl);
+        Assert.Equal(3, Account(uid).Props[5]);
+        Assert.Equal("hello", JMFUtils.UserMgr.MessageInfoLst[0].MessageTitle);
+        Assert.Equal(DateTime.Today, JMFUtils.UserMgr.MessageInfoLst[0].SendDate.Date);
+    }
+
+    [Fact]
+    public void ANewDeviceDownloadsTheAccount()
+    {
+        TestGame.Boot();
+        string uid = TestGame.Login();
+        Account(uid).Gold = 500;
+        Account(uid).Props[7] = 2;
+        Account(uid).Scores[3] = (2, 4200);
+        LoginInfo old = JMFUtils.loginMgr.loginInfo;
+
+        TestGame.Boot();
+        JMFUtils.loginMgr.loginInfo.touristPid = old.touristPid;
+        JMFUtils.loginMgr.loginInfo.touristPwd = old.touristPwd;
+        TestGame.Login();
+
+        Assert.Equal(uid, JMFUtils.ahiveMgr.curUserId);
+        Assert.Equal(500, JMFUtils.UserMgr.goldCoin);
+        Assert.Equal(2, JMFUtils.propDataMgr.GetPropNumFromID(7));
+        Assert.Equal(4200, JMFUtils.LeveDataMgr.GetScoreInfoFromId(3).scoreNum);
+    }
+
+    [Fact]
+    public void UnreachableServerFallsBackToTheLocalSave()
+    {
+        TestGame.Boot();
+        JMFUtils.UserMgr.goldCoin = 9;
+        JMFUtils.ahiveMgr.SaveData();
+        string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+        int codes = 0;
+        try
+        {
+            Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:1");
+            NetWriter.SetUrl("unused");
+            JMFUtils.loginMgr.TouristLogin();
+            JMFUtils.transAtionBack += code => codes = code;
+            TestGame.Run(() => Application.loadedLevelName == JMFUtils.LeveDataMgr.menuLevelName);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_SERVER", server);
+            NetWriter.SetUrl("unused");
+        }
+        Assert.Equal(-1, codes);
+        Assert.Equal("999999", JMFUtils.loginMgr.curUserID);
+        Assert.Equal(9, JMFUtils.UserMgr.goldCoin);
+    }
+
+    [Fact]
+    public void WithoutNetworkTheLoginOpensTheLocalSaveAndReLogsInWhenItComesBack()
+    {
+        TestGame.Boot();
+        string uid = TestGame.Login();
+        Application.Quit();
+        TestGame.Restart();
+        Application.internetReachability = NetworkReachability.NotReachable;
+        TestGame.Run(() => JMFUtils.internetstat == NetworkReachability.NotReachable, 200);
+        int sessions = TestGame.Server.State.Sessions.Count;
+
+        TestGame.Login();
+        Assert.Equal(uid, JMFUtils.ahiveMgr.curUserId);
+        Assert.Equal(sessions, TestGame.Server.State.Sessions.Count);
+
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        TestGame.Run(() => JMFUtils.loginMgr.SessionId != null);
+        Assert.Equal(uid, TestGame.Server.State.Sessions[JMFUtils.loginMgr.SessionId]);
+    }
+
+    [Fact]
+    public void ServerStatusesReachTheErrorHandlerAndTheCallbackGetsNull()
+    {
+        TestGame.Boot();
+        int code = 0;
+        ActionResult reply = new ActionResult();
+        JMFUtils.transAtionBack += c => code = c;
+        Net.Instance.Send(8001, r => reply = r);
+        TestGame.Run(() => reply == null);
+        Assert.Equal(10001, code);
+
+        Net.Instance.TimeOut = 0.5f;
+        GameSetting.Instance.Pid = "nobody";
+        JMFUtils.transAtionBack = c => code = c;
+        reply = new ActionResult();
+        using (var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0))
+        {
+            silent.Start();
+            Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + ((System.Net.IPEndPoint)silent.LocalEndpoint).Port);
+            NetWriter.SetUrl("unused");
+            Net.Instance.Send(1004, r => reply = r);
+            TestGame.Run(() => reply == null);
+        }
+        Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + TestGame.Server.Port);
+        Assert.Equal(-2, code);
+    }
+}
