@@ -80,4 +80,16 @@ public class StartupTests
         Assert.Equal(4, JMFUtils.propDataMgr.GetPropNumFromID(7));
         Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "save", "user_999999.json")));
     }
+
+    [Fact]
+    public void EscapeOutsideALevelSavesAndAsksTheActivityToExit()
+    {
+        TestGame.Boot();
+        JMFUtils.UserMgr.goldCoin = 12;
+        Input.SetKey(KeyCode.Escape, true);
+        Player.RunFrames(2);
+
+        Assert.Equal("exitGame", AndroidJavaObject.Calls[0].Method);
+        Assert.Contains("\"goldCoin\": 12", File.ReadAllText(Path.Combine(Application.persistentDataPath, "save", "user_999999.json")));
+    }
 }
