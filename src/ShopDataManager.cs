@@ -202,7 +202,7 @@ public class ShopDataManager
                     param["GlobalDiscount"] = 10;
                     param["pmtAmount"] = curItem.silverCoin;
 
-                    Net.Instance.Send(8101, buyCallback, param, true);
+                    Net.Instance.Send(8101, curItem.canUpdateInPack ? buyCallback : GmccCallback, param, true);
                 }
                 else
                 {

@@ -2,7 +2,8 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// 开始窗口里可购买的道具：点击用金币买下（8101 USE），再点退回；关闭窗口时 LevelUIControl 调 returnProp 退回
+/// 开始窗口里可购买的道具：点击用金币买下（8101 USE），再点退回；关闭窗口时 LevelUIControl 调 returnProp，
+/// 道具收回、金币由服务器退还（8101 GIFT）
 /// </summary>
 public class StartWindowItemEvent : MonoBehaviour
 {
@@ -21,16 +22,33 @@ public class StartWindowItemEvent : MonoBehaviour
         if (haveBuy)
         {
             returnProp();
-            return;
         }
-        if (JMFUtils.UserMgr.GetGoldCoin() < price)
+        else if (JMFUtils.UserMgr.GetGoldCoin() < price)
         {
             JMFUtils.AllGameTipUI.OpenShopingBackTip(false);
+        }
+        else
+        {
+            SendGold("USE", buyCallback);
+        }
+    }
+
+    public void returnProp()
+    {
+        if (!haveBuy)
+        {
             return;
         }
+        haveBuy = false;
+        JMFUtils.propDataMgr.SetProp(ItemID, -num, false);
+        SendGold("GIFT", returnCallback);
+    }
+
+    private void SendGold(string type, Action<ActionResult> callback)
+    {
         ActionParam param = new ActionParam();
         param["CionUpdateId"] = DateTime.Now.ToString("MMddHHmmss");
-        param["Type"] = "USE";
+        param["Type"] = type;
         param["Gold"] = price;
         param["GoodsSn"] = ItemID;
         param["GoodsNum"] = num;
@@ -38,7 +56,7 @@ public class StartWindowItemEvent : MonoBehaviour
         param["GoodsDiscount"] = 10;
         param["GlobalDiscount"] = 10;
         param["pmtAmount"] = 0;
-        Net.Instance.Send(8101, buyCallback, param, true);
+        Net.Instance.Send(8101, callback, param, true);
     }
 
     void buyCallback(ActionResult actionResult)
@@ -60,18 +78,12 @@ public class StartWindowItemEvent : MonoBehaviour
         JMFUtils.ahiveMgr.SaveData();
     }
 
-    /// <summary>
-    /// 退回买下的道具，金币由服务器还给玩家
-    /// </summary>
-    public void returnProp()
+    void returnCallback(ActionResult actionResult)
     {
-        if (!haveBuy)
+        if (actionResult != null)
         {
-            return;
+            JMFUtils.UserMgr.SetGoldCoinNumfromServer(actionResult.Get<int>("goldNum"));
         }
-        haveBuy = false;
-        JMFUtils.propDataMgr.SetProp(ItemID, -num, false);
-        JMFUtils.signInMgr.GiftforGold(price);
         JMFUtils.ahiveMgr.SaveData();
     }
 }

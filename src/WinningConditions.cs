@@ -3,7 +3,9 @@ using UnityEngine;
 /// <summary>
 /// The level's goals and moves. Every flag set must be met: a score level plays all its moves and
 /// wins on reaching scoreToReach, the others win as soon as their goal is met; running out of
-/// moves short of it fails. The end goes to WinFailUIControl.
+/// moves short of it offers the fail tips (GameTipUI), whose answer comes through JMFUtils.gameTip:
+/// a purchase goes on with the level, a refusal fails it. The end goes to WinFailUIControl and
+/// the play is reported (LevelStatManager).
 /// </summary>
 public class WinningConditions : MonoBehaviour {
 	public TopUI topUI;
@@ -29,9 +31,11 @@ public class WinningConditions : MonoBehaviour {
 	public int[] gotTreasures = new int[1];
 	public int[] gotJunk = new int[1];
 	public int diggerNum;
+	float startTime;
 
 	void Awake () {
 		JMFUtils.wc = this;
+		startTime = Time.time;
 		if (topUI == null)
 			topUI = gameObject.AddComponent<TopUI> ();
 	}
@@ -106,15 +110,57 @@ public class WinningConditions : MonoBehaviour {
 
 	System.Collections.IEnumerator GameEnd (bool win) {
 		JMFUtils.gm.isGameOver = true;
+		JMFUtils.gameTip -= FailTipAnswer;
 		GameStateManager.SetGameState (GameState.GameOvering);
 		if (win) {
 			JMFUtils.gm.animScript.doAnimOfPos (animType.gameSuccedAni, transform.position);
 			yield return StartCoroutine (JMFUtils.winFailUIcontrol.WinImgTween (1.5f));
 			JMFUtils.winFailUIcontrol.WinWindowSwitch ();
+			LevelEnded (true);
+		} else {
+			GameTipUI tips = JMFUtils.AllGameTipUI;
+			if (tips != null && isFindImgGame && tips.FindImgTip != null && PanelsLeft (JMFUtils.gm.shadedPanel, true) > 0) {
+				JMFUtils.gameTip += FailTipAnswer;
+				tips.PopFindImgTip ();
+			} else if (tips != null && tips.add5StepTip != null) {
+				JMFUtils.gameTip += FailTipAnswer;
+				tips.PopAdd5StepsTip ();
+			} else {
+				FailTipAnswer (false);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The fail tip's answer: bought (more moves, the hidden image shown) the level goes on
+	/// and the board is checked again; refused or left, the fail window.
+	/// </summary>
+	void FailTipAnswer (bool goOn) {
+		JMFUtils.gameTip -= FailTipAnswer;
+		if (goOn) {
+			JMFUtils.gm.isGameOver = false;
+			GameStateManager.SetGameState (GameState.OnGame);
+			JMFUtils.gm.StartSettle ();
 		} else {
 			JMFUtils.winFailUIcontrol.FailWindowSwitch ();
+			LevelEnded (false);
 		}
+	}
+
+	void LevelEnded (bool win) {
 		GameStateManager.SetGameState (GameState.GameOver);
+		LevelStatInfo info = new LevelStatInfo ();
+		info.nickname = SystemInfo.deviceName;
+		info.loginID = JMFUtils.lsMgr.getSystemID ();
+		info.stageNum = topUI.curLevel.ToString ();
+		info.score = JMFUtils.gm.score;
+		info.starNum = win ? JMFUtils.winFailUIcontrol.starnum : 0;
+		info.winFlag = win ? 1 : 0;
+		info.stepUsed = moveNum;
+		info.timeUsed = ((int)(Time.time - startTime)).ToString ();
+		JMFUtils.lsInfo = info;
+		JMFUtils.lsMgr.InitstatData (info);
+		JMFUtils.lsMgr.sendStatdata ();
 	}
 
 	/// <summary>

@@ -1,0 +1,615 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine;
+using Xunit;
+
+// The menu's screens built as "0 - main menu" holds them; each job runs from its screen's Start and click
+// handlers against the game server stand-in.
+public class ScreenTests
+{
+    static GameServer.State State { get { return TestGame.Server.State; } }
+    string uid;
+    GameServer.State.Account Me { get { return State.Accounts[uid]; } }
+
+    static GameObject Kids(GameObject go, params string[] paths)
+    {
+        foreach (string path in paths)
+        {
+            Transform at = go.transform;
+            foreach (string part in path.Split('/'))
+            {
+                at = at.Find(part) ?? TestGame.Obj(part, at).transform;
+            }
+        }
+        return go;
+    }
+
+    static T Add<T>(GameObject go, string path = null) where T : Component
+    {
+        return (path == null ? go : go.transform.Find(path).gameObject).AddComponent<T>();
+    }
+
+    static void All<T>(GameObject go, params string[] paths) where T : Component
+    {
+        foreach (string path in paths) Add<T>(go, path);
+    }
+
+    static string Text(Transform t, string path) { return t.Find(path).GetComponent<tk2dTextMesh>().text; }
+    static bool Shown(Transform t, string path) { return t.Find(path).gameObject.activeSelf; }
+
+    static Transform Row(Transform list, string path, string text)
+    {
+        return list.Cast<Transform>().FirstOrDefault(t => Text(t, path) == text);
+    }
+
+    static int Sent(int actionId) { return Debug.Logs.Count(l => l.Contains("Net.Send " + actionId)); }
+
+    /// <summary>Frames enough for a request whose reply changes nothing visible to come back.</summary>
+    static void Settle() { Player.RunUntil(() => false, 300); }
+
+    static JsonElement Saved(string part)
+    {
+        string file = Path.Combine(Application.persistentDataPath, "save", "user_" + JMFUtils.ahiveMgr.curUserId + ".json");
+        return JsonDocument.Parse(File.ReadAllText(file)).RootElement.GetProperty(part);
+    }
+
+    static double Now() { return new TimeSpan(DateTime.Now.Ticks).TotalSeconds; }
+
+    GameServer.State.Account NewPlayer(string name, bool friend = false)
+    {
+        lock (State)
+        {
+            GameServer.State.Account a = State.NewAccount("T" + State.NewId(), "pw", "tourist");
+            a.Name = name + a.UserId;
+            a.HasRole = true;
+            if (friend)
+            {
+                a.Friends.Add(uid);
+                Me.Friends.Add(a.UserId);
+            }
+            return a;
+        }
+    }
+
+    static void PopUpBlock()
+    {
+        GameObject block = Player.CreatePrefab("block");
+        block.AddComponent<SpriteRenderer>();
+        TestGame.Obj("PopUp").AddComponent<PopUpBlock>().block = block;
+    }
+
+    void Menu()
+    {
+        TestGame.Boot();
+        uid = TestGame.Login();
+        Screens();
+    }
+
+    /// <summary>Places the menu's screens and runs their Start.</summary>
+    static void Screens()
+    {
+        TestGame.Obj("Main Camera").AddComponent<Camera>().gameObject.tag = "MainCamera";
+        PopUpBlock();
+
+        GameTipUI tips = TestGame.Obj("GameTip").AddComponent<GameTipUI>();
+        GameObject vigor = Kids(Player.CreatePrefab("VigorPushTip"), "lefttime", "vigornum", "vigornumimg", "fullbuy/coinimg", "fullbuy/pricenum", "freeBtn");
+        All<tk2dTextMesh>(vigor, "lefttime", "vigornum", "fullbuy/pricenum");
+        All<tk2dSprite>(vigor, "vigornumimg", "fullbuy/coinimg");
+        tips.VigorPushTip = vigor;
+        vigor.AddComponent<VigorPushTip>();
+        GameObject guide = Kids(Player.CreatePrefab("guideTip"), "nextBtn", "txt");
+        Add<tk2dTextMesh>(guide, "txt");
+        guide.AddComponent<GuideEvent>();
+        tips.guideTip = guide;
+
+        GameObject right = TestGame.Obj("RightUI", null, "messageBtn/mailNbr");
+        Add<tk2dSprite>(right, "messageBtn/mailNbr");
+        Assert.True(false, right.GetInstanceID() + " " + string.Join(",", right.transform.Find("messageBtn/mailNbr").gameObject.GetComponents<Component>().Select(c => c.GetType().Name)) + " " + GameObject.Find("RightUI").GetInstanceID());
+        GameObject left = TestGame.Obj("Left", null, "Star/LvTxt");
+        Add<tk2dTextMesh>(left, "Star/LvTxt");
+        GameObject top = TestGame.Obj("Top", null, "goldCoin/txtnum", "silverCoin/txtnum", "Lives/LvTxt", "Lives/txtCountDownTime");
+        All<tk2dTextMesh>(top, "goldCoin/txtnum", "silverCoin/txtnum", "Lives/LvTxt", "Lives/txtCountDownTime");
+        Add<ShopEvent2>(top, "Lives");
+        UserDataUI userUI = top.AddComponent<UserDataUI>();
+        userUI.timeGapVigor = 600;
+        userUI.maxVigorNum = 5;
+
+        string w = "GameStartWindow/";
+        GameObject levels = TestGame.Obj("Levels", null, w + "LevelNum", w + "startBtn", w + "Ranking/rankBtn/friendBtn/preImg",
+            w + "Ranking/rankBtn/countryBtn/preImg", w + "Ranking/HeadLst", w + "StarLst/star1", w + "StarLst/star2", w + "StarLst/star3",
+            "BgRoot/Bg1/levelBg", "BgRoot/Bg2/levelBg", "BgRoot/endPos", "InPos", "OutPos", "LvImg2");
+        Add<tk2dTextMesh>(levels, w + "LevelNum");
+        for (int i = 1; i <= 3; i++)
+        {
+            string slot = w + "buyItemLst/OneTem" + i;
+            Kids(levels, slot + "/moneytxt");
+            Add<tk2dSprite>(levels, slot);
+            Add<StartWindowItemEvent>(levels, slot);
+            Add<tk2dTextMesh>(levels, slot + "/moneytxt");
+        }
+        levels.transform.Find("BgRoot/endPos").localPosition = new Vector3(0, 30, 0);
+        Add<BoxCollider>(levels, "BgRoot/Bg2/levelBg");
+        Add<MapMoveControl1>(levels, "BgRoot");
+        Add<DragMap1>(levels, "BgRoot");
+        GameObject head = Kids(Player.CreatePrefab("head"), "icon", "liveImg", "nametxt", "scoretxt", "rankNum", "gou");
+        Add<tk2dSprite>(head, "icon");
+        All<tk2dTextMesh>(head, "nametxt", "scoretxt", "rankNum");
+        Add<HeadEvent>(head, "liveImg");
+        Add<HeadLstMoveControl>(levels, w + "Ranking/HeadLst").friendHead = head.transform;
+        Add<RankBtnEvent>(levels, w + "Ranking/rankBtn");
+        levels.AddComponent<LevelUIControl>().canAutoDestroyEffect = Player.CreatePrefab("effect");
+        levels.AddComponent<LevelsUI>();
+        TestGame.Obj("Shop");
+        TestGame.Obj("Shopping");
+
+        GameObject friends = TestGame.Obj("Friends", null, "friendRankWindow/FriendLst", "friendRankWindow/rankBtn/friendBtn/preImg",
+            "friendRankWindow/rankBtn/countryBtn/preImg", "friendRankWindow/addFriendbtn", "friendRankWindow/delFriendbtn", "OutPos", "IntPos");
+        All<BoxCollider>(friends, "friendRankWindow/addFriendbtn", "friendRankWindow/delFriendbtn");
+        GameObject row = Kids(Player.CreatePrefab("OneFriend"), "bg2", "NumImg", "Num", "scoreText", "nametext", "headImg", "curLvl", "btn", "gou");
+        Add<MeshRenderer>(row, "bg2");
+        Add<DragFriendRank>(row, "bg2");
+        All<tk2dSprite>(row, "NumImg", "headImg");
+        All<tk2dTextMesh>(row, "Num", "scoreText", "nametext", "curLvl");
+        Add<FriendEvent>(row, "btn");
+        friends.AddComponent<FriendControlUI>().OneFriend = row.transform;
+
+        GameObject messages = TestGame.Obj("Messages", null, "MessageWindow/MessageLst", "OutPos", "IntPos");
+        GameObject mail = Kids(Player.CreatePrefab("OneMessage"), "bg2", "Num", "MessageText", "nametext", "headImg", "curLvl", "agreebtn", "gou");
+        Add<MeshRenderer>(mail, "bg2");
+        Add<DragMessageLst>(mail, "bg2");
+        All<tk2dTextMesh>(mail, "Num", "MessageText", "nametext", "curLvl");
+        Add<tk2dSprite>(mail, "headImg");
+        Add<MessageEvent>(mail, "agreebtn");
+        messages.AddComponent<MessageControlUI>().oneMessage = mail.transform;
+
+        GameObject sign = TestGame.Obj("Sign", null, "OutPos", "InPos");
+        for (int i = 0; i < 7; i++)
+        {
+            string day = "SignPanel/BtnLst/OneSign" + i;
+            Kids(sign, day + "/FrontPic", day + "/Numtxt", day + "/haveSignPic", day + "/blackPic");
+            Add<BoxCollider>(sign, day);
+            Add<OneDaySignEvent>(sign, day);
+            Add<tk2dSlicedSprite>(sign, day + "/FrontPic");
+            Add<tk2dTextMesh>(sign, day + "/Numtxt");
+        }
+        sign.AddComponent<SignUIControl>().SignEffect = Player.CreatePrefab("signEffect");
+
+        string p = "SettingPanel/";
+        GameObject setting = TestGame.Obj("Setting", null, "InPos", "OutPos", p + "LowerLeft/soundbtn", p + "LowerLeft/musicbtn", p + "LowerLeft/tipbtn",
+            p + "nameLabel/nickname/TextInput", p + "IDLabel/userID", p + "headIcon/headImg");
+        Add<tk2dSprite>(setting, p + "LowerLeft/soundbtn").SetSprite("fish_iconSound");
+        Add<tk2dSprite>(setting, p + "LowerLeft/musicbtn").SetSprite("fish_iconMusic");
+        Add<tk2dSprite>(setting, p + "LowerLeft/tipbtn").SetSprite("fish_icon032");
+        Add<tk2dSprite>(setting, p + "headIcon/headImg");
+        Add<tk2dTextMesh>(setting, p + "IDLabel/userID");
+        Add<tk2dUITextInput>(setting, p + "nameLabel/nickname/TextInput").inputLabel = Add<tk2dTextMesh>(setting, p + "nameLabel/nickname");
+        Add<LowerLeftBtn>(setting, p + "LowerLeft");
+        setting.AddComponent<SettingUIControl>();
+        setting.AddComponent<SoundSettingEvent>();
+        GameObject about = TestGame.Obj("About", null, "txt");
+        Add<tk2dTextMesh>(about, "txt");
+        about.AddComponent<AboutUI>();
+        TestGame.Obj("Service").AddComponent<ServiceUI>();
+        GameObject sound = TestGame.Obj("Sound Buttons");
+        sound.AddComponent<FXToggle>();
+        foreach (soundButtonType type in Enum.GetValues(typeof(soundButtonType)))
+        {
+            TestGame.Obj(type.ToString(), sound.transform).AddComponent<FXTracker>().IamA = type;
+        }
+        Player.RunFrames(2);
+    }
+
+    [Fact]
+    public void TheMapScrollsAndALevelIsChosenWithItsRankingsPaidWithALifeAndLoaded()
+    {
+        Menu();
+        GameServer.State.Account bob = NewPlayer("Bob", true), zed = NewPlayer("Zed");
+        lock (State)
+        {
+            Me.Scores[11] = (3, 5000);
+            bob.Scores[11] = (2, 3000);
+            zed.Scores[11] = (1, 9000);
+        }
+        JMFUtils.LeveDataMgr.scoreLst.Add(new userScore { LevelID = 11, starNum = 2 });
+        bool loader = false;
+        TestGame.Scenes["SceneLoad"] = () =>
+        {
+            loader = true;
+            TestGame.Obj("SceneLoad", null, "loadImgPre").AddComponent<LevelAsyncLoad>();
+        };
+
+        // A fling down the map scrolls it; where it stops is kept.
+        tk2dUIItem map = GameObject.Find("BgRoot").GetComponent<tk2dUIItem>();
+        Input.mousePosition = new Vector3(320, 480, 0);
+        map.Press(new Vector2(320, 480));
+        map.Touch.position = new Vector2(320, 300);
+        Player.RunFrames(5);
+        Input.mousePosition = new Vector3(320, 300, 0);
+        map.Release();
+        TestGame.Run(() => JMFUtils.UserMgr.mapPos.y < 0);
+        float mapY = JMFUtils.UserMgr.mapPos.y;
+        Assert.InRange(mapY, -30f, -5f);
+
+        LevelUIControl control = JMFUtils.levelUI.levelUIControl;
+        control.OpenStartWindowClick("11");
+        Transform window = GameObject.Find("GameStartWindow").transform;
+        Transform heads = window.Find("Ranking/HeadLst");
+        TestGame.Run(() => heads.childCount == 2 && control.lvlCountryList.Count >= 3);
+        Assert.Equal("11", Text(window, "LevelNum"));
+        Assert.Equal("41", Text(window, "buyItemLst/OneTem2/moneytxt"));
+        Assert.True(Shown(window, "StarLst/star2"));
+        Assert.False(Shown(window, "StarLst/star3"));
+        // The friends' ranking of this level: me first, the friend with the gift button.
+        Transform bobHead = heads.GetChild(1);
+        Assert.Equal("Me", Text(heads.GetChild(0), "nametxt"));
+        Assert.False(Shown(heads.GetChild(0), "liveImg"));
+        Assert.Equal(bob.Name, Text(bobHead, "nametxt"));
+        bobHead.Find("liveImg").GetComponent<HeadEvent>().MessageClick();
+        TestGame.Run(() => Shown(bobHead, "gou"));
+        Assert.Contains(bob.Mails, m => m.Type == "Energy" && m.FromUserId == uid);
+
+        RankBtnEvent rank = window.Find("Ranking/rankBtn").GetComponent<RankBtnEvent>();
+        rank.CountryBtnDown();
+        Player.RunFrames(1);
+        Assert.Equal(control.lvlCountryList.Count, heads.childCount);
+        Assert.Equal(zed.Name, Text(heads.GetChild(0), "nametxt"));
+        Assert.All(heads.Cast<Transform>(), h => Assert.False(Shown(h, "liveImg")));
+        Assert.True(Shown(window, "Ranking/rankBtn/friendBtn/preImg"));
+        Assert.False(Shown(window, "Ranking/rankBtn/countryBtn/preImg"));
+
+        control.EnterLevelGame();
+        Assert.Equal(4, JMFUtils.UserMgr.vigorNum);
+        TestGame.Run(() => Application.loadedLevelName == "11");
+        Assert.True(loader);
+        Assert.Equal(4, Saved("user").GetProperty("vigorNum").GetInt32());
+        Assert.Equal(mapY, Saved("user").GetProperty("mapPos")[1].GetSingle());
+    }
+
+    [Fact]
+    public void DailySignInPaysTheDayOnceAndTheServerCountsIt()
+    {
+        Menu();
+        int hammers = JMFUtils.propDataMgr.GetPropNumFromID(5);
+        JMFUtils.signInMgr.OpenSign();
+        Transform days = GameObject.Find("SignPanel").transform.Find("BtnLst");
+        Transform day0 = days.Find("OneSign0");
+        Assert.True(day0.GetComponent<BoxCollider>().enabled);
+        Assert.Equal("prop_5", day0.Find("FrontPic").GetComponent<tk2dSlicedSprite>().CurrentSprite.name);
+        Assert.True(Shown(days, "OneSign1/blackPic"));
+
+        day0.GetComponent<OneDaySignEvent>().OnClickSign();
+        TestGame.Run(() => JMFUtils.signInMgr.GetSignNum() == 1);
+        Assert.True(Shown(day0, "haveSignPic"));
+        Assert.False(day0.GetComponent<BoxCollider>().enabled);
+        Assert.Equal(hammers + 1, JMFUtils.propDataMgr.GetPropNumFromID(5));
+        Assert.Equal(1, Me.SignInNum);
+        Assert.Equal(DateTime.Today, Me.LastSignIn.Date);
+        Assert.Equal(1, Saved("sign").GetProperty("SignSts").GetInt32());
+        Assert.Contains(Saved("props").EnumerateArray(), e => e.GetProperty("propID").GetInt32() == 5 && e.GetProperty("propCnt").GetInt32() == hammers + 1);
+
+        int sent = Sent(8002);
+        day0.GetComponent<OneDaySignEvent>().OnClickSign();
+        Assert.Equal(sent, Sent(8002));
+    }
+
+    [Fact]
+    public void SignInDaysCountOnFromYesterdayAndStartOverAfterAGapOrAFullRound()
+    {
+        Menu();
+        SignInManager sign = JMFUtils.signInMgr;
+        double today = new TimeSpan(DateTime.Now.Ticks).TotalDays;
+        sign.InitSign(new SignInfo { SignInCnt = 4, preSignTotalDay = today - 1 });
+        Assert.Equal(4, sign.GetSignNum());
+        Assert.False(sign.todaySign);
+        sign.InitSign(new SignInfo { SignInCnt = 4, preSignTotalDay = today - 2 });
+        Assert.Equal(0, sign.GetSignNum());
+        sign.InitSign(new SignInfo { SignInCnt = 9, preSignTotalDay = today - 1 });
+        Assert.Equal(0, sign.GetSignNum());
+        sign.InitSign(new SignInfo { SignInCnt = 4, preSignTotalDay = today });
+        Assert.True(sign.todaySign);
+        Assert.Equal(1, sign.SignSts);
+
+        // Six days in a row on the server: today pays the seventh day, a gold gift booked by the server.
+        sign.InitSign(new SignInfo { SignInCnt = 6, preSignTotalDay = today - 1 });
+        lock (State)
+        {
+            Me.SignInNum = 6;
+            Me.LastSignIn = DateTime.Now.AddDays(-1);
+        }
+        int gold = Me.Gold;
+        sign.OpenSign();
+        Transform day6 = GameObject.Find("SignPanel").transform.Find("BtnLst/OneSign6");
+        day6.GetComponent<OneDaySignEvent>().OnClickSign();
+        TestGame.Run(() => sign.GetSignNum() == 7 && JMFUtils.UserMgr.goldCoin == Me.Gold);
+        Assert.Equal(7, Me.SignInNum);
+        Assert.Equal(gold + sign.GetSignData(6).awardLst[0].num, Me.Gold);
+        Assert.Equal(Me.Gold.ToString(), Text(GameObject.Find("Top").transform, "goldCoin/txtnum"));
+    }
+
+    [Fact]
+    public void LivesCountDownAndTheOutOfLivesTipRefillsFromLifeProps()
+    {
+        TestGame.Boot();
+        TestGame.Login();
+        JMFUtils.UserMgr.vigorNum = 0;
+        JMFUtils.UserMgr.preUpdateTime = Now() - 5;
+        JMFUtils.propDataMgr.SetProp(10, 5, false);
+        Screens();
+        Transform top = GameObject.Find("Top").transform;
+        Assert.Equal("0", Text(top, "Lives/LvTxt"));
+        Assert.StartsWith("09:5", Text(top, "Lives/txtCountDownTime"));
+
+        JMFUtils.levelUI.levelUIControl.EnterLevelGame();
+        Player.RunFrames(2);
+        Transform tip = GameObject.Find("VigorPushTip(Clone)").transform;
+        Assert.Equal("0/5", Text(tip, "vigornum"));
+        Assert.StartsWith("00:49:5", Text(tip, "lefttime"));
+        Assert.Equal("storeNum01", tip.Find("vigornumimg").GetComponent<tk2dSprite>().CurrentSprite.name);
+
+        tip.GetComponent<VigorPushTip>().UseClick();
+        Assert.Equal(5, JMFUtils.UserMgr.vigorNum);
+        Assert.Equal(0, JMFUtils.propDataMgr.GetPropNumFromID(10));
+        Assert.Equal("5", Text(top, "Lives/LvTxt"));
+        Assert.Equal(5, Saved("user").GetProperty("vigorNum").GetInt32());
+    }
+
+    [Fact]
+    public void LivesRefillByWholeIntervalsUpToTheMaximumAndCannotGoBelowZero()
+    {
+        TestGame.Boot();
+        UserBaseDataManager user = JMFUtils.UserMgr;
+        user.SetTimeConfig(10, 5);
+        double now = Now();
+        user.vigorNum = 1;
+        user.preUpdateTime = now - 25;
+        user.UpdateVigor(false);
+        Assert.Equal(3, user.vigorNum);
+        Assert.InRange(user.preUpdateTime, now - 5.5, now - 4.5);
+        user.preUpdateTime = now - 100;
+        user.UpdateVigor(false);
+        Assert.Equal(5, user.vigorNum);
+        Assert.Equal(-100, user.GetVigorTime());
+
+        // Spending from full starts the refill clock at the spend.
+        user.preUpdateTime = now - 1000;
+        Assert.True(user.UpdateVigorNum(-5, false));
+        Assert.False(user.UpdateVigorNum(-1, false));
+        Assert.Equal(0, user.vigorNum);
+        Assert.InRange(user.GetVigorTime(), 8, 10);
+        Assert.Equal(0, Saved("user").GetProperty("vigorNum").GetInt32());
+    }
+
+    [Fact]
+    public void FriendsRankingSendsEnergyDeletesAFriendAndAsksAPlayerToBeOne()
+    {
+        Menu();
+        GameServer.State.Account bob = NewPlayer("Bob", true), zed = NewPlayer("Zed");
+        FriendControlUI friends = JMFUtils.friendControlUI;
+        friends.SwitchFriendRank();
+        Transform list = GameObject.Find("FriendLst").transform;
+        TestGame.Run(() => list.childCount == 2);
+        Transform bobRow = Row(list, "nametext", bob.Name);
+        Assert.NotNull(Row(list, "nametext", "我"));
+        bobRow.Find("btn").GetComponent<FriendEvent>().MessageClick();
+        TestGame.Run(() => Shown(bobRow, "gou"));
+        Assert.Contains(bob.Mails, m => m.Type == "Energy" && m.FromUserId == uid);
+
+        bobRow.Find("bg2").GetComponent<tk2dUIItem>().Click();
+        Assert.Equal(bob.UserId, friends.curSelectUserID);
+        friends.DelFriend();
+        TestGame.Run(() => list.childCount == 1);
+        Assert.DoesNotContain(bob.UserId, Me.Friends);
+        Assert.DoesNotContain(uid, bob.Friends);
+
+        friends.CountryBtnDown();
+        TestGame.Run(() => Row(list, "nametext", zed.Name) != null);
+        Player.RunFrames(1);
+        Row(list, "nametext", zed.Name).Find("bg2").GetComponent<tk2dUIItem>().Click();
+        friends.AddFriend();
+        TestGame.Run(() => zed.Mails.Any(m => m.Type == "Friend" && m.FromUserId == uid));
+    }
+
+    [Fact]
+    public void FriendsAreAskedOnlyFromTheWorldRankingNotTwiceAndDeletedOnlyOnce()
+    {
+        Menu();
+        GameServer.State.Account bob = NewPlayer("Bob", true);
+        FriendControlUI friends = JMFUtils.friendControlUI;
+        friends.SwitchFriendRank();
+        Transform list = GameObject.Find("FriendLst").transform;
+        TestGame.Run(() => list.childCount == 2);
+        Player.RunFrames(1);
+        Row(list, "nametext", bob.Name).Find("bg2").GetComponent<tk2dUIItem>().Click();
+        int asked = Sent(8603);
+        friends.AddFriend();
+        Assert.Equal(asked, Sent(8603));
+
+        // A friend already is not asked again.
+        friends.CountryBtnDown();
+        TestGame.Run(() => Row(list, "nametext", bob.Name) != null);
+        Player.RunFrames(1);
+        Row(list, "nametext", bob.Name).Find("bg2").GetComponent<tk2dUIItem>().Click();
+        friends.AddFriend();
+        Settle();
+        Assert.Empty(bob.Mails);
+
+        friends.FriendBtnDown();
+        TestGame.Run(() => list.childCount == 2);
+        friends.DelFriend();
+        TestGame.Run(() => list.childCount == 1);
+        friends.DelFriend();
+        TestGame.Run(() => Debug.Logs.Contains("cannot delete selected frineds;"));
+        Assert.Equal(1, list.childCount);
+    }
+
+    [Fact]
+    public void MailIsListedThenAcceptedOneAndAllAndTheBadgeClears()
+    {
+        Menu();
+        GameServer.State.Account bob = NewPlayer("Bob", true), zed = NewPlayer("Zed");
+        lock (State)
+        {
+            State.PutMail(Me, "Energy", "energy", "", bob.UserId);
+            State.PutMail(Me, "Friend", "apply", "", zed.UserId);
+            State.PutMail(Me, "System", "news", "hello", null);
+        }
+        JMFUtils.UserMgr.vigorNum = 3;
+        Transform dbg = GameObject.Find("RightUI").transform.Find("messageBtn/mailNbr");
+        Assert.True(false, string.Join(",", dbg.gameObject.GetComponents<Component>().Select(c => c.GetType().Name)) + " " + dbg.name + " " + GameObject.Find("RightUI").GetInstanceID());
+        Assert.Same(GameObject.Find("Top").GetComponent<UserDataUI>(), JMFUtils.userUI);
+        JMFUtils.userUI.setMessageTips(2);
+        MessageControlUI messages = JMFUtils.messageControlUI;
+        messages.SwitchMessageRank();
+        Transform list = GameObject.Find("MessageLst").transform;
+        Transform badge = GameObject.Find("RightUI").transform.Find("messageBtn/mailNbr");
+        Assert.True(Player.RunUntil(() => list.childCount == 3, 3000), string.Join("\n", Debug.Errors.Concat(Debug.Logs.TakeLast(15))));
+        Assert.Equal("storeNum03", badge.GetComponent<tk2dSprite>().CurrentSprite.name);
+        Assert.Equal(zed.Name, Text(Row(list, "MessageText", "好友申请"), "nametext"));
+
+        Transform energy = Row(list, "MessageText", "体力赠送");
+        energy.Find("agreebtn").GetComponent<MessageEvent>().agreeClick();
+        TestGame.Run(() => Shown(energy, "gou"));
+        Assert.Equal(4, JMFUtils.UserMgr.vigorNum);
+        Assert.Equal(1, Me.Mails.Count(m => m.Handled));
+
+        messages.AcceptBtnDown();
+        TestGame.Run(() => list.Cast<Transform>().All(r => Shown(r, "gou")));
+        Assert.All(Me.Mails, m => Assert.True(m.Handled));
+        Assert.Contains(zed.UserId, Me.Friends);
+        Assert.Contains(uid, zed.Friends);
+        Assert.Equal(4, JMFUtils.UserMgr.vigorNum);
+
+        messages.SwitchMessageRank();
+        TestGame.Run(() => list.childCount == 0 && !badge.gameObject.activeSelf);
+        Assert.Empty(JMFUtils.UserMgr.MessageInfoLst);
+    }
+
+    [Fact]
+    public void IgnoredMailIsHandledWithoutItsGiftAndHandledMailIsNotSentAgain()
+    {
+        Menu();
+        GameServer.State.Account zed = NewPlayer("Zed");
+        lock (State)
+        {
+            State.PutMail(Me, "Energy", "energy", "", zed.UserId);
+            State.PutMail(Me, "Friend", "apply", "", zed.UserId);
+        }
+        int lives = JMFUtils.UserMgr.vigorNum;
+        MessageControlUI messages = JMFUtils.messageControlUI;
+        messages.SwitchMessageRank();
+        Transform list = GameObject.Find("MessageLst").transform;
+        TestGame.Run(() => list.childCount == 2);
+        messages.ignoreBtnDown();
+        TestGame.Run(() => list.Cast<Transform>().All(r => Shown(r, "gou")));
+        Assert.All(Me.Mails, m => Assert.True(m.Handled));
+        Assert.DoesNotContain(zed.UserId, Me.Friends);
+        Assert.Equal(lives, JMFUtils.UserMgr.vigorNum);
+
+        int sent = Sent(8502);
+        Row(list, "MessageText", "体力赠送").Find("agreebtn").GetComponent<MessageEvent>().agreeClick();
+        messages.AcceptBtnDown();
+        Assert.Equal(sent, Sent(8502));
+    }
+
+    [Fact]
+    public void SettingsAndSoundTogglesAreSavedAndQuittingThroughThePromptSaves()
+    {
+        Menu();
+        SoundSettingEvent buttons = GameObject.Find("Setting").GetComponent<SoundSettingEvent>();
+        buttons.SettingClick();
+        Transform panel = GameObject.Find("SettingPanel").transform;
+        Assert.Equal(uid, Text(panel, "IDLabel/userID"));
+        LowerLeftBtn lower = panel.Find("LowerLeft").GetComponent<LowerLeftBtn>();
+        lower.switchSound();
+        lower.switchMusic();
+        Assert.False(JMFUtils.audioScript.enableSoundFX);
+        Assert.False(JMFUtils.audioScript.bgPlaying);
+        panel.Find("nameLabel/nickname/TextInput").GetComponent<tk2dUITextInput>().Text = "Neo";
+        buttons.SettingPanelClose();
+        TestGame.Run(() => !panel.gameObject.activeSelf);
+        Assert.Equal("Neo", JMFUtils.UserMgr.name);
+
+        JMFUtils.settingUI.aboutClick();
+        JMFUtils.aboutUI.updateabout("v1.0");
+        Transform about = GameObject.Find("About").transform;
+        Assert.Equal("v1.0", Text(about, "txt"));
+        JMFUtils.settingUI.moregameClick();
+        Assert.NotNull(GameObject.Find("Service"));
+
+        // The sound buttons show the one that switches the current state; FX_ON turns sound back on.
+        Transform fx = GameObject.Find("Sound Buttons").transform;
+        Assert.True(Shown(fx, "FX_ON"));
+        Assert.False(Shown(fx, "FX_OFF"));
+        Assert.True(Shown(fx, "MUSIC_ON"));
+        fx.Find("FX_ON").gameObject.SendMessage("OnClick");
+        Assert.True(JMFUtils.audioScript.enableSoundFX);
+        Assert.True(Shown(fx, "FX_OFF"));
+        Assert.False(Shown(fx, "FX_ON"));
+
+        buttons.SettingClick();
+        lower.switchTip();
+        JMFUtils.gameTip += JMFUtils.LeveDataMgr.sureQuit;
+        JMFUtils.gameTip(true);
+        Assert.True(Application.HasQuit);
+        Assert.Null(JMFUtils.gameTip);
+
+        TestGame.Restart();
+        SettingInfo saved = SettingDataManager.GetInstance().GetSettingData();
+        Assert.True(saved.soundstate);
+        Assert.False(saved.musicstate);
+        Assert.False(saved.tipstate);
+        Assert.False(JMFUtils.audioScript.enableBGM);
+        Assert.Equal("Neo", JMFUtils.UserMgr.name);
+    }
+
+    static void GuideLevel(params int[] words)
+    {
+        PopUpBlock();
+        TestGame.Obj("Guide", null, "InPos", "OutPos").AddComponent<NewBieGuide>().wordIds = words;
+    }
+
+    [Fact]
+    public void TheNewPlayerGuideStepsThroughItsTipsOnceAndCanBeSkipped()
+    {
+        Menu();
+        TestGame.Scenes["5"] = () => GuideLevel(10300, 10301);
+        TestGame.Scenes["6"] = () => GuideLevel(10302);
+        JMFUtils.LeveDataMgr.LoadScene("5");
+        TestGame.Run(() => JMFUtils.isGuide);
+        Transform tip = GameObject.Find("guideTip(Clone)").transform;
+        Assert.Equal(TxTFiles.GetChineseString("10300"), Text(tip, "txt"));
+        Assert.True(Shown(tip, "nextBtn"));
+        tip.GetComponent<GuideEvent>().SureClick();
+        Assert.Equal(TxTFiles.GetChineseString("10301"), Text(tip, "txt"));
+        tip.GetComponent<GuideEvent>().SureClick();
+        Assert.False(JMFUtils.isGuide);
+        Player.RunFrames(1);
+        Assert.Null(GameObject.Find("guideTip(Clone)"));
+
+        JMFUtils.LeveDataMgr.LoadScene("6");
+        TestGame.Run(() => JMFUtils.isGuide);
+        GameObject.Find("guideTip(Clone)").GetComponent<GuideEvent>().BreakClick();
+        Assert.False(JMFUtils.isGuide);
+        Assert.Equal(new[] { "5", "6" }, Saved("user").GetProperty("finishGuide").EnumerateArray().Select(e => e.GetString()));
+
+        JMFUtils.LeveDataMgr.LoadScene("5");
+        Player.RunFrames(3);
+        Assert.False(JMFUtils.isGuide);
+        Assert.Null(GameObject.Find("guideTip(Clone)"));
+    }
+
+    [Fact]
+    public void TheLoginFlagFileKeepsWhatWasWrittenAndFindsAFlagInIt()
+    {
+        TestGame.Boot();
+        LoginFlagWriteRead flags = TestGame.Obj("LoginFlag").AddComponent<LoginFlagWriteRead>();
+        string before = flags.Read();
+        flags.Write("QQ;");
+        string after = flags.Read();
+        Assert.Equal(before + "QQ;", after);
+        Assert.True(flags.loginOrNot(after, "QQ"));
+        Assert.False(flags.loginOrNot(after, "360"));
+    }
+}
