@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// 音效、音乐开关（"Sound Buttons"）：子物体上的FXTracker把点击转来，按钮类型即要切到的状态；
-/// 只显示能切换当前状态的按钮，设置写入存档
+/// 只显示能切换当前状态的按钮
 /// </summary>
 public class FXToggle : MonoBehaviour
 {
@@ -32,7 +32,6 @@ public class FXToggle : MonoBehaviour
                 break;
         }
         ShowButtons();
-        JMFUtils.ahiveMgr.SaveData();
     }
 
     private void ShowButtons()

@@ -94,6 +94,7 @@ public class QHSDK : MonoBehaviour
                 GameSetting.Instance.RetailID = actionResult.Get<string>("RetailID");
                 JMFUtils.loginMgr.curUserID = actionResult.Get<string>("UserID");
                 JMFUtils.loginMgr.SessionId = actionResult.Get<string>("SessionID");
+                Net.Instance.Send(1005, JMFUtils.loginMgr.RoteCallback, param, true);
             }
             else
             {

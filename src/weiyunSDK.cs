@@ -109,9 +109,9 @@ public class weiyunSDK : MonoBehaviour
     }
 
     //登录失败接口
-    private void onLoginFailed(string reason,string custparm)
+    private void onLoginFailed(string reason)
     {
-        UnityEngine.Debug.Log(reason + custparm);
+        UnityEngine.Debug.Log(reason);
         if (JMFUtils.loginMgr.preLoginType == LoginType.QQLogin)
         {
             JMFUtils.loginMgr.StartGameLogin();

@@ -104,17 +104,10 @@ public class ScreenTests
         guide.AddComponent<GuideEvent>();
         tips.guideTip = guide;
 
-        GameObject right = TestGame.Obj("RightUI", null, "messageBtn/mailNbr");
-        Add<tk2dSprite>(right, "messageBtn/mailNbr");
-        Assert.True(false, right.GetInstanceID() + " " + string.Join(",", right.transform.Find("messageBtn/mailNbr").gameObject.GetComponents<Component>().Select(c => c.GetType().Name)) + " " + GameObject.Find("RightUI").GetInstanceID());
-        GameObject left = TestGame.Obj("Left", null, "Star/LvTxt");
-        Add<tk2dTextMesh>(left, "Star/LvTxt");
-        GameObject top = TestGame.Obj("Top", null, "goldCoin/txtnum", "silverCoin/txtnum", "Lives/LvTxt", "Lives/txtCountDownTime");
-        All<tk2dTextMesh>(top, "goldCoin/txtnum", "silverCoin/txtnum", "Lives/LvTxt", "Lives/txtCountDownTime");
-        Add<ShopEvent2>(top, "Lives");
-        UserDataUI userUI = top.AddComponent<UserDataUI>();
+        UserDataUI userUI = GameObject.Find("UserUI").GetComponent<UserDataUI>();
         userUI.timeGapVigor = 600;
         userUI.maxVigorNum = 5;
+        GameObject.Find("RightUI").transform.Find("messageBtn/mailNbr").gameObject.AddComponent<tk2dSprite>(); // TEMP until TestGame.UserUI has it
 
         string w = "GameStartWindow/";
         GameObject levels = TestGame.Obj("Levels", null, w + "LevelNum", w + "startBtn", w + "Ranking/rankBtn/friendBtn/preImg",
@@ -192,12 +185,6 @@ public class ScreenTests
         Add<tk2dTextMesh>(about, "txt");
         about.AddComponent<AboutUI>();
         TestGame.Obj("Service").AddComponent<ServiceUI>();
-        GameObject sound = TestGame.Obj("Sound Buttons");
-        sound.AddComponent<FXToggle>();
-        foreach (soundButtonType type in Enum.GetValues(typeof(soundButtonType)))
-        {
-            TestGame.Obj(type.ToString(), sound.transform).AddComponent<FXTracker>().IamA = type;
-        }
         Player.RunFrames(2);
     }
 
@@ -273,6 +260,7 @@ public class ScreenTests
         Menu();
         int hammers = JMFUtils.propDataMgr.GetPropNumFromID(5);
         JMFUtils.signInMgr.OpenSign();
+        Settle();
         Transform days = GameObject.Find("SignPanel").transform.Find("BtnLst");
         Transform day0 = days.Find("OneSign0");
         Assert.True(day0.GetComponent<BoxCollider>().enabled);
@@ -320,11 +308,14 @@ public class ScreenTests
         }
         int gold = Me.Gold;
         sign.OpenSign();
+        Settle();
         Transform day6 = GameObject.Find("SignPanel").transform.Find("BtnLst/OneSign6");
         day6.GetComponent<OneDaySignEvent>().OnClickSign();
-        TestGame.Run(() => sign.GetSignNum() == 7 && JMFUtils.UserMgr.goldCoin == Me.Gold);
+        int award = sign.GetSignData(6).awardLst[0].num;
+        TestGame.Run(() => JMFUtils.UserMgr.goldCoin == gold + award);
+        Assert.Equal(7, sign.GetSignNum());
         Assert.Equal(7, Me.SignInNum);
-        Assert.Equal(gold + sign.GetSignData(6).awardLst[0].num, Me.Gold);
+        Assert.Equal(gold + award, Me.Gold);
         Assert.Equal(Me.Gold.ToString(), Text(GameObject.Find("Top").transform, "goldCoin/txtnum"));
     }
 
@@ -404,7 +395,7 @@ public class ScreenTests
         Assert.DoesNotContain(uid, bob.Friends);
 
         friends.CountryBtnDown();
-        TestGame.Run(() => Row(list, "nametext", zed.Name) != null);
+        TestGame.Run(() => friends.CountryInfoLst.Count > 0);
         Player.RunFrames(1);
         Row(list, "nametext", zed.Name).Find("bg2").GetComponent<tk2dUIItem>().Click();
         friends.AddFriend();
@@ -428,7 +419,7 @@ public class ScreenTests
 
         // A friend already is not asked again.
         friends.CountryBtnDown();
-        TestGame.Run(() => Row(list, "nametext", bob.Name) != null);
+        TestGame.Run(() => friends.CountryInfoLst.Count > 0);
         Player.RunFrames(1);
         Row(list, "nametext", bob.Name).Find("bg2").GetComponent<tk2dUIItem>().Click();
         friends.AddFriend();
@@ -436,7 +427,7 @@ public class ScreenTests
         Assert.Empty(bob.Mails);
 
         friends.FriendBtnDown();
-        TestGame.Run(() => list.childCount == 2);
+        TestGame.Run(() => friends.FriendsInfoLst.Count == 2 && list.childCount == 2);
         friends.DelFriend();
         TestGame.Run(() => list.childCount == 1);
         friends.DelFriend();
@@ -456,15 +447,11 @@ public class ScreenTests
             State.PutMail(Me, "System", "news", "hello", null);
         }
         JMFUtils.UserMgr.vigorNum = 3;
-        Transform dbg = GameObject.Find("RightUI").transform.Find("messageBtn/mailNbr");
-        Assert.True(false, string.Join(",", dbg.gameObject.GetComponents<Component>().Select(c => c.GetType().Name)) + " " + dbg.name + " " + GameObject.Find("RightUI").GetInstanceID());
-        Assert.Same(GameObject.Find("Top").GetComponent<UserDataUI>(), JMFUtils.userUI);
-        JMFUtils.userUI.setMessageTips(2);
         MessageControlUI messages = JMFUtils.messageControlUI;
         messages.SwitchMessageRank();
         Transform list = GameObject.Find("MessageLst").transform;
         Transform badge = GameObject.Find("RightUI").transform.Find("messageBtn/mailNbr");
-        Assert.True(Player.RunUntil(() => list.childCount == 3, 3000), string.Join("\n", Debug.Errors.Concat(Debug.Logs.TakeLast(15))));
+        TestGame.Run(() => list.childCount == 3);
         Assert.Equal("storeNum03", badge.GetComponent<tk2dSprite>().CurrentSprite.name);
         Assert.Equal(zed.Name, Text(Row(list, "MessageText", "好友申请"), "nametext"));
 
@@ -513,6 +500,16 @@ public class ScreenTests
         Assert.Equal(sent, Sent(8502));
     }
 
+    static void SoundButtons()
+    {
+        GameObject sound = TestGame.Obj("Sound Buttons");
+        sound.AddComponent<FXToggle>();
+        foreach (soundButtonType type in Enum.GetValues(typeof(soundButtonType)))
+        {
+            TestGame.Obj(type.ToString(), sound.transform).AddComponent<FXTracker>().IamA = type;
+        }
+    }
+
     [Fact]
     public void SettingsAndSoundTogglesAreSavedAndQuittingThroughThePromptSaves()
     {
@@ -524,12 +521,14 @@ public class ScreenTests
         LowerLeftBtn lower = panel.Find("LowerLeft").GetComponent<LowerLeftBtn>();
         lower.switchSound();
         lower.switchMusic();
+        lower.switchTip();
         Assert.False(JMFUtils.audioScript.enableSoundFX);
         Assert.False(JMFUtils.audioScript.bgPlaying);
         panel.Find("nameLabel/nickname/TextInput").GetComponent<tk2dUITextInput>().Text = "Neo";
         buttons.SettingPanelClose();
         TestGame.Run(() => !panel.gameObject.activeSelf);
         Assert.Equal("Neo", JMFUtils.UserMgr.name);
+        Assert.False(SettingDataManager.GetInstance().GetSettingData().tipstate);
 
         JMFUtils.settingUI.aboutClick();
         JMFUtils.aboutUI.updateabout("v1.0");
@@ -538,7 +537,10 @@ public class ScreenTests
         JMFUtils.settingUI.moregameClick();
         Assert.NotNull(GameObject.Find("Service"));
 
-        // The sound buttons show the one that switches the current state; FX_ON turns sound back on.
+        // In a level the sound buttons show the one that switches the current state; FX_ON turns sound back on.
+        TestGame.Scenes["4"] = SoundButtons;
+        JMFUtils.LeveDataMgr.LoadScene("4");
+        Player.RunFrames(2);
         Transform fx = GameObject.Find("Sound Buttons").transform;
         Assert.True(Shown(fx, "FX_ON"));
         Assert.False(Shown(fx, "FX_OFF"));
@@ -548,8 +550,6 @@ public class ScreenTests
         Assert.True(Shown(fx, "FX_OFF"));
         Assert.False(Shown(fx, "FX_ON"));
 
-        buttons.SettingClick();
-        lower.switchTip();
         JMFUtils.gameTip += JMFUtils.LeveDataMgr.sureQuit;
         JMFUtils.gameTip(true);
         Assert.True(Application.HasQuit);
@@ -559,7 +559,6 @@ public class ScreenTests
         SettingInfo saved = SettingDataManager.GetInstance().GetSettingData();
         Assert.True(saved.soundstate);
         Assert.False(saved.musicstate);
-        Assert.False(saved.tipstate);
         Assert.False(JMFUtils.audioScript.enableBGM);
         Assert.Equal("Neo", JMFUtils.UserMgr.name);
     }
