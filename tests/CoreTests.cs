@@ -87,6 +87,7 @@ public class CoreTests
         JMFUtils.isPooling = false;
         JMFUtils.LeveDataMgr = new LevelDataManager();
         JMFUtils.LoadData = new AssetsDataLoad();
+        JMFUtils.lsMgr = new LevelStatManager();
         JMFUtils.UserMgr = new UserBaseDataManager();
         JMFUtils.UserMgr.InitSaveData(null, "");
         GameObject boot = new GameObject("Boot");
