@@ -107,7 +107,6 @@ public class ScreenTests
         UserDataUI userUI = GameObject.Find("UserUI").GetComponent<UserDataUI>();
         userUI.timeGapVigor = 600;
         userUI.maxVigorNum = 5;
-        GameObject.Find("RightUI").transform.Find("messageBtn/mailNbr").gameObject.AddComponent<tk2dSprite>(); // TEMP until TestGame.UserUI has it
 
         string w = "GameStartWindow/";
         GameObject levels = TestGame.Obj("Levels", null, w + "LevelNum", w + "startBtn", w + "Ranking/rankBtn/friendBtn/preImg",

@@ -15,7 +15,7 @@ public class StartupTests
         Assert.Equal(3, JMFUtils.LeveDataMgr.GetLevelInfoFromID(2).canbuyItemLst.Count);
         Assert.Equal("2", JMFUtils.LeveDataMgr.GetConditionFromID("2").levelID);
         Assert.Equal(111, JMFUtils.shopDataMgr.GetShopInfoFromID(111).id);
-        Assert.Equal(7, JMFUtils.signInMgr.GetSignData(7).id);
+        Assert.Equal("4", JMFUtils.signInMgr.GetSignData(6).type);
         // No save yet: the local user "999999" with a new profile.
         Assert.Equal("999999", JMFUtils.loginMgr.preUserId);
         Assert.Equal(1, JMFUtils.UserMgr.curLevelId);

@@ -101,7 +101,7 @@ public static class TestGame
     /// <summary>The profile bar every menu and level scene holds (gold, silver, lives, stars, mail badge).</summary>
     public static UserDataUI UserUI()
     {
-        Obj("RightUI", null, "messageBtn/mailNbr");
+        Add<tk2dSprite>(Obj("RightUI", null, "messageBtn/mailNbr"), "messageBtn/mailNbr");
         Add<tk2dTextMesh>(Obj("Left", null, "Star/LvTxt"), "Star/LvTxt");
         GameObject top = Obj("Top", null, "goldCoin/txtnum", "silverCoin/txtnum", "Lives/LvTxt", "Lives/txtCountDownTime");
         Add<tk2dTextMesh>(top, "goldCoin/txtnum", "silverCoin/txtnum", "Lives/LvTxt", "Lives/txtCountDownTime");

@@ -45,11 +45,11 @@ namespace GameServer
                 TcpClient client;
                 try { client = await listener.AcceptTcpClientAsync(); }
                 catch (Exception e) when (e is ObjectDisposedException || e is SocketException) { return; }
-                _ = Task.Run(() => Serve(client));
+                _ = Serve(client);
             }
         }
 
-        void Serve(TcpClient client)
+        async Task Serve(TcpClient client)
         {
             using (client)
             using (var stream = client.GetStream())
@@ -59,7 +59,7 @@ namespace GameServer
                 int headEnd = -1, length = 0;
                 while (headEnd < 0 || buffer.Length < headEnd + length)
                 {
-                    int n = stream.Read(chunk, 0, chunk.Length);
+                    int n = await stream.ReadAsync(chunk, 0, chunk.Length);
                     if (n == 0) return;
                     buffer.Write(chunk, 0, n);
                     if (headEnd >= 0) continue;
@@ -79,8 +79,8 @@ namespace GameServer
                 byte[] data = Codec.Encode(reply.Status, msgId, reply.Description, actionId, reply.Body);
                 byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/octet-stream\r\nContent-Length: "
                     + data.Length + "\r\nConnection: close\r\n\r\n");
-                stream.Write(head);
-                stream.Write(data);
+                await stream.WriteAsync(head);
+                await stream.WriteAsync(data);
             }
         }
     }

@@ -52,7 +52,7 @@ namespace UnityEngine
             {
                 if (done()) return true;
                 Frame();
-                if (pendingRequests > 0) Thread.Sleep(1);
+                if (pendingRequests > 0) Thread.Sleep((int)(Time.deltaTime * 1000));
             }
             return done();
         }
