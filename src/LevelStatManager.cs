@@ -127,7 +127,7 @@ public class LevelStatManager {
 
 		// updateFlag 0 means accepted; the returned stage number is the key to drop, so it must
 		// match the stored stageNum string.
-		if (actionResult != null && actionResult.Get<int>("updateFlag") == 0)
+		if (actionResult.Get<int>("updateFlag") == 0)
 		{
 			string gamekey =  actionResult.Get<int>("stageNum").ToString();
 			statInfoDic[gamekey].sycflag = 1;
