@@ -14,6 +14,9 @@ public class LoginTests
     public void FirstTouristRunRegistersLogsInMakesARoleAndEntersTheMenu()
     {
         TestGame.Boot();
+        Player.Frame();
+        Assert.False(GameObject.Find("Login1"));
+        Assert.Equal("fish_login03", GameObject.Find("Login2").transform.Find("Login").GetComponent<tk2dSprite>().CurrentSprite.name);
         string uid = TestGame.Login();
 
         Assert.True(Account(uid).HasRole);

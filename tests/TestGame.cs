@@ -49,6 +49,12 @@ public static class TestGame
             Action place;
             if (Scenes.TryGetValue(name, out place)) place();
         };
+        Scenes["GameLoad"] = () =>
+        {
+            Obj("Login1");
+            Add<tk2dSprite>(Obj("Login2", null, "Login"), "Login");
+            new GameObject("StartMain").AddComponent<GameStartMainUI>();
+        };
         Scenes["0 - main menu"] = () => UserUI();
         GameObject entry = new GameObject("AssetsDataLoad");
         entry.AddComponent<AssetsDataLoad>();
