@@ -5,7 +5,7 @@ using UnityEngine;
 
 public enum LeanTweenType
 {
-	notUsed, linear, easeInCubic, easeOutCubic, easeInOutQuad, easeOutCirc, easeInBack, easeOutBack, easeOutBounce, easeOutElastic
+	linear, easeInCubic, easeOutCubic, easeInOutQuad, easeOutCirc, easeInBack, easeOutBack, easeOutBounce, easeOutElastic
 }
 
 public class LTDescr

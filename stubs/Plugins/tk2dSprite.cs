@@ -12,7 +12,6 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 
 public class tk2dBaseSprite : MonoBehaviour
 {
-	public tk2dSpriteCollectionData Collection;
 	public Color color = Color.white;
 	[SerializeField] string spriteName;
 

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public string Target, Method;
         public object[] Args;
-        public override string ToString() { return Target + "." + Method + "(" + string.Join(", ", Args) + ")"; }
     }
 
     public class AndroidJavaObject : IDisposable
@@ -17,23 +16,20 @@ namespace UnityEngine
         public static readonly List<AndroidCall> Calls = new List<AndroidCall>();
         internal readonly string target;
 
-        internal AndroidJavaObject(string target, bool _) { this.target = target; }
-        public AndroidJavaObject(string className, params object[] args) { target = className; Record("<init>", args); }
+        internal AndroidJavaObject(string target) { this.target = target; }
 
         void Record(string method, object[] args) { lock (Calls) Calls.Add(new AndroidCall { Target = target, Method = method, Args = args ?? new object[0] }); }
         public void Call(string methodName, params object[] args) { Record(methodName, args); }
         public T Call<T>(string methodName, params object[] args) { Record(methodName, args); return default(T); }
-        public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
-        public T CallStatic<T>(string methodName, params object[] args) { Record(methodName, args); return default(T); }
         public T GetStatic<T>(string fieldName)
         {
-            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(target + "." + fieldName, true) : default(T);
+            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(target + "." + fieldName) : default(T);
         }
         public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className, true) { }
+        public AndroidJavaClass(string className) : base(className) { }
     }
 }

@@ -8,8 +8,8 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application
     {
@@ -64,7 +64,7 @@ namespace UnityEngine
     public static class Time
     {
         internal static double now;
-        public static float deltaTime { get; set; } = 0.02f;
+        public static float deltaTime { get; } = 0.02f;
         public static float time { get { return (float)now; } }
         public static float realtimeSinceStartup { get { return (float)now; } }
         public static int frameCount { get; private set; }
@@ -77,10 +77,9 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 640;
-        public static int height { get; private set; } = 960;
+        public static int width { get; } = 640;
+        public static int height { get; } = 960;
         public static int sleepTimeout = SleepTimeout.SystemSetting;
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
     }
 
     public static class SystemInfo
@@ -101,8 +100,6 @@ namespace UnityEngine
         /// <summary>Every line logged, warnings and errors prefixed; Errors holds the errors and exceptions alone.</summary>
         public static readonly List<string> Logs = new List<string>();
         public static readonly List<string> Errors = new List<string>();
-        /// <summary>Set to false to keep the console quiet (the lists still fill).</summary>
-        public static bool ToConsole = true;
 
         static void Write(string line, bool error)
         {
@@ -111,14 +108,11 @@ namespace UnityEngine
                 Logs.Add(line);
                 if (error) Errors.Add(line);
             }
-            if (ToConsole) (error ? Console.Error : Console.Out).WriteLine(line);
+            (error ? Console.Error : Console.Out).WriteLine(line);
         }
         public static void Log(object message) { Write(message == null ? "Null" : message.ToString(), false); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Write("Warning: " + message, false); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Write("Error: " + message, true); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e) { Write("Exception: " + e, true); }
         internal static void Clear() { lock (Logs) { Logs.Clear(); Errors.Clear(); } }
     }

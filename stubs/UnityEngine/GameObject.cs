@@ -4,17 +4,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeFlag = true, keepOnLoad, isAsset;
 
         public string tag = "Untagged";
-        public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -26,10 +22,8 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeFlag; } }
         public bool activeInHierarchy { get { return activeFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         internal bool InScene { get { return !destroyed && !transform.root.gameObject.isAsset; } }
 
         public void SetActive(bool value)
@@ -44,7 +38,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                foreach (var need in new[] { r.m_Type0, r.m_Type1 })
                     if (need != null && GetComponent(need) == null) AddComponent(need);
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
@@ -55,8 +49,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { foreach (var c in components) if (c is T t) return t; return default(T); }
         public Component GetComponent(Type type) { foreach (var c in components) if (type.IsInstanceOfType(c)) return c; return null; }
-        public Component GetComponent(string type) { foreach (var c in components) if (c.GetType().Name == type) return c; return null; }
-        public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in components) if (c is T t) l.Add(t); return l.ToArray(); }
 
         public T GetComponentInChildren<T>()
         {
@@ -102,15 +94,13 @@ namespace UnityEngine
             return null;
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName) { SendMessage(methodName, null); }
+        public void SendMessage(string methodName, object value)
         {
             bool received = false;
             foreach (var c in components.ToArray())
                 if (c is MonoBehaviour mb && Player.Call(mb, methodName, value, true)) received = true;
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!received)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
     }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: Component, Behaviour and MonoBehaviour (coroutines, Invoke).
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -12,19 +11,12 @@ namespace UnityEngine
         public override string name
         {
             get { return gameObjectRef == null ? base.name : gameObjectRef.name; }
-            set { if (gameObjectRef == null) base.name = value; else gameObjectRef.name = value; }
         }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component
@@ -58,22 +50,10 @@ namespace UnityEngine
             }
             return Player.StartRoutine(this, routine);
         }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var r = Player.Invoke(this, methodName, value, value != null, out _) as IEnumerator;
-            return r == null ? null : StartCoroutine(r);
-        }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { Player.StopRoutines(this, routine); }
-        public void StopAllCoroutines() { Player.StopRoutines(this, null); }
+        public void StopAllCoroutines() { Player.StopRoutines(this); }
 
-        public void Invoke(string methodName, float time) { Player.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Player.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Player.invokes.RemoveAll(i => i.owner == this); }
         public void CancelInvoke(string methodName) { Player.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking() { return Player.invokes.Exists(i => i.owner == this); }
-        public bool IsInvoking(string methodName) { return Player.invokes.Exists(i => i.owner == this && i.method == methodName); }
     }
 
     public class YieldInstruction { }
@@ -81,7 +61,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal readonly System.Collections.Generic.Stack<IEnumerator> stack = new System.Collections.Generic.Stack<IEnumerator>();
         internal object wait;
         internal int frame;
@@ -94,12 +73,9 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
-        public bool allowSceneActivation = true;
     }
 }

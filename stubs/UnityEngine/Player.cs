@@ -88,7 +88,6 @@ namespace UnityEngine
                     {
                         asyncLoads.Remove(a);
                         DoLoad(a.level);
-                        a.op.progress = 1f;
                         a.op.isDone = true;
                     }
                 if (pendingLevel != null) { string l = pendingLevel; pendingLevel = null; DoLoad(l); }
@@ -154,7 +153,7 @@ namespace UnityEngine
                     else
                     {
                         if (mb.awoken && mb.enabledFlag) Call(mb, "OnDisable");
-                        StopRoutines(mb, null);
+                        StopRoutines(mb);
                     }
                 }
             foreach (Transform ch in go.transform) if (ch.gameObject.activeFlag) ActiveChanged(ch.gameObject, active);
@@ -192,7 +191,7 @@ namespace UnityEngine
                 Call(mb, "OnDestroy");
             }
             c.destroyed = true;
-            if (c is MonoBehaviour m2) { StopRoutines(m2, null); invokes.RemoveAll(i => i.owner == m2); }
+            if (c is MonoBehaviour m2) { StopRoutines(m2); invokes.RemoveAll(i => i.owner == m2); }
         }
 
         internal static void LoadLevel(string name)
@@ -224,16 +223,16 @@ namespace UnityEngine
         // ---- coroutines and invokes ----
         internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, routine = routine };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
             return co;
         }
 
-        internal static void StopRoutines(MonoBehaviour owner, IEnumerator routine)
+        internal static void StopRoutines(MonoBehaviour owner)
         {
-            foreach (var co in coroutines) if (co.owner == owner && (routine == null || co.routine == routine)) co.done = true;
+            foreach (var co in coroutines) if (co.owner == owner) co.done = true;
         }
 
         static bool Ready(Coroutine co)

@@ -3,9 +3,8 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
-        public float orthographicSize = 5f;
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
+        const float orthographicSize = 5f;
+        static float aspect { get { return (float)Screen.width / Screen.height; } }
 
         /// <summary>The first enabled camera tagged "MainCamera" in the scene, else the first enabled camera.</summary>
         public static Camera main
@@ -31,46 +30,30 @@ namespace UnityEngine
             return new Vector3(c.x + (p.x / Screen.width - 0.5f) * 2f * orthographicSize * aspect,
                 c.y + (p.y / Screen.height - 0.5f) * 2f * orthographicSize, c.z + p.z);
         }
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            Vector3 c = transform.position;
-            return new Vector3(((p.x - c.x) / (2f * orthographicSize * aspect) + 0.5f) * Screen.width,
-                ((p.y - c.y) / (2f * orthographicSize) + 0.5f) * Screen.height, p.z - c.z);
-        }
     }
 
     public class Collider : Component
     {
         public bool enabled = true;
-        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 s = Vector3.Scale(size, transform.lossyScale);
-                return new Bounds(transform.TransformPoint(center), new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
-            }
-        }
-    }
-
-    /// <summary>Renderers draw nothing; bounds are those of a unit quad under the transform.</summary>
-    public class Renderer : Component
-    {
-        public bool enabled = true;
         public Bounds bounds
         {
             get
             {
-                Vector3 s = transform.lossyScale;
-                return new Bounds(transform.position, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), 0f));
+                Vector3 s = Vector3.Scale(size, transform.lossyScale);
+                return new Bounds(transform.position, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
             }
         }
+    }
+
+    /// <summary>Renderers draw nothing.</summary>
+    public class Renderer : Component
+    {
+        public bool enabled = true;
     }
     public class MeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer { public Color color = Color.white; }

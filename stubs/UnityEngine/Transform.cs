@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         Transform parentRef;
@@ -13,14 +11,27 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get { return parentRef; } set { SetParent(value, true); } }
+        public Transform parent
+        {
+            get { return parentRef; }
+            set
+            {
+                if (value == parentRef) return;
+                Vector3 world = position, scale = lossyScale;
+                bool was = gameObject.activeInHierarchy;
+                SetParentRaw(value);
+                position = world;
+                Vector3 ps = value == null ? Vector3.one : value.lossyScale;
+                localScale = new Vector3(ps.x == 0 ? 0 : scale.x / ps.x, ps.y == 0 ? 0 : scale.y / ps.y, ps.z == 0 ? 0 : scale.z / ps.z);
+                if (was != gameObject.activeInHierarchy) Player.ActiveChanged(gameObject, !was);
+            }
+        }
         public Transform root { get { var t = this; while (t.parentRef != null) t = t.parentRef; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
-
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get { return parentRef == null ? localScale : Vector3.Scale(parentRef.lossyScale, localScale); }
         }
@@ -29,32 +40,14 @@ namespace UnityEngine
             get { return parentRef == null ? localPosition : parentRef.TransformPoint(localPosition); }
             set { localPosition = parentRef == null ? value : parentRef.InverseTransformPoint(value); }
         }
-        public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 s = lossyScale, d = p - position;
             return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
         }
 
         public void Translate(Vector3 translation) { position += translation; }
-        public void Translate(Vector3 translation, Space relativeTo) { position += translation; }
-        public void Translate(float x, float y, float z) { position += new Vector3(x, y, z); }
-
-        public void SetParent(Transform p) { SetParent(p, true); }
-        public void SetParent(Transform p, bool worldPositionStays)
-        {
-            if (p == parentRef) return;
-            Vector3 world = position, scale = lossyScale;
-            bool was = gameObject.activeInHierarchy;
-            SetParentRaw(p);
-            if (worldPositionStays)
-            {
-                position = world;
-                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                localScale = new Vector3(ps.x == 0 ? 0 : scale.x / ps.x, ps.y == 0 ? 0 : scale.y / ps.y, ps.z == 0 ? 0 : scale.z / ps.z);
-            }
-            if (was != gameObject.activeInHierarchy) Player.ActiveChanged(gameObject, !was);
-        }
         internal void SetParentRaw(Transform p)
         {
             if (parentRef != null) parentRef.children.Remove(this);
