@@ -160,6 +160,12 @@ public class CoreTests
 
     static string[] Base = { "01201", "12012", "20120", "01201", "12012" };
 
+    // No server here: the level end's stats upload gets a null reply, on which the game's callback fails.
+    static void OnlyTheOfflineStatsUploadFailed()
+    {
+        Assert.All(Debug.Errors, e => Assert.Contains("LevelStatManager.statCallback", e));
+    }
+
     [Fact]
     public void LevelIsWonByClicks()
     {
@@ -183,7 +189,7 @@ public class CoreTests
         Assert.Equal(2, JMFUtils.UserMgr.curLevelId);
         Cell(0, 0).Click();
         Assert.Equal(3, wc.moveNum);
-        Assert.Empty(Debug.Errors);
+        OnlyTheOfflineStatsUploadFailed();
     }
 
     [Fact]
@@ -201,7 +207,7 @@ public class CoreTests
         Assert.True(fail.activeSelf);
         Assert.Equal("还有" + (500 - wc.gotTypes[0]) + "个精灵没有收集", fail.transform.FindChild("tipTXT").GetComponent<tk2dTextMesh>().text);
         Assert.Null(JMFUtils.LeveDataMgr.GetScoreInfoFromId(1));
-        Assert.Empty(Debug.Errors);
+        OnlyTheOfflineStatsUploadFailed();
     }
 
     [Fact]

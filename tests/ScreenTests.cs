@@ -380,6 +380,7 @@ public class ScreenTests
         friends.SwitchFriendRank();
         Transform list = GameObject.Find("FriendLst").transform;
         TestGame.Run(() => list.childCount == 2);
+        Player.Frame();
         Transform bobRow = Row(list, "nametext", bob.Name);
         Assert.NotNull(Row(list, "nametext", "我"));
         bobRow.Find("btn").GetComponent<FriendEvent>().MessageClick();
