@@ -1,3 +1,4 @@
+using static TestGame;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,13 +33,6 @@ public class CoreTests
         return go;
     }
 
-    static T Def<T>(GameObject go, string skin, int n) where T : MonoBehaviour
-    {
-        T d = go.AddComponent<T>();
-        GameObject[] skins = Enumerable.Range(0, n).Select(i => Prefab(skin + i)).ToArray();
-        if (d is PieceDefinition pd) pd.skin = skins; else (d as PanelDefinition).skin = skins;
-        return d;
-    }
 
     void BuildLevel()
     {

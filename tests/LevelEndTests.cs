@@ -1,3 +1,4 @@
+using static TestGame;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,18 +24,6 @@ public class LevelEndTests
         w.allowedMoves = 1;
     };
 
-    // Children by path; a path ending in '#' gets a text mesh.
-    static GameObject Kids(GameObject go, params string[] paths)
-    {
-        foreach (string spec in paths)
-        {
-            Transform at = go.transform;
-            foreach (string part in spec.TrimEnd('#').Split('/'))
-                at = at.Find(part) ?? TestGame.Obj(part, at).transform;
-            if (spec.EndsWith("#")) at.gameObject.AddComponent<tk2dTextMesh>();
-        }
-        return go;
-    }
 
     // A tk2d button that sends its click to the root, as the windows' buttons are wired.
     static void Button(GameObject root, string path, string method)
@@ -46,13 +35,6 @@ public class LevelEndTests
 
     static void Click(GameObject root, string path) { root.transform.Find(path).GetComponent<tk2dUIItem>().Click(); }
 
-    static T Def<T>(GameObject go, string skin, int n) where T : MonoBehaviour
-    {
-        T d = go.AddComponent<T>();
-        GameObject[] skins = Enumerable.Range(0, n).Select(i => Player.CreatePrefab(skin + i)).ToArray();
-        if (d is PieceDefinition pd) pd.skin = skins; else (d as PanelDefinition).skin = skins;
-        return d;
-    }
 
     GameServer.State.Account Account { get { return TestGame.Server.State.Accounts[uid]; } }
 

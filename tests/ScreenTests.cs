@@ -1,3 +1,4 @@
+using static TestGame;
 using System;
 using System.IO;
 using System.Linq;
@@ -13,18 +14,6 @@ public class ScreenTests
     string uid;
     GameServer.State.Account Me { get { return State.Accounts[uid]; } }
 
-    static GameObject Kids(GameObject go, params string[] paths)
-    {
-        foreach (string path in paths)
-        {
-            Transform at = go.transform;
-            foreach (string part in path.Split('/'))
-            {
-                at = at.Find(part) ?? TestGame.Obj(part, at).transform;
-            }
-        }
-        return go;
-    }
 
     static T Add<T>(GameObject go, string path = null) where T : Component
     {

@@ -1,3 +1,4 @@
+using static TestGame;
 using System;
 using System.Reflection;
 using System.Threading;
@@ -11,19 +12,6 @@ public class ShopTests
     string uid;
     GameObject shopping;
 
-    // Children by path; a path ending in '#' gets a text mesh, in '*' a sprite.
-    static GameObject Kids(GameObject go, params string[] paths)
-    {
-        foreach (string spec in paths)
-        {
-            Transform at = go.transform;
-            foreach (string part in spec.TrimEnd('#', '*').Split('/'))
-                at = at.Find(part) ?? TestGame.Obj(part, at).transform;
-            if (spec.EndsWith("#")) at.gameObject.AddComponent<tk2dTextMesh>();
-            if (spec.EndsWith("*")) at.gameObject.AddComponent<tk2dSprite>();
-        }
-        return go;
-    }
 
     static GameObject Prefab(string name, params string[] paths) { return Kids(Player.CreatePrefab(name), paths); }
     static GameObject Scene(string name, params string[] paths) { return Kids(TestGame.Obj(name), paths); }

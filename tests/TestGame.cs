@@ -114,4 +114,30 @@ public static class TestGame
         Add<ShopEvent2>(top, "Lives");
         return new GameObject("UserUI").AddComponent<UserDataUI>();
     }
+
+    /// <summary>Children of go by path; a path ending in '#' gets a text mesh, in '*' a sprite.</summary>
+    public static GameObject Kids(GameObject go, params string[] paths)
+    {
+        foreach (string spec in paths)
+        {
+            Transform at = go.transform;
+            foreach (string part in spec.TrimEnd('#', '*').Split('/'))
+            {
+                at = at.Find(part) ?? Obj(part, at).transform;
+            }
+            if (spec.EndsWith("#")) at.gameObject.AddComponent<tk2dTextMesh>();
+            if (spec.EndsWith("*")) at.gameObject.AddComponent<tk2dSprite>();
+        }
+        return go;
+    }
+
+    /// <summary>A piece or panel definition on go with n blank skins.</summary>
+    public static T Def<T>(GameObject go, string skin, int n) where T : MonoBehaviour
+    {
+        T d = go.AddComponent<T>();
+        GameObject[] skins = new GameObject[n];
+        for (int i = 0; i < n; i++) skins[i] = Player.CreatePrefab(skin + i);
+        if (d is PieceDefinition pd) pd.skin = skins; else (d as PanelDefinition).skin = skins;
+        return d;
+    }
 }
