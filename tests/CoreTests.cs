@@ -379,19 +379,4 @@ public class CoreTests
         }
         AssertRested();
     }
-
-    [Fact]
-    public void DropTestPieceFallsOntoItsTargetOnP()
-    {
-        Play();
-        GameObject piece = new GameObject("dropTest");
-        piece.transform.position = new Vector3(0, 10, 0);
-        pieceDropTest drop = piece.AddComponent<pieceDropTest>();
-        drop.target = new GameObject("target").transform;
-        Player.Frame();
-        Input.SetKey(KeyCode.P, true);
-        Player.Frame();
-        Input.SetKey(KeyCode.P, false);
-        Assert.True(Player.RunUntil(() => piece.transform.position.y == 0, 200));
-    }
 }

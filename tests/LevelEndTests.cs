@@ -2,8 +2,6 @@ using static TestGame;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -129,28 +127,16 @@ public class LevelEndTests
         throw new Exception("no move on the board");
     }
 
-    // The platform's reply to LTSDK.pay, as the activity would send it to the SDK's callback.
-    static void Platform(string msg)
-    {
-        typeof(LTSDK).GetMethod("LTpayonSuccess", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(LTSDK.Instance, new object[] { msg });
-    }
-
-    static bool OrderKnown(string id)
-    {
-        lock (TestGame.Server.State) return TestGame.Server.State.Orders.ContainsKey(id);
-    }
-
     // Buys the pass on the tip; orders are numbered by the second, so each starts in a second of its own.
     string BuyPass(GameObject tip)
     {
-        ShopDataManager.inpurchase = false;
-        while (OrderKnown(DateTime.Now.ToString("MMddHHmmss"))) Thread.Sleep(100);
+        TestGame.NewOrderSecond();
         Click(tip, "passBtn");
         AndroidCall pay;
         lock (AndroidJavaObject.Calls) pay = AndroidJavaObject.Calls.FindLast(c => c.Method == "pay");
         Assert.Equal("108", pay.Args[2]);
         string order = (string)pay.Args[3];
-        TestGame.Run(() => OrderKnown(order));
+        TestGame.Run(() => TestGame.OrderKnown(order));
         return order;
     }
 
@@ -238,7 +224,7 @@ public class LevelEndTests
         // The platform never answers by itself; its success on an order the server has not seen paid is refused.
         string order = BuyPass(tip);
         Player.RunFrames(100);
-        Platform("0|108|" + order);
+        TestGame.Platform("LTpayonSuccess", "0|108|" + order);
         TestGame.Run(() => Debug.Logs.Contains("购买失败"));
         Player.RunFrames(100);
         Assert.Equal(GameState.GameOvering, GameStateManager.curGameState);
@@ -247,7 +233,7 @@ public class LevelEndTests
 
         order = BuyPass(tip);
         Assert.True(TestGame.Server.MarkOrderPaid(order));
-        Platform("0|108|" + order);
+        TestGame.Platform("LTpayonSuccess", "0|108|" + order);
         TestGame.Run(() => Shown("WinWindow") && Plays().Count == 1);
         Assert.Equal(new[] { "1", "3" }, new[] { Plays()[0]["winFlag"], Plays()[0]["starNum"] });
         Assert.Equal(3, JMFUtils.LeveDataMgr.GetScoreInfoFromId(1).starNum);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 using Account = GameServer.State.Account;
@@ -10,13 +9,6 @@ using Account = GameServer.State.Account;
 // and the platform's reply goes, as UnitySendMessage sends it, to the GameObject that holds the wrapper.
 public class SdkTests
 {
-    static GameObject Sdk(string wrapper)
-    {
-        GameObject go = new GameObject(wrapper, typeof(LTSDK).Assembly.GetType(wrapper));
-        UnityEngine.Object.DontDestroyOnLoad(go);
-        return go;
-    }
-
     static AndroidCall Last() { lock (AndroidJavaObject.Calls) return AndroidJavaObject.Calls.Last(); }
 
     static void Asked(params object[] methodAndArgs)
@@ -28,7 +20,6 @@ public class SdkTests
 
     static Account ByPassport(string pid) { lock (TestGame.Server.State) return TestGame.Server.State.ByPassport(pid); }
     static int ServerGold(string uid) { lock (TestGame.Server.State) return TestGame.Server.State.Accounts[uid].Gold; }
-    static bool OrderKnown(string id) { lock (TestGame.Server.State) return TestGame.Server.State.Orders.ContainsKey(id); }
     static bool InMenu() { return Application.loadedLevelName == JMFUtils.LeveDataMgr.menuLevelName; }
 
     static CommonTip Tip()
@@ -61,11 +52,10 @@ public class SdkTests
     /// </summary>
     static string Order(bool matching)
     {
-        ShopDataManager.inpurchase = false;
-        while (matching && OrderKnown(DateTime.Now.ToString("MMddHHmmss"))) Thread.Sleep(100);
+        if (matching) TestGame.NewOrderSecond(); else ShopDataManager.inpurchase = false;
         JMFUtils.shopDataMgr.BuyItem(100);
         string order = (string)Last().Args[3];
-        if (matching) TestGame.Run(() => OrderKnown(order));
+        if (matching) TestGame.Run(() => TestGame.OrderKnown(order));
         return order;
     }
 
@@ -93,7 +83,7 @@ public class SdkTests
     {
         var w = Pays[wrapper];
         string uid = Menu();
-        GameObject sdk = Sdk(wrapper);
+        GameObject sdk = TestGame.Sdk(wrapper);
 
         string order = Order(true);
         w.Pay(order);
@@ -118,7 +108,7 @@ public class SdkTests
     public void WithoutAQQLoginThe360SignInOnlyFetchesTheIdThatItsPaymentsCarry()
     {
         string uid = Menu();
-        GameObject sdk = Sdk("QHSDK");
+        GameObject sdk = TestGame.Sdk("QHSDK");
         sdk.SendMessage("QHLoginFailed", "cancelled");
         Assert.Equal("您的360账户登录失败！", TipText());
         Tip().BgClick();
@@ -151,7 +141,7 @@ public class SdkTests
     public void A360LoginMakesTheRoleTheFirstTimeAndDownloadsTheAccountTheNextRun()
     {
         TestGame.Boot();
-        GameObject sdk = Sdk("QHSDK");
+        GameObject sdk = TestGame.Sdk("QHSDK");
         JMFUtils.loginMgr.QQLogin();
         Asked("doSdkLogin", false);
         string qihoo = "q" + Guid.NewGuid().ToString("N");
@@ -168,7 +158,7 @@ public class SdkTests
         lock (TestGame.Server.State) a.Gold = 300;
         Application.Quit();
         TestGame.Restart();
-        sdk = Sdk("QHSDK");
+        sdk = TestGame.Sdk("QHSDK");
         JMFUtils.loginMgr.reLogin();
         Asked("doSdkLogin", false);
         sdk.SendMessage("QHLoginSuccess", qihoo);
@@ -184,7 +174,7 @@ public class SdkTests
         string id = "u" + Guid.NewGuid().ToString("N");
         string msg = "{\"username\":\"Lee\",\"uid\":\"" + id + "\",\"channelid\":\"7\",\"productcode\":\"p\",\"token\":\"t\","
             + "\"channeluid\":\"c\",\"customparams\":\"2048\",\"channellabel\":\"store\"}";
-        Sdk("LJSDK").SendMessage("onLoginSuccess", msg);
+        TestGame.Sdk("LJSDK").SendMessage("onLoginSuccess", msg);
         TestGame.Run(InMenu);
         Account a = ByPassport("7_" + id);
         Assert.True(a.HasRole);
@@ -195,7 +185,7 @@ public class SdkTests
         JMFUtils.UserMgr.goldCoin = 77;
         Application.Quit();
         TestGame.Restart();
-        Sdk("LJSDK").SendMessage("onLoginSuccess", msg);
+        TestGame.Sdk("LJSDK").SendMessage("onLoginSuccess", msg);
         TestGame.Run(() => ServerGold(a.UserId) == 77 && InMenu());
         Assert.Equal(a.UserId, JMFUtils.ahiveMgr.curUserId);
         Assert.Empty(Debug.Errors);
@@ -207,7 +197,7 @@ public class SdkTests
     public void AFailedPlatformLoginGoesToTheStartSceneOrAfterAnEarlierOneOfflineIntoTheMenu(string wrapper, string msg)
     {
         TestGame.Boot();
-        GameObject sdk = Sdk(wrapper);
+        GameObject sdk = TestGame.Sdk(wrapper);
         sdk.SendMessage("onLoginFailed", msg);
         Assert.Equal("StartGame", Application.loadedLevelName);
 
@@ -228,7 +218,7 @@ public class SdkTests
         TestGame.Boot();
         string uid = TestGame.Login();
         string session = JMFUtils.loginMgr.SessionId;
-        Sdk(wrapper).SendMessage(callback, "");
+        TestGame.Sdk(wrapper).SendMessage(callback, "");
         TestGame.Run(() => JMFUtils.loginMgr.SessionId != session);
         lock (TestGame.Server.State) Assert.Equal(uid, TestGame.Server.State.Sessions[JMFUtils.loginMgr.SessionId]);
     }
@@ -237,7 +227,7 @@ public class SdkTests
     public void ThePlatformsExitDialogGoesBackToTheMenuOnCancelAndQuitsOnSure()
     {
         Menu();
-        GameObject sdk = Sdk("weiyunSDK");
+        GameObject sdk = TestGame.Sdk("weiyunSDK");
         JMFUtils.LeveDataMgr.LoadScene("SceneLoad");
         weiyunSDK.Instance.Exit();
         Asked("exit");
@@ -261,7 +251,7 @@ public class SdkTests
         GameObject about = TestGame.Obj("about", null, "txt");
         tk2dTextMesh txt = about.transform.Find("txt").gameObject.AddComponent<tk2dTextMesh>();
         about.AddComponent<AboutUI>();
-        GameObject sdk = Sdk("weiyunSDK");
+        GameObject sdk = TestGame.Sdk("weiyunSDK");
         weiyunSDK.Instance.sendstatment();
         Asked("sendstatment");
         sdk.SendMessage("getstatment", "version 2, by the platform");

@@ -1,7 +1,5 @@
 using static TestGame;
 using System;
-using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -86,27 +84,9 @@ public class ShopTests
         Player.RunFrames(1);
     }
 
-    // The platform's reply to LTSDK.pay, as the activity would send it to the SDK's callback.
-    static void Platform(string method, string msg)
-    {
-        typeof(LTSDK).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(LTSDK.Instance, new object[] { msg });
-    }
-
     static AndroidCall LastPay()
     {
         lock (AndroidJavaObject.Calls) return AndroidJavaObject.Calls.FindLast(c => c.Method == "pay");
-    }
-
-    static bool OrderKnown(string id)
-    {
-        lock (TestGame.Server.State) return TestGame.Server.State.Orders.ContainsKey(id);
-    }
-
-    // Orders are numbered by the second (MMddHHmmss): start a new one in a second no earlier order used.
-    static void NewOrderSecond()
-    {
-        ShopDataManager.inpurchase = false;
-        while (OrderKnown(DateTime.Now.ToString("MMddHHmmss"))) Thread.Sleep(100);
     }
 
     [Fact]
@@ -174,23 +154,23 @@ public class ShopTests
         ShopEvent2 coin = Get<ShopEvent2>(shopping, "ListItems/ListItems2/OneCoin0");
 
         // The platform says it was paid, but the order on the server is not: 8101 PAY is refused.
-        NewOrderSecond();
+        TestGame.NewOrderSecond();
         coin.clickAction();
         AndroidCall pay = LastPay();
         Assert.Equal(new object[] { "100", "100" }, new[] { pay.Args[1], pay.Args[2] });
         string order = (string)pay.Args[3];
-        TestGame.Run(() => OrderKnown(order));
-        Platform("LTpayonSuccess", "0|100|" + order);
+        TestGame.Run(() => TestGame.OrderKnown(order));
+        TestGame.Platform("LTpayonSuccess", "0|100|" + order);
         TestGame.Run(() => Debug.Logs.Contains("购买失败"));
         Assert.Equal(0, ServerGold);
         Assert.Equal(0, JMFUtils.UserMgr.goldCoin);
 
-        NewOrderSecond();
+        TestGame.NewOrderSecond();
         coin.clickAction();
         order = (string)LastPay().Args[3];
-        TestGame.Run(() => OrderKnown(order));
+        TestGame.Run(() => TestGame.OrderKnown(order));
         Assert.True(TestGame.Server.MarkOrderPaid(order));
-        Platform("LTpayonSuccess", "0|100|" + order);
+        TestGame.Platform("LTpayonSuccess", "0|100|" + order);
         TestGame.Run(() => JMFUtils.UserMgr.goldCoin == 100);
         Assert.Equal(100, ServerGold);
         Reload();
@@ -204,12 +184,12 @@ public class ShopTests
         GameObject activity = Scene("Activity", "newbieBtn", "deluxeBtn");
         activity.AddComponent<ActivityGiftBtn>().NewbieGiftBtnClick();
         Player.RunFrames(1);
-        NewOrderSecond();
+        TestGame.NewOrderSecond();
         Clone("giftTip").GetComponent<GiftTip>().BuyBtnClick();
         AndroidCall pay = LastPay();
         Assert.Equal("109", pay.Args[2]);
 
-        Platform("LTpayonFailed", "1|109|" + pay.Args[3]);
+        TestGame.Platform("LTpayonFailed", "1|109|" + pay.Args[3]);
         GameObject tip = Clone("commonTip");
         Assert.Equal("支付失败", Text(tip, "TipsTxt"));
         Assert.False(Get<Transform>(tip, "sureBtn").gameObject.activeSelf);
@@ -225,12 +205,12 @@ public class ShopTests
         ActivityGiftBtn activity = Scene("Activity", "newbieBtn", "deluxeBtn").AddComponent<ActivityGiftBtn>();
         activity.NewbieGiftBtnClick();
         Player.RunFrames(1);
-        NewOrderSecond();
+        TestGame.NewOrderSecond();
         Clone("giftTip").GetComponent<GiftTip>().BuyBtnClick();
         string order = (string)LastPay().Args[3];
-        TestGame.Run(() => OrderKnown(order));
+        TestGame.Run(() => TestGame.OrderKnown(order));
         Assert.True(TestGame.Server.MarkOrderPaid(order));
-        Platform("LTpayonSuccess", "0|109|" + order);
+        TestGame.Platform("LTpayonSuccess", "0|109|" + order);
         TestGame.Run(() => PlayerPrefs.HasKey("NG") && Clone("giftTip") == null && JMFUtils.UserMgr.goldCoin == ServerGold);
         Assert.True(ServerGold > 0);
 

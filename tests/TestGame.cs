@@ -70,6 +70,35 @@ public static class TestGame
         return JMFUtils.loginMgr.curUserID;
     }
 
+    /// <summary>True once the server stand-in holds the order (its 9101 answered).</summary>
+    public static bool OrderKnown(string id)
+    {
+        lock (Server.State) return Server.State.Orders.ContainsKey(id);
+    }
+
+    /// <summary>Orders are numbered by the second (MMddHHmmss): waits for a second no earlier order used.</summary>
+    public static void NewOrderSecond()
+    {
+        ShopDataManager.inpurchase = false;
+        while (OrderKnown(DateTime.Now.ToString("MMddHHmmss"))) System.Threading.Thread.Sleep(100);
+    }
+
+    /// <summary>The GameObject that holds an SDK wrapper, where the platform's replies go.</summary>
+    public static GameObject Sdk(string wrapper)
+    {
+        GameObject go = GameObject.Find(wrapper);
+        if (go != null) return go;
+        go = new GameObject(wrapper, typeof(LTSDK).Assembly.GetType(wrapper));
+        UnityEngine.Object.DontDestroyOnLoad(go);
+        return go;
+    }
+
+    /// <summary>The platform's reply to LTSDK.pay, sent as UnitySendMessage does to the SDK's GameObject.</summary>
+    public static void Platform(string method, string msg)
+    {
+        Sdk("LTSDK").SendMessage(method, msg);
+    }
+
     public static void Run(Func<bool> until, int max = 20000)
     {
         Assert.True(Player.RunUntil(until, max), "the game did not get there");
