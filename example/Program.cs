@@ -32,7 +32,7 @@ static class Program
         entry.AddComponent<AssetsDataLoad>();
         entry.AddComponent<AudioScript>();
         Player.RunUntil(() => Application.loadedLevelName == "GameLoad");
-        Console.WriteLine("[host] tables loaded: " + JMFUtils.shopDataMgr.GetShopData(0).Count + " shop items in the prop tab");
+        Console.WriteLine("[host] tables loaded: " + JMFUtils.shopDataMgr.GetShopData(1).Count + " shop items in the prop tab");
         Console.WriteLine("[host] save opened for user " + JMFUtils.ahiveMgr.curUserId + " (last login: " + JMFUtils.loginMgr.preLoginType + ")");
 
         Player.RunFrames(2);

@@ -46,6 +46,15 @@ public class SignUIControl : MonoBehaviour
         signWindowObj.SetActive(false);
     }
 
+    /// <summary>
+    /// 主界面签到按钮：打开签到界面，今天未签到时向服务器取签到次数
+    /// </summary>
+    public void SignBtnClick()
+    {
+        JMFUtils.audioScript.playSound(PlayFx.BUTTONCLICK);
+        JMFUtils.signInMgr.OpenSign();
+    }
+
     public void CloseBtn()
     {
         JMFUtils.audioScript.playSound(PlayFx.BUTTONCLICK);

@@ -146,7 +146,7 @@ public class ScreenTests
         messages.AddComponent<MessageControlUI>().oneMessage = mail.transform;
 
         GameObject sign = TestGame.Obj("Sign", null, "OutPos", "InPos");
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < 9; i++)
         {
             string day = "SignPanel/BtnLst/OneSign" + i;
             Kids(sign, day + "/FrontPic", day + "/Numtxt", day + "/haveSignPic", day + "/blackPic");
@@ -247,12 +247,15 @@ public class ScreenTests
     {
         Menu();
         int hammers = JMFUtils.propDataMgr.GetPropNumFromID(5);
-        JMFUtils.signInMgr.OpenSign();
+        GameObject.Find("Sign").GetComponent<SignUIControl>().SignBtnClick();
         Settle();
         Transform days = GameObject.Find("SignPanel").transform.Find("BtnLst");
         Transform day0 = days.Find("OneSign0");
         Assert.True(day0.GetComponent<BoxCollider>().enabled);
         Assert.Equal("prop_5", day0.Find("FrontPic").GetComponent<tk2dSlicedSprite>().CurrentSprite.name);
+        // Silver and gold days show their coin and amount.
+        Assert.Equal(new[] { "prop_998", "200", "prop_999", "50" }, new[] { days.Find("OneSign2/FrontPic").GetComponent<tk2dSlicedSprite>().CurrentSprite.name,
+            Text(days, "OneSign2/Numtxt"), days.Find("OneSign6/FrontPic").GetComponent<tk2dSlicedSprite>().CurrentSprite.name, Text(days, "OneSign6/Numtxt") });
         Assert.True(Shown(days, "OneSign1/blackPic"));
 
         day0.GetComponent<OneDaySignEvent>().OnClickSign();
@@ -276,6 +279,37 @@ public class ScreenTests
         Menu();
         SignInManager sign = JMFUtils.signInMgr;
         double today = new TimeSpan(DateTime.Now.Ticks).TotalDays;
+        // Eight days in a row on the server, but the save lost yesterday's claim (its last is two days old): the
+        // sign-in button reads the server's count, so today pays the ninth day, a gold gift, not the first again.
+        sign.InitSign(new SignInfo { SignInCnt = 7, preSignTotalDay = today - 2 });
+        lock (State)
+        {
+            Me.SignInNum = 8;
+            Me.LastSignIn = DateTime.Now.AddDays(-1);
+        }
+        int gold = Me.Gold;
+        SignUIControl signUI = GameObject.Find("Sign").GetComponent<SignUIControl>();
+        signUI.SignBtnClick();
+        Settle();
+        Transform btns = GameObject.Find("SignPanel").transform.Find("BtnLst");
+        btns.Find("OneSign8").GetComponent<OneDaySignEvent>().OnClickSign();
+        int award = sign.GetSignData(8).awardLst[0].num;
+        TestGame.Run(() => JMFUtils.UserMgr.goldCoin == gold + award);
+        Assert.Equal(9, sign.GetSignNum());
+        Assert.Equal(9, Me.SignInNum);
+        Assert.Equal(gold + award, Me.Gold);
+        Assert.Equal(Me.Gold.ToString(), Text(GameObject.Find("Top").transform, "goldCoin/txtnum"));
+
+        // The next day the server starts a new round too: day 0 is paid again.
+        sign.InitSign(new SignInfo { SignInCnt = 9, preSignTotalDay = today - 1 });
+        lock (State) Me.LastSignIn = DateTime.Now.AddDays(-1);
+        signUI.SignBtnClick();
+        Settle();
+        btns.Find("OneSign0").GetComponent<OneDaySignEvent>().OnClickSign();
+        TestGame.Run(() => sign.GetSignNum() == 1);
+        Assert.Equal(1, Me.SignInNum);
+
+        // A loaded save alone: its count goes on from yesterday and starts over after a gap or a full round.
         sign.InitSign(new SignInfo { SignInCnt = 4, preSignTotalDay = today - 1 });
         Assert.Equal(4, sign.GetSignNum());
         Assert.False(sign.todaySign);
@@ -286,25 +320,6 @@ public class ScreenTests
         sign.InitSign(new SignInfo { SignInCnt = 4, preSignTotalDay = today });
         Assert.True(sign.todaySign);
         Assert.Equal(1, sign.SignSts);
-
-        // Six days in a row on the server: today pays the seventh day, a gold gift booked by the server.
-        sign.InitSign(new SignInfo { SignInCnt = 6, preSignTotalDay = today - 1 });
-        lock (State)
-        {
-            Me.SignInNum = 6;
-            Me.LastSignIn = DateTime.Now.AddDays(-1);
-        }
-        int gold = Me.Gold;
-        sign.OpenSign();
-        Settle();
-        Transform day6 = GameObject.Find("SignPanel").transform.Find("BtnLst/OneSign6");
-        day6.GetComponent<OneDaySignEvent>().OnClickSign();
-        int award = sign.GetSignData(6).awardLst[0].num;
-        TestGame.Run(() => JMFUtils.UserMgr.goldCoin == gold + award);
-        Assert.Equal(7, sign.GetSignNum());
-        Assert.Equal(7, Me.SignInNum);
-        Assert.Equal(gold + award, Me.Gold);
-        Assert.Equal(Me.Gold.ToString(), Text(GameObject.Find("Top").transform, "goldCoin/txtnum"));
     }
 
     [Fact]
@@ -332,6 +347,35 @@ public class ScreenTests
         Assert.Equal(0, JMFUtils.propDataMgr.GetPropNumFromID(10));
         Assert.Equal("5", Text(top, "Lives/LvTxt"));
         Assert.Equal(5, Saved("user").GetProperty("vigorNum").GetInt32());
+    }
+
+    [Fact]
+    public void TheOutOfLivesTipFillsTheLivesForTheMoneyItShows()
+    {
+        TestGame.Boot();
+        TestGame.Login();
+        JMFUtils.UserMgr.vigorNum = 0;
+        Screens();
+        JMFUtils.levelUI.levelUIControl.EnterLevelGame();
+        Player.RunFrames(2);
+        Transform tip = GameObject.Find("VigorPushTip(Clone)").transform;
+        Assert.Equal("fish_rmb", tip.Find("fullbuy/coinimg").GetComponent<tk2dSprite>().CurrentSprite.name);
+        Assert.Equal("10", Text(tip, "fullbuy/pricenum"));
+
+        // Orders are numbered by the second: buy in a second no earlier order used; the platform's reply pays it.
+        Func<string, bool> known = id => { lock (State) return State.Orders.ContainsKey(id); };
+        while (known(DateTime.Now.ToString("MMddHHmmss"))) System.Threading.Thread.Sleep(100);
+        tip.GetComponent<VigorPushTip>().FullBuyClick();
+        AndroidCall pay;
+        lock (AndroidJavaObject.Calls) pay = AndroidJavaObject.Calls.FindLast(c => c.Method == "pay");
+        Assert.Equal(new object[] { "104", "104" }, new[] { pay.Args[1], pay.Args[2] });
+        string order = (string)pay.Args[3];
+        TestGame.Run(() => known(order));
+        Assert.True(TestGame.Server.MarkOrderPaid(order));
+        typeof(LTSDK).GetMethod("LTpayonSuccess", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .Invoke(LTSDK.Instance, new object[] { "0|104|" + order });
+        TestGame.Run(() => JMFUtils.UserMgr.vigorNum == 5);
+        Assert.Equal("5", Text(GameObject.Find("Top").transform, "Lives/LvTxt"));
     }
 
     [Fact]
@@ -567,7 +611,7 @@ public class ScreenTests
         JMFUtils.LeveDataMgr.LoadScene("5");
         TestGame.Run(() => JMFUtils.isGuide);
         Transform tip = GameObject.Find("guideTip(Clone)").transform;
-        Assert.Equal(TxTFiles.GetChineseString("10300"), Text(tip, "txt"));
+        Assert.Equal("交换相邻的两个棋子，让三个相同的棋子连成一线就能消除", Text(tip, "txt"));
         Assert.True(Shown(tip, "nextBtn"));
         tip.GetComponent<GuideEvent>().SureClick();
         Assert.Equal(TxTFiles.GetChineseString("10301"), Text(tip, "txt"));

@@ -77,7 +77,7 @@ public class ShopTests
             Add<ShopEvent2>(shopping, row);
             Add<ShopEvent2>(shopping, coin);
         }
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < 9; i++)
         {
             string slot = "ListItems/ListItems1/oneProp" + i;
             Add<ShopEvent2>(Kids(shopping, slot + "/propimg*", slot + "/pricetxt#", slot + "/TextMesh#"), slot);
@@ -118,13 +118,18 @@ public class ShopTests
         GameObject shopBtn = TestGame.Obj("shopBtn");
         shopBtn.AddComponent<OpenShop>().Click();
         TestGame.Run(() => JMFUtils.shopUiControl != null);
-        Assert.Equal("20", Text(shopping, "ListItems/ListItems0/Rowcombo0/pricetxt"));
+        Assert.Equal("60", Text(shopping, "ListItems/ListItems0/Rowcombo0/pricetxt"));
+        Assert.Equal("prop_5", Get<tk2dSprite>(shopping, "ListItems/ListItems0/Rowcombo0/Onecombo0/imgcombo").CurrentSprite.name);
+        Assert.False(Get<Transform>(shopping, "ListItems/ListItems0/Rowcombo0/Onecombo2").gameObject.activeSelf);
         JMFUtils.shopUiControl.ItemBtnClick2();
         Assert.Equal("100金币", Text(shopping, "ListItems/ListItems2/OneCoin0/cointxt"));
         Assert.Null(GameObject.Find("ListItems0"));
-        JMFUtils.shopUiControl.ItemBtnClick0();
+        JMFUtils.shopUiControl.ItemBtnClick1();
+        // The prop tab's nine slots: the eight props in order, then the lives pack.
+        Assert.Equal("能量瓶 X 1", Text(shopping, "ListItems/ListItems1/oneProp7/TextMesh"));
+        Assert.Equal("体力包 X 5", Text(shopping, "ListItems/ListItems1/oneProp8/TextMesh"));
 
-        Get<ShopEvent2>(shopping, "ListItems/ListItems0/Rowcombo0").clickAction();
+        Get<ShopEvent2>(shopping, "ListItems/ListItems1/oneProp0").clickAction();
         GameObject qty = Clone("shopingTip");
         Assert.Equal("魔法棒", Text(qty, "propNameTxt"));
         qty.GetComponent<ShopingTips>().AddNumClick();
@@ -161,6 +166,27 @@ public class ShopTests
         TestGame.Run(() => Clone("backTip") == null);
         Assert.Equal(10, ServerGold);
         Assert.Equal(0, JMFUtils.propDataMgr.GetPropNumFromID(10));
+    }
+
+    [Fact]
+    public void TheSilverCoinButtonSellsTenThousandSilverAUnitForGold()
+    {
+        Menu();
+        Gold(100);
+        GameObject top = GameObject.Find("Top");
+        Add<ShopEvent2>(top, "silverCoin").hackcoin();
+        GameObject qty = Clone("shopingTip");
+        Assert.Equal("x10000", Text(qty, "buyTotalTxt"));
+        qty.GetComponent<ShopingTips>().AddNumClick();
+        Assert.Equal("x20000", Text(qty, "buyTotalTxt"));
+        Assert.Equal("20", Text(qty, "surebtn/coinTxt"));
+        qty.GetComponent<ShopingTips>().SureClick();
+        TestGame.Run(() => JMFUtils.UserMgr.silverCoin == 20000);
+        Assert.Equal(80, ServerGold);
+        Assert.Equal(80, JMFUtils.UserMgr.goldCoin);
+        Assert.Equal("20000", Text(top, "silverCoin/txtnum"));
+        Reload();
+        Assert.Equal(20000, JMFUtils.UserMgr.silverCoin);
     }
 
     [Fact]
@@ -250,7 +276,7 @@ public class ShopTests
         Menu();
         Gold(50);
         ShopEvent item = TestGame.Obj("item").AddComponent<ShopEvent>();
-        item.itemID = 54;
+        item.itemID = 4;
         item.clickAction();
         GameObject tip = Clone("commonTip");
         Assert.Equal("确定要购买吗？", Text(tip, "TipsTxt"));
@@ -354,7 +380,7 @@ public class ShopTests
         Menu();
         Gold(100);
         GameStateManager.SetGameState(GameState.OnGame);
-        JMFUtils.AllGameTipUI.onGameShopUI(54);
+        JMFUtils.AllGameTipUI.onGameShopUI(4);
         GameObject offer = Clone("onGameTip");
         Assert.Equal("锤子", Text(offer, "propNameTxt"));
         Assert.Equal("20", Text(offer, "surebtn/coinTxt"));

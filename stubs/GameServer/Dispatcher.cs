@@ -8,6 +8,8 @@ namespace GameServer
     public class Dispatcher
     {
         public const int SessionLost = 10001, LoginFailed = 10002, BadRequest = 10003;
+        // Sign-in days in a round, as the game's sign-in table holds them (days 0-8).
+        const int SignDays = 9;
         readonly State state;
 
         public Dispatcher(State state) { this.state = state; }
@@ -70,7 +72,7 @@ namespace GameServer
                     break;
                 case 8001:
                     body.Add("NotSignIn", a.LastSignIn.Date == DateTime.Today ? 1 : 0);
-                    body.Add("SignInNum", a.LastSignIn.Date >= DateTime.Today.AddDays(-1) ? a.SignInNum : 0);
+                    body.Add("SignInNum", a.LastSignIn.Date == DateTime.Today ? a.SignInNum : Streak(a));
                     break;
                 case 8002:
                     if (a.LastSignIn.Date == DateTime.Today)
@@ -78,7 +80,7 @@ namespace GameServer
                         body.Add("NotSignIn", 1);
                         break;
                     }
-                    a.SignInNum = (a.LastSignIn.Date == DateTime.Today.AddDays(-1) ? a.SignInNum : 0) + 1;
+                    a.SignInNum = Streak(a) + 1;
                     a.LastSignIn = DateTime.Now;
                     body.Add("NotSignIn", 0);
                     break;
@@ -191,6 +193,9 @@ namespace GameServer
             }
             return (0, "", body);
         }
+
+        // The days in a row today's claim goes on from: none after a gap or after a full round of SignDays.
+        static int Streak(State.Account a) => a.LastSignIn.Date == DateTime.Today.AddDays(-1) && a.SignInNum < SignDays ? a.SignInNum : 0;
 
         State.Account PlatformAccount(string passportId, string source, string name)
         {
