@@ -362,18 +362,15 @@ public class ScreenTests
         Assert.Equal("fish_rmb", tip.Find("fullbuy/coinimg").GetComponent<tk2dSprite>().CurrentSprite.name);
         Assert.Equal("10", Text(tip, "fullbuy/pricenum"));
 
-        // Orders are numbered by the second: buy in a second no earlier order used; the platform's reply pays it.
-        Func<string, bool> known = id => { lock (State) return State.Orders.ContainsKey(id); };
-        while (known(DateTime.Now.ToString("MMddHHmmss"))) System.Threading.Thread.Sleep(100);
+        TestGame.NewOrderSecond();
         tip.GetComponent<VigorPushTip>().FullBuyClick();
         AndroidCall pay;
         lock (AndroidJavaObject.Calls) pay = AndroidJavaObject.Calls.FindLast(c => c.Method == "pay");
         Assert.Equal(new object[] { "104", "104" }, new[] { pay.Args[1], pay.Args[2] });
         string order = (string)pay.Args[3];
-        TestGame.Run(() => known(order));
+        TestGame.Run(() => TestGame.OrderKnown(order));
         Assert.True(TestGame.Server.MarkOrderPaid(order));
-        typeof(LTSDK).GetMethod("LTpayonSuccess", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .Invoke(LTSDK.Instance, new object[] { "0|104|" + order });
+        TestGame.Platform("LTpayonSuccess", "0|104|" + order);
         TestGame.Run(() => JMFUtils.UserMgr.vigorNum == 5);
         Assert.Equal("5", Text(GameObject.Find("Top").transform, "Lives/LvTxt"));
     }
