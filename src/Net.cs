@@ -1,11 +1,13 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using JalriRo.Network;
 
 /// <summary>
 /// 网络请求: posts each action to the game server over HTTP and hands the reply, read into an
-/// ActionResult, to the caller's callback a few frames later. On a failure the callback gets null
+/// ActionResult, to the caller's callback a few frames later. One request is on the wire at a time;
+/// the others wait their turn, so replies come back in the order sent. On a failure the callback gets null
 /// after JMFUtils.transAtionBack got the code: -1 no connection, -2 no reply within TimeOut seconds,
 /// else the server's status (10001: session lost).
 /// </summary>
@@ -16,6 +18,8 @@ public class Net : MonoBehaviour, IHttpCallback
     public float TimeOut = 30f;
 
     private IHeadFormater headFormater = new DefaultHeadFormater();
+
+    private readonly Queue<IEnumerator> waiting = new Queue<IEnumerator>();
 
     public static Net Instance
     {
@@ -40,7 +44,8 @@ public class Net : MonoBehaviour, IHttpCallback
         HttpPackage package = new HttpPackage();
         package.ActionId = actionId;
         package.Action = new GameAction(actionId, callback);
-        StartCoroutine(Request(package, package.Action.Send(param)));
+        waiting.Enqueue(Request(package, package.Action.Send(param)));
+        if (waiting.Count == 1) StartCoroutine(waiting.Peek());
     }
 
     private IEnumerator Request(HttpPackage package, byte[] data)
@@ -77,6 +82,8 @@ public class Net : MonoBehaviour, IHttpCallback
                 package.Reader = new NetReader(body);
             }
         }
+        waiting.Dequeue();
+        if (waiting.Count > 0) StartCoroutine(waiting.Peek());
         OnHttpRespond(package);
     }
 

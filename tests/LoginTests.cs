@@ -36,17 +36,23 @@ public class LoginTests
         JMFUtils.UserMgr.curLevelId = 4;
         JMFUtils.propDataMgr.SetProp(5, 3, false);
         Application.Quit();
-        TestGame.Server.State.PutMail(Account(uid), "Energy", "hello", "a gift", null);
+        foreach (string title in new[] { "hello", "news", "gift" })
+        {
+            TestGame.Server.State.PutMail(Account(uid), "Energy", title, "a gift", null);
+        }
 
         TestGame.Restart();
         Assert.Equal(uid, TestGame.Login());
-        TestGame.Run(() => JMFUtils.UserMgr.MessageInfoLst.Count == 1);
+        Transform badge = GameObject.Find("RightUI").transform.Find("messageBtn/mailNbr");
+        TestGame.Run(() => JMFUtils.UserMgr.MessageInfoLst.Count > 0);
 
         Assert.Equal(77, Account(uid).Gold);
         Assert.Equal(4, Account(uid).ReachLvl);
         Assert.Equal(3, Account(uid).Props[5]);
-        Assert.Equal("hello", JMFUtils.UserMgr.MessageInfoLst[0].MessageTitle);
+        Assert.Equal(new[] { "hello", "news", "gift" }, JMFUtils.UserMgr.MessageInfoLst.Select(m => m.MessageTitle));
+        Assert.Equal("storeNum03", badge.GetComponent<tk2dSprite>().CurrentSprite.name);
         Assert.Equal(DateTime.Today, JMFUtils.UserMgr.MessageInfoLst[0].SendDate.Date);
+        Assert.Empty(Debug.Errors);
     }
 
     [Fact]
