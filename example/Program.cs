@@ -1,5 +1,6 @@
 // Does Unity's part and no more: places the entry scene's objects, runs the frame loop, and places the
-// login scene's objects; the player's only act is pressing the tourist login button.
+// login scene's objects; the player's only act is pressing the login button
+// (wired as the scene wires it: its target is the StartMain object, its method GameStartMainUI.LoginClick).
 using System;
 using UnityEngine;
 
@@ -23,8 +24,9 @@ static class Program
                 login.transform.parent = login2.transform;
                 login.AddComponent<tk2dSprite>();
                 loginButton = login.AddComponent<tk2dUIItem>();
-                loginButton.OnClick += () => JMFUtils.loginMgr.TouristLogin();
-                new GameObject("StartMain").AddComponent<GameStartMainUI>();
+                loginButton.SendMessageTarget = new GameObject("StartMain");
+                loginButton.SendMessageOnClickMethodName = "LoginClick";
+                loginButton.SendMessageTarget.AddComponent<GameStartMainUI>();
             }
         };
 
@@ -36,7 +38,7 @@ static class Program
         Console.WriteLine("[host] save opened for user " + JMFUtils.ahiveMgr.curUserId + " (last login: " + JMFUtils.loginMgr.preLoginType + ")");
 
         Player.RunFrames(2);
-        Console.WriteLine("[host] pressing tourist login");
+        Console.WriteLine("[host] pressing the login button");
         loginButton.Click();
         string menu = JMFUtils.LeveDataMgr.menuLevelName;
         bool entered = Player.RunUntil(() => Application.loadedLevelName == menu, 20000);

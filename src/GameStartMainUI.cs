@@ -21,4 +21,9 @@ public class GameStartMainUI : MonoBehaviour {
 		}
 			
 	}
+	// 登录按钮
+	public void LoginClick () {
+		if (JMFUtils.loginMgr.preLoginType == LoginType.QQLogin) JMFUtils.loginMgr.QQLogin();
+		else JMFUtils.loginMgr.TouristLogin();
+	}
 }

@@ -88,7 +88,7 @@ public class LoginTests
         {
             Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:1");
             NetWriter.SetUrl("unused");
-            JMFUtils.loginMgr.TouristLogin();
+            TestGame.PressLogin();
             JMFUtils.transAtionBack += code => codes = code;
             TestGame.Run(() => Application.loadedLevelName == JMFUtils.LeveDataMgr.menuLevelName);
         }

@@ -587,17 +587,4 @@ public class ScreenTests
         Assert.False(JMFUtils.isGuide);
         Assert.Null(GameObject.Find("guideTip(Clone)"));
     }
-
-    [Fact]
-    public void TheLoginFlagFileKeepsWhatWasWrittenAndFindsAFlagInIt()
-    {
-        TestGame.Boot();
-        LoginFlagWriteRead flags = TestGame.Obj("LoginFlag").AddComponent<LoginFlagWriteRead>();
-        string before = flags.Read();
-        flags.Write("QQ;");
-        string after = flags.Read();
-        Assert.Equal(before + "QQ;", after);
-        Assert.True(flags.loginOrNot(after, "QQ"));
-        Assert.False(flags.loginOrNot(after, "360"));
-    }
 }

@@ -148,7 +148,7 @@ public class SdkTests
     }
 
     [Fact]
-    public void A360LoginMakesTheRoleTheFirstTimeAndDownloadsTheAccountTheNextRun()
+    public void A360LoginMakesTheRoleThenDownloadsTheAccountOnceOnThisDeviceAndAfterThatKeepsAndUploadsTheProgress()
     {
         TestGame.Boot();
         GameObject sdk = Sdk("QHSDK");
@@ -169,11 +169,23 @@ public class SdkTests
         Application.Quit();
         TestGame.Restart();
         sdk = Sdk("QHSDK");
-        JMFUtils.loginMgr.reLogin();
+        TestGame.PressLogin();
         Asked("doSdkLogin", false);
         sdk.SendMessage("QHLoginSuccess", qihoo);
         TestGame.Run(() => InMenu() && JMFUtils.UserMgr.goldCoin == 300);
         Assert.Equal(a.UserId, JMFUtils.ahiveMgr.curUserId);
+
+        // The account has logged in on this device now: the next login keeps the device's progress and uploads it.
+        JMFUtils.UserMgr.goldCoin = 77;
+        Application.Quit();
+        TestGame.Restart();
+        sdk = Sdk("QHSDK");
+        TestGame.PressLogin();
+        sdk.SendMessage("QHLoginSuccess", qihoo);
+        TestGame.Run(() => InMenu() && ServerGold(a.UserId) == 77);
+        Assert.Equal(77, JMFUtils.UserMgr.goldCoin);
+        Assert.Contains("Net.Send 8055", Debug.Logs);
+        Assert.DoesNotContain("Net.Send 8050", Debug.Logs);
         Assert.Empty(Debug.Errors);
     }
 

@@ -53,7 +53,10 @@ public static class TestGame
         {
             Obj("Login1");
             Add<tk2dSprite>(Obj("Login2", null, "Login"), "Login");
-            new GameObject("StartMain").AddComponent<GameStartMainUI>();
+            tk2dUIItem button = GameObject.Find("Login").AddComponent<tk2dUIItem>();
+            button.SendMessageTarget = new GameObject("StartMain");
+            button.SendMessageOnClickMethodName = "LoginClick";
+            button.SendMessageTarget.AddComponent<GameStartMainUI>();
         };
         Scenes["0 - main menu"] = () => UserUI();
         GameObject entry = new GameObject("AssetsDataLoad");
@@ -62,10 +65,16 @@ public static class TestGame
         Run(() => Application.loadedLevelName == "GameLoad");
     }
 
-    /// <summary>The tourist login, as the login button starts it, until the menu scene is asked for.</summary>
+    /// <summary>Presses the GameLoad scene's login button (a tourist login unless the last login was QQLogin).</summary>
+    public static void PressLogin()
+    {
+        GameObject.Find("Login").GetComponent<tk2dUIItem>().Click();
+    }
+
+    /// <summary>The tourist login through the login button, until the menu scene is asked for.</summary>
     public static string Login()
     {
-        JMFUtils.loginMgr.TouristLogin();
+        PressLogin();
         Run(() => Application.loadedLevelName == JMFUtils.LeveDataMgr.menuLevelName);
         return JMFUtils.loginMgr.curUserID;
     }
