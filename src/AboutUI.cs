@@ -22,6 +22,8 @@ public class AboutUI : MonoBehaviour
     {
         gameObject.SetActive(true);
         JMFUtils.NorMalWindowTween(gameObject, transform.localPosition, 0.3f, true);
+        // 向平台要说明文字，平台回调weiyunSDK.getstatment
+        weiyunSDK.Instance.sendstatment();
     }
 
     public void ClosePanel()

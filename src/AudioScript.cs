@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -19,14 +20,16 @@ public class AudioScript : MonoBehaviour
         DontDestroyOnLoad(gameObject);
     }
 
-    void Start()
+    // 设置随存档读入（AssetsDataLoad），读入后再应用
+    IEnumerator Start()
     {
-        SettingInfo info = SettingDataManager.GetInstance().GetSettingData();
-        if (info != null)
+        SettingInfo info;
+        while ((info = SettingDataManager.GetInstance().GetSettingData()) == null)
         {
-            enableSoundFX = info.soundstate;
-            toggleBGM(info.musicstate);
+            yield return null;
         }
+        enableSoundFX = info.soundstate;
+        toggleBGM(info.musicstate);
     }
 
     public void playSound(PlayFx fx)

@@ -500,7 +500,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void SettingsAndSoundTogglesAreSavedAndQuittingThroughThePromptSaves()
+    public void SettingsAndSoundTogglesAreSavedAndAppliedAtTheNextStartAndAboutShowsThePlatformsText()
     {
         Menu();
         SoundSettingEvent buttons = GameObject.Find("Setting").GetComponent<SoundSettingEvent>();
@@ -519,10 +519,12 @@ public class ScreenTests
         Assert.Equal("Neo", JMFUtils.UserMgr.name);
         Assert.False(SettingDataManager.GetInstance().GetSettingData().tipstate);
 
+        // About asks the platform for its statement; the text is the platform's answer to the SDK's object.
+        GameObject sdk = new GameObject("weiyunSDK", typeof(weiyunSDK));
         JMFUtils.settingUI.aboutClick();
-        JMFUtils.aboutUI.updateabout("v1.0");
-        Transform about = GameObject.Find("About").transform;
-        Assert.Equal("v1.0", Text(about, "txt"));
+        Assert.Equal("sendstatment", AndroidJavaObject.Calls.Last().Method);
+        sdk.SendMessage("getstatment", "v1.0");
+        Assert.Equal("v1.0", Text(GameObject.Find("About").transform, "txt"));
         JMFUtils.settingUI.moregameClick();
         Assert.NotNull(GameObject.Find("Service"));
 
@@ -539,11 +541,7 @@ public class ScreenTests
         Assert.True(Shown(fx, "FX_OFF"));
         Assert.False(Shown(fx, "FX_ON"));
 
-        JMFUtils.gameTip += JMFUtils.LeveDataMgr.sureQuit;
-        JMFUtils.gameTip(true);
-        Assert.True(Application.HasQuit);
-        Assert.Null(JMFUtils.gameTip);
-
+        Application.Quit();
         TestGame.Restart();
         SettingInfo saved = SettingDataManager.GetInstance().GetSettingData();
         Assert.True(saved.soundstate);

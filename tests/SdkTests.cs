@@ -266,20 +266,6 @@ public class SdkTests
         Assert.Equal(42, JMFUtils.UserMgr.goldCoin);
     }
 
-    [Fact]
-    public void TheAboutPanelShowsTheTextThePlatformSends()
-    {
-        TestGame.Boot();
-        GameObject about = TestGame.Obj("about", null, "txt");
-        tk2dTextMesh txt = about.transform.Find("txt").gameObject.AddComponent<tk2dTextMesh>();
-        about.AddComponent<AboutUI>();
-        GameObject sdk = Sdk("weiyunSDK");
-        weiyunSDK.Instance.sendstatment();
-        Asked("sendstatment");
-        sdk.SendMessage("getstatment", "version 2, by the platform");
-        Assert.Equal("version 2, by the platform", txt.text);
-    }
-
     // The wrappers' exits and the logins the platform completes on its side: the call each makes.
     static readonly Dictionary<string, (Action Do, object[] Asks)> Calls = new()
     {

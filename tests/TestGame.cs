@@ -40,6 +40,7 @@ public static class TestGame
                 : f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
         }
         typeof(GameSetting).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(SettingDataManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         NetWriter.setSessionID(string.Empty);
         NetWriter.setUserID(string.Empty);
         GameStateManager.curGameState = GameState.None;
