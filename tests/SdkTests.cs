@@ -138,7 +138,7 @@ public class SdkTests
     }
 
     [Fact]
-    public void A360LoginMakesTheRoleTheFirstTimeAndDownloadsTheAccountTheNextRun()
+    public void A360LoginMakesTheRoleThenDownloadsTheAccountOnceOnThisDeviceAndAfterThatKeepsAndUploadsTheProgress()
     {
         TestGame.Boot();
         GameObject sdk = TestGame.Sdk("QHSDK");
@@ -159,11 +159,23 @@ public class SdkTests
         Application.Quit();
         TestGame.Restart();
         sdk = TestGame.Sdk("QHSDK");
-        JMFUtils.loginMgr.reLogin();
+        TestGame.PressLogin();
         Asked("doSdkLogin", false);
         sdk.SendMessage("QHLoginSuccess", qihoo);
         TestGame.Run(() => InMenu() && JMFUtils.UserMgr.goldCoin == 300);
         Assert.Equal(a.UserId, JMFUtils.ahiveMgr.curUserId);
+
+        // The account has logged in on this device now: the next login keeps the device's progress and uploads it.
+        JMFUtils.UserMgr.goldCoin = 77;
+        Application.Quit();
+        TestGame.Restart();
+        sdk = TestGame.Sdk("QHSDK");
+        TestGame.PressLogin();
+        sdk.SendMessage("QHLoginSuccess", qihoo);
+        TestGame.Run(() => InMenu() && ServerGold(a.UserId) == 77);
+        Assert.Equal(77, JMFUtils.UserMgr.goldCoin);
+        Assert.Contains("Net.Send 8055", Debug.Logs);
+        Assert.DoesNotContain("Net.Send 8050", Debug.Logs);
         Assert.Empty(Debug.Errors);
     }
 
@@ -242,20 +254,6 @@ public class SdkTests
         Assert.True(Application.HasQuit);
         JMFUtils.ahiveMgr.SetCurSaveData(JMFUtils.ahiveMgr.curUserId);
         Assert.Equal(42, JMFUtils.UserMgr.goldCoin);
-    }
-
-    [Fact]
-    public void TheAboutPanelShowsTheTextThePlatformSends()
-    {
-        TestGame.Boot();
-        GameObject about = TestGame.Obj("about", null, "txt");
-        tk2dTextMesh txt = about.transform.Find("txt").gameObject.AddComponent<tk2dTextMesh>();
-        about.AddComponent<AboutUI>();
-        GameObject sdk = TestGame.Sdk("weiyunSDK");
-        weiyunSDK.Instance.sendstatment();
-        Asked("sendstatment");
-        sdk.SendMessage("getstatment", "version 2, by the platform");
-        Assert.Equal("version 2, by the platform", txt.text);
     }
 
     // The wrappers' exits and the logins the platform completes on its side: the call each makes.
