@@ -79,7 +79,6 @@ public class ScreenTests
     /// <summary>Places the menu's screens and runs their Start.</summary>
     static void Screens()
     {
-        TestGame.Obj("Main Camera").AddComponent<Camera>().gameObject.tag = "MainCamera";
         PopUpBlock();
 
         GameTipUI tips = TestGame.Obj("GameTip").AddComponent<GameTipUI>();
@@ -97,31 +96,7 @@ public class ScreenTests
         userUI.timeGapVigor = 600;
         userUI.maxVigorNum = 5;
 
-        string w = "GameStartWindow/";
-        GameObject levels = TestGame.Obj("Levels", null, w + "LevelNum", w + "startBtn", w + "Ranking/rankBtn/friendBtn/preImg",
-            w + "Ranking/rankBtn/countryBtn/preImg", w + "Ranking/HeadLst", w + "StarLst/star1", w + "StarLst/star2", w + "StarLst/star3",
-            "BgRoot/Bg1/levelBg", "BgRoot/Bg2/levelBg", "BgRoot/endPos", "InPos", "OutPos", "LvImg2");
-        Add<tk2dTextMesh>(levels, w + "LevelNum");
-        for (int i = 1; i <= 3; i++)
-        {
-            string slot = w + "buyItemLst/OneTem" + i;
-            Kids(levels, slot + "/moneytxt");
-            Add<tk2dSprite>(levels, slot);
-            Add<StartWindowItemEvent>(levels, slot);
-            Add<tk2dTextMesh>(levels, slot + "/moneytxt");
-        }
-        levels.transform.Find("BgRoot/endPos").localPosition = new Vector3(0, 30, 0);
-        Add<BoxCollider>(levels, "BgRoot/Bg2/levelBg");
-        Add<MapMoveControl1>(levels, "BgRoot");
-        Add<DragMap1>(levels, "BgRoot");
-        GameObject head = Kids(Player.CreatePrefab("head"), "icon", "liveImg", "nametxt", "scoretxt", "rankNum", "gou");
-        Add<tk2dSprite>(head, "icon");
-        All<tk2dTextMesh>(head, "nametxt", "scoretxt", "rankNum");
-        Add<HeadEvent>(head, "liveImg");
-        Add<HeadLstMoveControl>(levels, w + "Ranking/HeadLst").friendHead = head.transform;
-        Add<RankBtnEvent>(levels, w + "Ranking/rankBtn");
-        levels.AddComponent<LevelUIControl>().canAutoDestroyEffect = Player.CreatePrefab("effect");
-        levels.AddComponent<LevelsUI>();
+        TestGame.Map();
         TestGame.Obj("Shop");
         TestGame.Obj("Shopping");
 
@@ -207,9 +182,13 @@ public class ScreenTests
         float mapY = JMFUtils.UserMgr.mapPos.y;
         Assert.InRange(mapY, -30f, -5f);
 
+        // Level 11 is locked in the table: its button opens its window only once the player has reached it.
         LevelUIControl control = JMFUtils.levelUI.levelUIControl;
-        control.OpenStartWindowClick("11");
-        Transform window = GameObject.Find("GameStartWindow").transform;
+        Transform window = control.transform.Find("GameStartWindow");
+        TestGame.PressLevel(11);
+        Assert.False(window.gameObject.activeSelf);
+        JMFUtils.UserMgr.curLevelId = 11;
+        TestGame.PressLevel(11);
         Transform heads = window.Find("Ranking/HeadLst");
         TestGame.Run(() => heads.childCount == 2 && control.lvlCountryList.Count >= 3);
         Assert.Equal("11", Text(window, "LevelNum"));

@@ -313,24 +313,13 @@ public class ShopTests
     {
         Menu();
         Gold(100);
-        GameObject levels = Scene("Levels", "BgRoot", "InPos", "OutPos", "LvImg2", "GameStartWindow/LevelNum#", "GameStartWindow/startBtn",
-            "GameStartWindow/Ranking/rankBtn/friendBtn/preImg", "GameStartWindow/Ranking/rankBtn/countryBtn/preImg", "GameStartWindow/Ranking/heads",
-            "GameStartWindow/StarLst/star1", "GameStartWindow/StarLst/star2", "GameStartWindow/StarLst/star3");
-        for (int i = 0; i < 3; i++)
-        {
-            string slot = "GameStartWindow/buyItemLst/OneTem" + i;
-            Add<StartWindowItemEvent>(Kids(levels, slot + "*", slot + "/moneytxt#"), slot);
-        }
-        GameObject head = Prefab("head", "icon*", "liveImg", "nametxt#", "scoretxt#", "rankNum#", "gou");
-        Add<HeadEvent>(head, "liveImg");
-        Add<HeadLstMoveControl>(levels, "GameStartWindow/Ranking/heads").friendHead = head.transform;
-        Add<RankBtnEvent>(levels, "GameStartWindow/Ranking/rankBtn");
-        LevelUIControl window = levels.AddComponent<LevelUIControl>();
-        levels.AddComponent<LevelsUI>();
+        LevelUIControl window = TestGame.Map();
+        GameObject levels = window.gameObject;
         Shop();
 
-        window.OpenStartWindowClick("8");
-        StartWindowItemEvent item = Get<StartWindowItemEvent>(levels, "GameStartWindow/buyItemLst/OneTem0");
+        JMFUtils.UserMgr.curLevelId = 8;
+        TestGame.PressLevel(8);
+        StartWindowItemEvent item = Get<StartWindowItemEvent>(levels, "GameStartWindow/buyItemLst/OneTem1");
         Assert.Equal(new[] { 5, 28, 1 }, new[] { item.ItemID, item.price, item.num });
         item.BuyClick();
         TestGame.Run(() => item.haveBuy);

@@ -115,6 +115,45 @@ public static class TestGame
         return new GameObject("UserUI").AddComponent<UserDataUI>();
     }
 
+    /// <summary>The menu's map: level buttons named by their level, and the start window with its items and rankings.</summary>
+    public static LevelUIControl Map()
+    {
+        Obj("Main Camera").AddComponent<Camera>().gameObject.tag = "MainCamera";
+        string w = "GameStartWindow/";
+        GameObject levels = Kids(Obj("Levels"), w + "LevelNum#", w + "startBtn", w + "Ranking/rankBtn/friendBtn/preImg",
+            w + "Ranking/rankBtn/countryBtn/preImg", w + "Ranking/HeadLst", w + "StarLst/star1", w + "StarLst/star2", w + "StarLst/star3",
+            "BgRoot/Bg1/levelBg", "BgRoot/Bg2/levelBg", "BgRoot/endPos", "InPos", "OutPos", "LvImg2");
+        for (int i = 1; i <= 3; i++)
+        {
+            Kids(levels, w + "buyItemLst/OneTem" + i + "*", w + "buyItemLst/OneTem" + i + "/moneytxt#");
+            Add<StartWindowItemEvent>(levels, w + "buyItemLst/OneTem" + i);
+        }
+        for (int i = 1; i <= 12; i++)
+        {
+            tk2dUIItem button = Obj(i.ToString(), levels.transform.Find("BgRoot/Bg1")).AddComponent<tk2dUIItem>();
+            button.gameObject.AddComponent<LevelBtnEvent>();
+            button.SendMessageTarget = button.gameObject;
+            button.SendMessageOnClickMethodName = "OnClickLevel";
+        }
+        levels.transform.Find("BgRoot/endPos").localPosition = new Vector3(0, 30, 0);
+        Add<BoxCollider>(levels, "BgRoot/Bg2/levelBg");
+        Add<MapMoveControl1>(levels, "BgRoot");
+        Add<DragMap1>(levels, "BgRoot");
+        GameObject head = Kids(Player.CreatePrefab("head"), "icon*", "liveImg", "nametxt#", "scoretxt#", "rankNum#", "gou");
+        Add<HeadEvent>(head, "liveImg");
+        levels.transform.Find(w + "Ranking/HeadLst").gameObject.AddComponent<HeadLstMoveControl>().friendHead = head.transform;
+        Add<RankBtnEvent>(levels, w + "Ranking/rankBtn");
+        LevelUIControl control = levels.AddComponent<LevelUIControl>();
+        control.canAutoDestroyEffect = Player.CreatePrefab("effect");
+        levels.AddComponent<LevelsUI>();
+        return control;
+    }
+
+    public static void PressLevel(int level)
+    {
+        GameObject.Find("Levels").transform.Find("BgRoot/Bg1/" + level).GetComponent<tk2dUIItem>().Click();
+    }
+
     /// <summary>Children of go by path; a path ending in '#' gets a text mesh, in '*' a sprite.</summary>
     public static GameObject Kids(GameObject go, params string[] paths)
     {
