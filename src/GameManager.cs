@@ -176,8 +176,15 @@ public class GameManager : MonoBehaviour {
 
 	// ---- 点击与交换 ----
 
+	/// <summary>
+	/// Whether the player may act on the board now: a move or a prop.
+	/// </summary>
+	public bool CanAct () {
+		return canMove && !onReset && !isGameOver && GameStateManager.curGameState == GameState.OnGame && !CheckBoardActive ();
+	}
+
 	public void onPieceClick (int x, int y) {
-		if (!canMove || onReset || isGameOver || GameStateManager.curGameState != GameState.OnGame || CheckBoardActive ())
+		if (!CanAct ())
 			return;
 		Board b = board [x, y];
 		if (PropMgr.curState != PropType.none) {
@@ -497,6 +504,7 @@ public class GameManager : MonoBehaviour {
 		}
 		JMFUtils.audioScript.playSound (PlayFx.PieceReset);
 		animScript.doAnimOfPos (animType.NOMOREMOVES, transform.position);
+		StartCoroutine (JMFUtils.AllGameTipUI.PopUpResetTween (2f));
 		for (int tries = 0; tries < 100; tries++) {
 			List<GamePiece> bag = new List<GamePiece> (pieces);
 			foreach (Board b in board) {

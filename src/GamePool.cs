@@ -68,6 +68,7 @@ public class GamePool : MonoBehaviour {
 		// Registered before the scene load so other scripts can reach the pool through
 		// JMFUtils.poolCs.
 		JMFUtils.poolCs = this;
+		JMFUtils.isPooling = true;
 		TimeStart();
 	}
 	

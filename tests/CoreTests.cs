@@ -78,7 +78,6 @@ public class CoreTests
     {
         Player.Reset();
         UnityEngine.Random.InitState(seed);
-        JMFUtils.isPooling = false;
         JMFUtils.LeveDataMgr = new LevelDataManager();
         JMFUtils.LoadData = new AssetsDataLoad();
         JMFUtils.lsMgr = new LevelStatManager();
@@ -87,6 +86,7 @@ public class CoreTests
         GameObject boot = new GameObject("Boot");
         Object.DontDestroyOnLoad(boot);
         boot.AddComponent<AudioScript>();
+        boot.AddComponent<GameTipUI>();
         GameObject num = Prefab("num");
         for (int i = 0; i < 6; i++) Prefab("digit" + i, num).AddComponent<tk2dSprite>();
         num.AddComponent<GameNumer>();
@@ -98,6 +98,8 @@ public class CoreTests
         boot.AddComponent<PopUpBlock>().block = block;
         Player.SceneLoader = name => { if (name == "1") BuildLevel(); };
         Player.Frame();
+        // These tests watch broken pieces go; the pool the game turns on is played in LevelEndTests.
+        JMFUtils.isPooling = false;
         JMFUtils.LeveDataMgr.LoadScene("1");
         Player.RunFrames(2);
     }
@@ -252,7 +254,12 @@ public class CoreTests
         GameObject[] column = Enumerable.Range(0, 5).Select(y => gm.board[0, y].piece.thisPiece).ToArray();
         GameObject other = gm.board[2, v.arrayRef[1]].piece.thisPiece;
         int score = gm.score;
-        gm.PropMgr.UseProp(PropType.hammer);
+        JMFUtils.propDataMgr = new PropDataManager();
+        JMFUtils.propDataMgr.InitData(new PropData { allPropDataLst = { new PropInfo { id = 5, type = PropType.hammer } } });
+        JMFUtils.propDataMgr.SetProp(5, 1, false);
+        OnGamePropEvent hammer = new GameObject("prop5").AddComponent<OnGamePropEvent>();
+        hammer.propId = 5;
+        hammer.OnClickProp();
         Cell(v.arrayRef[0], v.arrayRef[1]).Press(Vector2.zero);
         Cell(v.arrayRef[0], v.arrayRef[1]).Release();
         Settle();
@@ -359,25 +366,6 @@ public class CoreTests
         Assert.False(GameObject.Find("StartLevelTips"));
         Swap(2, 0, 2, 1);
         Assert.Equal(1, wc.moveNum);
-    }
-
-    [Fact]
-    public void PooledPiecesAreReused()
-    {
-        Play();
-        JMFUtils.isPooling = true;
-        Paint("01201", "12012", "20120", "01101", "11202");
-        GameObject[] broken = Enumerable.Range(0, 3).Select(x => gm.board[x, 0].piece.thisPiece).ToArray();
-        Swap(2, 0, 2, 1);
-        Assert.All(broken, o => Assert.True(o));
-        Assert.Contains(Cells(), b => broken.Contains(b.piece.thisPiece));
-        foreach (Board b in Cells().Where(b => broken.Contains(b.piece.thisPiece)))
-        {
-            Assert.True(b.piece.thisPiece.activeSelf);
-            Assert.Equal(Vector3.one, b.piece.thisPiece.transform.localScale);
-            Assert.True(b.piece.thisPiece.GetComponent<PieceTracker>().enabled);
-        }
-        AssertRested();
     }
 
     [Fact]

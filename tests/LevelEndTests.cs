@@ -8,8 +8,9 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// A level played to its end after the tourist login, on the objects its scene holds: the win and fail
-// windows and their buttons, the fail tips and their purchases, read back from the save and the server.
+// A level chosen on the map after the tourist login and played on the objects its scene holds: the prop
+// buttons, the win and fail windows and their buttons, the fail tips and their purchases, read back from the
+// save and the server.
 public class LevelEndTests
 {
     string uid;
@@ -50,12 +51,15 @@ public class LevelEndTests
 
     bool Shown(string name) { return window.transform.Find(name).gameObject.activeSelf; }
 
-    /// <summary>After the login: the score pop-ups, the pop-up block and the tip layer with the fail tips,
-    /// then level "1" as its scene holds it, loaded from the menu.</summary>
+    static OnGamePropEvent Prop(int id) { return GameObject.Find("PropBar").transform.Find("prop" + id).GetComponent<OnGamePropEvent>(); }
+
+    static readonly Action<GameManager, WinningConditions> FiveMoves = (g, w) => { w.isScoreGame = true; w.scoreToReach = 100000; w.allowedMoves = 5; };
+
+    /// <summary>The score pop-ups, the pop-up block and the tip layer with the fail tips and the in-level offer;
+    /// after the login, level "1" as its scene holds it (with the prop buttons), chosen on the map and started.</summary>
     void StartLevel(Action<GameManager, WinningConditions> setup)
     {
         TestGame.Boot();
-        uid = TestGame.Login();
         GameObject boot = new GameObject("LevelBoot");
         Object.DontDestroyOnLoad(boot);
         GameObject num = Player.CreatePrefab("num");
@@ -78,9 +82,17 @@ public class LevelEndTests
         tips.FindImgTip.AddComponent<FindImgTip>();
         Button(tips.FindImgTip, "buyBtn", "BuyClick");
         Button(tips.FindImgTip, "closeBtn", "CloseClick");
+        tips.onGameShopTipUI = Kids(Player.CreatePrefab("onGameTip"), "propImg*", "propNameTxt#", "describeTxt#", "surebtn/coinTxt#", "myGold/goldNumTxt#");
+        tips.onGameShopTipUI.AddComponent<onGameShopingTip>();
+        tips.resetWordObj = Player.CreatePrefab("resetWord");
+        // The pool, as in the loading scene, first asks for the start scene, where the player logs in.
+        TestGame.Run(() => Application.loadedLevelName == "StartGame");
+        uid = TestGame.Login();
 
+        TestGame.Scenes["SceneLoad"] = () => TestGame.Obj("SceneLoad", null, "loadImgPre").AddComponent<LevelAsyncLoad>();
         TestGame.Scenes["1"] = () =>
         {
+            UnityEngine.Random.InitState(7);
             TestGame.UserUI();
             GameObject go = new GameObject("GameManager");
             OwnsGameManager owns = go.AddComponent<OwnsGameManager>();
@@ -101,12 +113,19 @@ public class LevelEndTests
             Button(window, "WinWindow/nextBtn", "NextLevelClick");
             Button(window, "FailWindow/closeBtn", "FailWindowSwitch");
             window.AddComponent<WinFailUIControl>();
+            PopUpTips tip = Kids(TestGame.Obj("PropBar"), "propPopUpTip/propTip/addMoves", "propPopUpTip/propTip/addTime", "propPopUpTip/propTip/fishReset").AddComponent<PopUpTips>();
+            foreach (int id in new[] { 5, 7 })
+            {
+                OnGamePropEvent prop = TestGame.Obj("prop" + id, tip.transform).AddComponent<OnGamePropEvent>();
+                prop.propId = id;
+                prop.popUpTips = tip;
+            }
             setup(gm, wc);
         };
-        // The pool, as in the loading scene, first asks for the start scene.
-        TestGame.Run(() => Application.loadedLevelName == "StartGame");
-        UnityEngine.Random.InitState(7);
-        JMFUtils.LeveDataMgr.LoadScene("1");
+        LevelUIControl map = TestGame.Map();
+        Player.Frame();
+        TestGame.PressLevel(1);
+        map.EnterLevelGame();
         TestGame.Run(() => gm != null && gm.board != null && !gm.CheckBoardActive());
     }
 
@@ -276,6 +295,80 @@ public class LevelEndTests
         Assert.Same(gm.basicPanel, gm.board[1, 4].panel.pnd);
         Assert.Equal(80, ServerGold);
         Assert.Equal("1", Plays()[0]["winFlag"]);
+        Assert.Empty(Debug.Errors);
+    }
+
+    [Fact]
+    public void WithNoHammerTheOfferSellsOneForGoldAndAHammerFromThePackBreaksTheClickedPiece()
+    {
+        StartLevel(FiveMoves);
+        Gold(100);
+        Assert.Equal(0, JMFUtils.propDataMgr.GetPropNumFromID(5));
+        Prop(5).OnClickProp();
+        GameObject offer = GameObject.Find("onGameTip(Clone)");
+        Assert.Equal("锤子", offer.transform.Find("propNameTxt").GetComponent<tk2dTextMesh>().text);
+        int price = int.Parse(offer.transform.Find("surebtn/coinTxt").GetComponent<tk2dTextMesh>().text);
+        Assert.Equal(PropType.none, gm.PropMgr.curState);
+        offer.GetComponent<onGameShopingTip>().SureClick();
+        TestGame.Run(() => JMFUtils.propDataMgr.GetPropNumFromID(5) == 1 && GameObject.Find("onGameTip(Clone)") == null);
+        Assert.InRange(price, 1, 99);
+        Assert.Equal(100 - price, ServerGold);
+
+        // Taken from the pack when picked up, put back when pressed again.
+        Prop(5).OnClickProp();
+        Assert.Equal(0, JMFUtils.propDataMgr.GetPropNumFromID(5));
+        Prop(5).OnClickProp();
+        Assert.Equal((PropType.none, 1), (gm.PropMgr.curState, JMFUtils.propDataMgr.GetPropNumFromID(5)));
+        Prop(5).OnClickProp();
+        Assert.Equal((PropType.hammer, 0), (gm.PropMgr.curState, JMFUtils.propDataMgr.GetPropNumFromID(5)));
+        Board cell = gm.board[2, 2];
+        GamePiece hit = cell.piece;
+        int score = gm.score;
+        cell.panel.cellObj.GetComponent<tk2dUIItem>().Click();
+        TestGame.Run(() => !gm.CheckBoardActive());
+        Assert.True(hit.destroying);
+        Assert.NotSame(hit, cell.piece);
+        Assert.True(gm.score >= score + gm.matchScore);
+        Assert.Equal((PropType.none, 0, 0), (gm.PropMgr.curState, wc.moveNum, JMFUtils.propDataMgr.GetPropNumFromID(5)));
+        Assert.Empty(Debug.Errors);
+    }
+
+    [Fact]
+    public void TheShufflePropShowsItsTipAndTheResetWordWhileTheBoardIsShuffled()
+    {
+        StartLevel(FiveMoves);
+        JMFUtils.propDataMgr.SetProp(7, 1, false);
+        Transform tip = GameObject.Find("PropBar").transform.Find("propPopUpTip");
+        Assert.False(tip.gameObject.activeSelf);
+        Prop(7).OnClickProp();
+        Assert.Equal(0, JMFUtils.propDataMgr.GetPropNumFromID(7));
+        Assert.True(tip.Find("propTip/fishReset").gameObject.activeSelf && tip.gameObject.activeSelf);
+        Assert.False(tip.Find("propTip/addMoves").gameObject.activeSelf);
+        Assert.False(gm.CanAct());
+        Assert.NotNull(GameObject.Find("resetWord(Clone)"));
+        TestGame.Run(() => !tip.gameObject.activeSelf);
+        Assert.True(gm.CanAct());
+        TestGame.Run(() => GameObject.Find("resetWord(Clone)") == null);
+        Assert.Empty(gm.FindMatches());
+        Assert.True(gm.HasPossibleMove());
+        Assert.Empty(Debug.Errors);
+    }
+
+    [Fact]
+    public void BrokenPiecesGoToThePoolAndComeBackAsNewPieces()
+    {
+        StartLevel(FiveMoves);
+        Dictionary<GameObject, GamePiece> before = gm.board.Cast<Board>().ToDictionary(b => b.piece.thisPiece, b => b.piece);
+        PlayAMove();
+        Assert.All(before.Keys, o => Assert.True(o));
+        List<Board> reused = gm.board.Cast<Board>().Where(b => before.TryGetValue(b.piece.thisPiece, out GamePiece old) && old != b.piece).ToList();
+        Assert.NotEmpty(reused);
+        foreach (Board b in reused)
+        {
+            Assert.True(b.piece.thisPiece.activeSelf);
+            Assert.Equal(Vector3.one, b.piece.thisPiece.transform.localScale);
+            Assert.True(b.piece.thisPiece.GetComponent<PieceTracker>().enabled);
+        }
         Assert.Empty(Debug.Errors);
     }
 }
