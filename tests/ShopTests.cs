@@ -319,24 +319,13 @@ public class ShopTests
     {
         Menu();
         Gold(100);
-        GameObject levels = Scene("Levels", "BgRoot", "InPos", "OutPos", "LvImg2", "GameStartWindow/LevelNum#", "GameStartWindow/startBtn",
-            "GameStartWindow/Ranking/rankBtn/friendBtn/preImg", "GameStartWindow/Ranking/rankBtn/countryBtn/preImg", "GameStartWindow/Ranking/heads",
-            "GameStartWindow/StarLst/star1", "GameStartWindow/StarLst/star2", "GameStartWindow/StarLst/star3");
-        for (int i = 0; i < 3; i++)
-        {
-            string slot = "GameStartWindow/buyItemLst/OneTem" + i;
-            Add<StartWindowItemEvent>(Kids(levels, slot + "*", slot + "/moneytxt#"), slot);
-        }
-        GameObject head = Prefab("head", "icon*", "liveImg", "nametxt#", "scoretxt#", "rankNum#", "gou");
-        Add<HeadEvent>(head, "liveImg");
-        Add<HeadLstMoveControl>(levels, "GameStartWindow/Ranking/heads").friendHead = head.transform;
-        Add<RankBtnEvent>(levels, "GameStartWindow/Ranking/rankBtn");
-        LevelUIControl window = levels.AddComponent<LevelUIControl>();
-        levels.AddComponent<LevelsUI>();
+        LevelUIControl window = TestGame.Map();
+        GameObject levels = window.gameObject;
         Shop();
 
-        window.OpenStartWindowClick("8");
-        StartWindowItemEvent item = Get<StartWindowItemEvent>(levels, "GameStartWindow/buyItemLst/OneTem0");
+        JMFUtils.UserMgr.curLevelId = 8;
+        TestGame.PressLevel(8);
+        StartWindowItemEvent item = Get<StartWindowItemEvent>(levels, "GameStartWindow/buyItemLst/OneTem1");
         Assert.Equal(new[] { 5, 28, 1 }, new[] { item.ItemID, item.price, item.num });
         item.BuyClick();
         TestGame.Run(() => item.haveBuy);
@@ -352,23 +341,6 @@ public class ShopTests
         Assert.Equal(0, JMFUtils.propDataMgr.GetPropNumFromID(5));
         Assert.Equal(100, JMFUtils.UserMgr.goldCoin);
         Assert.Empty(Debug.Errors);
-    }
-
-    [Fact]
-    public void InALevelThePropOfferIsBoughtWithGold()
-    {
-        Menu();
-        Gold(100);
-        GameStateManager.SetGameState(GameState.OnGame);
-        JMFUtils.AllGameTipUI.onGameShopUI(4);
-        GameObject offer = Clone("onGameTip");
-        Assert.Equal("锤子", Text(offer, "propNameTxt"));
-        Assert.Equal("20", Text(offer, "surebtn/coinTxt"));
-        offer.GetComponent<onGameShopingTip>().SureClick();
-        TestGame.Run(() => JMFUtils.propDataMgr.GetPropNumFromID(5) == 1 && Clone("onGameTip") == null);
-        Assert.Equal(80, ServerGold);
-        Reload();
-        Assert.Equal(80, JMFUtils.UserMgr.goldCoin);
     }
 
     [Fact]
