@@ -509,9 +509,11 @@ public class GameManager : MonoBehaviour {
 			List<GamePiece> bag = new List<GamePiece> (pieces);
 			foreach (Board b in board) {
 				if (b.Switchable () && b.piece.pd.isMatchable ()) {
-					int i = Random.Range (0, bag.Count);
-					b.SetPiece (bag [i]);
-					bag.RemoveAt (i);
+					// 先从不与左边、下边两个连成三个的棋子里随机取
+					List<GamePiece> fit = bag.FindAll (gp => !SameAs (b, -1, 0, gp.slotNum) && !SameAs (b, 0, -1, gp.slotNum));
+					GamePiece p = fit.Count > 0 ? fit [Random.Range (0, fit.Count)] : bag [Random.Range (0, bag.Count)];
+					b.SetPiece (p);
+					bag.Remove (p);
 				}
 			}
 			if (FindMatches ().Count == 0 && HasPossibleMove ())

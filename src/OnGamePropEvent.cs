@@ -14,7 +14,8 @@ public class OnGamePropEvent : MonoBehaviour
     public void OnClickProp()
     {
         PropManager propMgr = JMFUtils.gm.PropMgr;
-        PropType type = JMFUtils.propDataMgr.GetPropInfoFromID(propId).type;
+        PropInfo info = JMFUtils.propDataMgr.GetPropInfoFromID(propId);
+        PropType type = info.type;
         if (propMgr.curState == type)
         {
             JMFUtils.propDataMgr.SetProp(propId, 1, true);
@@ -29,7 +30,7 @@ public class OnGamePropEvent : MonoBehaviour
             JMFUtils.AllGameTipUI.onGameShopUI(item.id);
             return;
         }
-        propMgr.UseProp(type);
+        propMgr.UseProp(info);
         if (type == PropType.addMoves || type == PropType.addTime || type == PropType.fishReset)
         {
             StartCoroutine(ShowTip(type));

@@ -6,10 +6,10 @@ using UnityEngine;
 /// </summary>
 public class PropManager {
 	public PropType curState = PropType.none;
-	public int addMoveNum = 5;
 
-	public void UseProp (PropType type) {
+	public void UseProp (PropInfo info) {
 		GameManager gm = JMFUtils.gm;
+		PropType type = info.type;
 		JMFUtils.audioScript.playSound (PlayFx.PropSelectSound);
 		switch (type) {
 		case PropType.hammer:
@@ -19,7 +19,7 @@ public class PropManager {
 			break;
 		case PropType.addMoves:
 		case PropType.addTime:
-			JMFUtils.wc.AddMoves (addMoveNum);
+			JMFUtils.wc.AddMoves (info.addMove);
 			break;
 		case PropType.vortex:
 		case PropType.fishReset:

@@ -112,7 +112,7 @@ public class LevelEndTests
             Button(window, "FailWindow/closeBtn", "FailWindowSwitch");
             window.AddComponent<WinFailUIControl>();
             PopUpTips tip = Kids(TestGame.Obj("PropBar"), "propPopUpTip/propTip/addMoves", "propPopUpTip/propTip/addTime", "propPopUpTip/propTip/fishReset").AddComponent<PopUpTips>();
-            foreach (int id in new[] { 5, 7 })
+            foreach (int id in new[] { 3, 5, 7 })
             {
                 OnGamePropEvent prop = TestGame.Obj("prop" + id, tip.transform).AddComponent<OnGamePropEvent>();
                 prop.propId = id;
@@ -320,9 +320,14 @@ public class LevelEndTests
     }
 
     [Fact]
-    public void TheShufflePropShowsItsTipAndTheResetWordWhileTheBoardIsShuffled()
+    public void TheShufflePropShowsItsTipAndTheResetWordAndEveryShuffleLeavesNoMatchAndAMove()
     {
-        StartLevel(FiveMoves);
+        StartLevel((g, w) =>
+        {
+            FiveMoves(g, w);
+            g.boardWidth = g.boardHeight = g.ownsGameMgrCs.boardWidth = g.ownsGameMgrCs.boardHeight = 7;
+            g.ownsGameMgrCs.NumOfActiveType = 4;
+        });
         JMFUtils.propDataMgr.SetProp(7, 1, false);
         Transform tip = GameObject.Find("PropBar").transform.Find("propPopUpTip");
         Assert.False(tip.gameObject.activeSelf);
@@ -335,8 +340,30 @@ public class LevelEndTests
         TestGame.Run(() => !tip.gameObject.activeSelf);
         Assert.True(gm.CanAct());
         TestGame.Run(() => GameObject.Find("resetWord(Clone)") == null);
-        Assert.Empty(gm.FindMatches());
-        Assert.True(gm.HasPossibleMove());
+
+        // Every shuffle, whatever the layout it draws, leaves no match standing and a move to play.
+        for (int seed = 0; seed < 60; seed++)
+        {
+            UnityEngine.Random.InitState(seed);
+            JMFUtils.propDataMgr.SetProp(7, 1, false);
+            Prop(7).OnClickProp();
+            Assert.Empty(gm.FindMatches());
+            Assert.True(gm.HasPossibleMove());
+            TestGame.Run(() => gm.CanAct());
+        }
+        Assert.Empty(Debug.Errors);
+    }
+
+    [Fact]
+    public void TheAddTimePropAddsTheMovesItsRowNames()
+    {
+        StartLevel(FiveMoves);
+        PropInfo row = JMFUtils.propDataMgr.GetPropInfoFromID(3);
+        Assert.Equal("增加" + row.addMove + "步", row.describe);
+        row.addMove = 2;
+        JMFUtils.propDataMgr.SetProp(3, 1, false);
+        Prop(3).OnClickProp();
+        Assert.Equal((7, 0), (wc.MovesLeft, JMFUtils.propDataMgr.GetPropNumFromID(3)));
         Assert.Empty(Debug.Errors);
     }
 
