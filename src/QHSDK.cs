@@ -79,6 +79,13 @@ public class QHSDK : MonoBehaviour
         if (actionResult != null)
         {
             QHUserId = actionResult.Get<string>("QihooId");//获取360的UserID
+            //本机登录过该360账号则上传，否则下载；新建角色的本机也记为登录过
+            LoginFlagWriteRead flags = new LoginFlagWriteRead();
+            JMFUtils.loginFlag = flags.loginOrNot(flags.Read(), ";" + QHUserId + ";");
+            if (!JMFUtils.loginFlag)
+            {
+                flags.Write(";" + QHUserId + ";");
+            }
             int guideId = actionResult.Get<int>("GuideId");
             if (guideId == 1005)
             {
@@ -104,13 +111,6 @@ public class QHSDK : MonoBehaviour
                 GameSetting.Instance.RetailID = actionResult.Get<string>("RetailID");
                 JMFUtils.loginMgr.curUserID = actionResult.Get<string>("UserID");
                 JMFUtils.loginMgr.SessionId = actionResult.Get<string>("SessionID");
-                //本机登录过该360账号则上传，否则下载
-                LoginFlagWriteRead flags = new LoginFlagWriteRead();
-                JMFUtils.loginFlag = flags.loginOrNot(flags.Read(), ";" + QHUserId + ";");
-                if (!JMFUtils.loginFlag)
-                {
-                    flags.Write(";" + QHUserId + ";");
-                }
                 if (JMFUtils.loginFlag)
                 {
                     print("step4");

@@ -77,6 +77,23 @@ public class LoginTests
     }
 
     [Fact]
+    public void ADownloadReplacesTheServersValuesAndKeepsTheSavedName()
+    {
+        TestGame.Boot();
+        string uid = TestGame.Login();
+        JMFUtils.UserMgr.name = "Una_Mar";
+        JMFUtils.ahiveMgr.SaveData();
+        Account(uid).Gold = 500;
+
+        // As from the pool: the start scene, the login button again; a first run downloads.
+        JMFUtils.LeveDataMgr.LoadScene("StartGame");
+        Assert.Equal(uid, TestGame.Login());
+        Assert.Contains("Net.Send 8050", Debug.Logs);
+        Assert.Equal((500, "Una_Mar"), (JMFUtils.UserMgr.goldCoin, JMFUtils.UserMgr.name));
+        Assert.Empty(Debug.Errors);
+    }
+
+    [Fact]
     public void UnreachableServerFallsBackToTheLocalSave()
     {
         TestGame.Boot();

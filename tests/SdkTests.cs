@@ -138,7 +138,7 @@ public class SdkTests
     }
 
     [Fact]
-    public void A360LoginMakesTheRoleThenDownloadsTheAccountOnceOnThisDeviceAndAfterThatKeepsAndUploadsTheProgress()
+    public void A360LoginMakesTheRoleThenThisDeviceKeepsAndUploadsTheProgressAndAFreshDeviceDownloadsIt()
     {
         TestGame.Boot();
         GameObject sdk = TestGame.Sdk("QHSDK");
@@ -155,27 +155,29 @@ public class SdkTests
         QHSDK.Instance.setUserId();
         Asked("getUserId", qihoo);
 
-        lock (TestGame.Server.State) a.Gold = 300;
+        // The device that made the role has logged the account in: its progress is kept and uploaded.
+        JMFUtils.UserMgr.goldCoin = 88;
+        JMFUtils.UserMgr.curLevelId = 3;
         Application.Quit();
         TestGame.Restart();
         sdk = TestGame.Sdk("QHSDK");
         TestGame.PressLogin();
         Asked("doSdkLogin", false);
         sdk.SendMessage("QHLoginSuccess", qihoo);
-        TestGame.Run(() => InMenu() && JMFUtils.UserMgr.goldCoin == 300);
-        Assert.Equal(a.UserId, JMFUtils.ahiveMgr.curUserId);
-
-        // The account has logged in on this device now: the next login keeps the device's progress and uploads it.
-        JMFUtils.UserMgr.goldCoin = 77;
-        Application.Quit();
-        TestGame.Restart();
-        sdk = TestGame.Sdk("QHSDK");
-        TestGame.PressLogin();
-        sdk.SendMessage("QHLoginSuccess", qihoo);
-        TestGame.Run(() => InMenu() && ServerGold(a.UserId) == 77);
-        Assert.Equal(77, JMFUtils.UserMgr.goldCoin);
+        TestGame.Run(() => InMenu() && ServerGold(a.UserId) == 88);
+        Assert.Equal((88, 3), (JMFUtils.UserMgr.goldCoin, JMFUtils.UserMgr.curLevelId));
         Assert.Contains("Net.Send 8055", Debug.Logs);
         Assert.DoesNotContain("Net.Send 8050", Debug.Logs);
+        Assert.Empty(Debug.Errors);
+
+        // A fresh device downloads the server copy.
+        TestGame.Boot();
+        sdk = TestGame.Sdk("QHSDK");
+        JMFUtils.loginMgr.QQLogin();
+        sdk.SendMessage("QHLoginSuccess", qihoo);
+        TestGame.Run(() => InMenu() && JMFUtils.UserMgr.goldCoin == 88);
+        Assert.Equal((a.UserId, 3), (JMFUtils.ahiveMgr.curUserId, JMFUtils.UserMgr.curLevelId));
+        Assert.Contains("Net.Send 8050", Debug.Logs);
         Assert.Empty(Debug.Errors);
     }
 
