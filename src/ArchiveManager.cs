@@ -136,9 +136,11 @@ public class ArchiveManager
             data.user.curLevelId = user.curLevelId;
             data.user.vigorNum = user.vigorNum;
             data.user.totalStartNum = user.totalStartNum;
-            user = data.user;
         }
-        data.user = user;
+        else
+        {
+            data.user = user;
+        }
         data.props = props;
         data.cards = cards;
         data.scores = scores;
