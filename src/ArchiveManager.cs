@@ -123,24 +123,22 @@ public class ArchiveManager
     }
 
     /// <summary>
-    /// 服务器下载的数据存为该用户的存档并打开：下载的数值替换存档里的对应字段，名字、头像、引导、地图位置等其余字段保留
+    /// 服务器下载的数据存为该用户的存档并打开：下载的数值替换存档里的对应字段，名字、头像、引导、地图位置等其余字段保留；没有存档时从新用户的记录开始
     /// </summary>
     public void SaveServerData(string uid, userInfo user, List<userProp> props, List<userCard> cards, List<userScore> scores)
     {
         UserSave data = Read<UserSave>(UserFile(uid)) ?? new UserSave();
-        if (data.user != null)
+        if (data.user == null)
         {
-            data.user.id = user.id;
-            data.user.goldCoin = user.goldCoin;
-            data.user.silverCoin = user.silverCoin;
-            data.user.curLevelId = user.curLevelId;
-            data.user.vigorNum = user.vigorNum;
-            data.user.totalStartNum = user.totalStartNum;
+            JMFUtils.UserMgr.InitSaveData(null, uid);
+            data.user = JMFUtils.UserMgr.GetSaveData();
         }
-        else
-        {
-            data.user = user;
-        }
+        data.user.id = user.id;
+        data.user.goldCoin = user.goldCoin;
+        data.user.silverCoin = user.silverCoin;
+        data.user.curLevelId = user.curLevelId;
+        data.user.vigorNum = user.vigorNum;
+        data.user.totalStartNum = user.totalStartNum;
         data.props = props;
         data.cards = cards;
         data.scores = scores;

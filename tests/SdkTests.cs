@@ -158,6 +158,8 @@ public class SdkTests
         // The device that made the role has logged the account in: its progress is kept and uploaded.
         JMFUtils.UserMgr.goldCoin = 88;
         JMFUtils.UserMgr.curLevelId = 3;
+        Assert.True(JMFUtils.UserMgr.UpdateVigorNum(-1, false));
+        int lives = JMFUtils.UserMgr.vigorNum;
         Application.Quit();
         TestGame.Restart();
         sdk = TestGame.Sdk("QHSDK");
@@ -176,7 +178,10 @@ public class SdkTests
         JMFUtils.loginMgr.QQLogin();
         sdk.SendMessage("QHLoginSuccess", qihoo);
         TestGame.Run(() => InMenu() && JMFUtils.UserMgr.goldCoin == 88);
+        Player.RunFrames(1);
         Assert.Equal((a.UserId, 3), (JMFUtils.ahiveMgr.curUserId, JMFUtils.UserMgr.curLevelId));
+        Assert.Equal(lives, JMFUtils.UserMgr.GetVigorNum());
+        Assert.Equal(new Vector3(9999f, 9999f, 9999f), JMFUtils.UserMgr.mapPos);
         Assert.Contains("Net.Send 8050", Debug.Logs);
         Assert.Empty(Debug.Errors);
     }
