@@ -519,8 +519,10 @@ public class GameManager : MonoBehaviour {
 			if (FindMatches ().Count == 0 && HasPossibleMove ())
 				break;
 		}
-		foreach (GamePiece gp in pieces)
+		foreach (GamePiece gp in pieces) {
+			gp.thisPiece.GetComponent<PieceDrop> ().StopMove ();
 			LeanTween.move (gp.thisPiece, gp.master.position + new Vector3 (0, 0, -1), gemSwitchSpeed * 2);
+		}
 	}
 
 	// ---- 特殊块与面板调用的成员 ----

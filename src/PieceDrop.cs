@@ -181,9 +181,10 @@ public class PieceDrop : MonoBehaviour {
 		{
 			LeanTween.scale(gameObject,new Vector2(0.2f,0.2f),0.3f);
 			yield return new WaitForSeconds(0.3f);
-			// Scale and tracker are reset before pooling so a reused piece starts normal.
+			// Scale, tracker and the destroy mark are reset before pooling so a reused piece starts normal.
 			curTransform.localScale = Vector3.one;
 			GetComponent<PieceTracker>().enabled = true;
+			inDestory = false;
 			JMFUtils.poolCs.AddNormalPool(gameObject);
 		}
 		else

@@ -320,6 +320,29 @@ public class LevelEndTests
     }
 
     [Fact]
+    public void AMoveThatLeavesNoMoveShufflesWhileThePiecesLandAndDrawsEachOnItsCell()
+    {
+        // Column 2 has a gap: the pieces that fill it after its three break fall a long way and still bounce
+        // when the shuffle starts. Their new colours (0-2) match only each other, so no move is left.
+        StartLevel((g, w) =>
+        {
+            FiveMoves(g, w);
+            g.ownsGameMgrCs.boardHeight = g.boardHeight = 8;
+            g.GetComponent<BoardLayout>().rows = new[] { ".....", ".. ..", ".. ..", ".. ..", ".. ..", ".....", ".....", "....." };
+        });
+        string[] rows = { "65879", "33 66", "83 59", "74 35", "44 63", "83858", "43357", "97339" };
+        foreach (Board b in gm.board)
+            if (b.piece != null) b.piece.slotNum = rows[7 - b.arrayRef[1]][b.arrayRef[0]] - '0';
+        gm.board[1, 2].panel.cellObj.GetComponent<tk2dUIItem>().Click();
+        gm.board[2, 2].panel.cellObj.GetComponent<tk2dUIItem>().Click();
+        TestGame.Run(() => GameObject.Find("resetWord(Clone)") != null);
+        TestGame.Run(() => GameObject.Find("resetWord(Clone)") == null);
+        Assert.Equal(1, wc.moveNum);
+        Assert.All(gm.board.Cast<Board>().Where(b => b.piece != null), b => Assert.Equal(b.position.y, b.piece.thisPiece.transform.position.y, 3));
+        Assert.Empty(Debug.Errors);
+    }
+
+    [Fact]
     public void TheShufflePropShowsItsTipAndTheResetWordAndEveryShuffleLeavesNoMatchAndAMove()
     {
         StartLevel((g, w) =>
