@@ -109,12 +109,16 @@ public class AssetsDataLoad : MonoBehaviour
         WWW shop_www = new WWW(Path + "/Shopdata.Unity3d");
         yield return shop_www;
         ShopData shopdata = shop_www.assetBundle.mainAsset as ShopData;
+        shop_www.assetBundle.Unload(false);
+        shop_www.Dispose();
         JMFUtils.shopDataMgr = new ShopDataManager();
         JMFUtils.shopDataMgr.InitData(shopdata);
 
         WWW prop_www = new WWW(Path + "/PropData.Unity3d");
         yield return prop_www;
         PropData propdata = prop_www.assetBundle.mainAsset as PropData;
+        prop_www.assetBundle.Unload(false);
+        prop_www.Dispose();
         JMFUtils.propDataMgr = new PropDataManager();
         JMFUtils.propDataMgr.InitData(propdata);        
 
@@ -122,6 +126,8 @@ public class AssetsDataLoad : MonoBehaviour
         WWW leves_www = new WWW(Path + "/Levelsdata.Unity3d");
         yield return leves_www;
         LevelsData leveldata = leves_www.assetBundle.mainAsset as LevelsData;
+        leves_www.assetBundle.Unload(false);
+        leves_www.Dispose();
         JMFUtils.LeveDataMgr = new LevelDataManager();
         JMFUtils.LeveDataMgr.InitLevelsData(leveldata);
 
@@ -129,12 +135,16 @@ public class AssetsDataLoad : MonoBehaviour
         WWW levelTarget_www = new WWW(Path + "/condition.Unity3d");
         yield return levelTarget_www;
         LevelCondition levelCondtion = levelTarget_www.assetBundle.mainAsset as LevelCondition;
+        levelTarget_www.assetBundle.Unload(false);
+        levelTarget_www.Dispose();
         JMFUtils.LeveDataMgr.InitConditionData(levelCondtion);
    
         //登陆表
         WWW sign_www = new WWW(Path + "/SignData.Unity3d");
         yield return sign_www;
         SignData signdata = sign_www.assetBundle.mainAsset as SignData;
+        sign_www.assetBundle.Unload(false);
+        sign_www.Dispose();
         JMFUtils.signInMgr = new SignInManager();
         JMFUtils.signInMgr.InitData(signdata.allSignDataLst);
 

@@ -27,7 +27,8 @@ public class FXTracker : MonoBehaviour
    {
 
        // The master is found by object name, so renaming that object breaks the link.
-       myMaster = GameObject.Find("Sound Buttons").GetComponent<FXToggle>();
+       GameObject master = GameObject.Find("Sound Buttons");
+       myMaster = master == null ? null : master.GetComponent<FXToggle>();
 
        if (myMaster == null)
        {

@@ -28,5 +28,6 @@ public class LoadLevelBg : MonoBehaviour {
 		Instantiate(bg);
 		// Unload(false) frees the bundle but keeps the instantiated background alive.
 		bg_www.assetBundle.Unload(false);
+		bg_www.Dispose();
 	}
 }

@@ -188,7 +188,7 @@ public class ShopDataManager
         {
             if (curItem.goldCoin > 0)
             {
-                if (JMFUtils.UserMgr.GetGoldCoin() >= curItem.goldCoin)
+                if (JMFUtils.UserMgr.GetGoldCoin() >= curItem.goldCoin * num)
                 {
                     ActionParam param = new ActionParam();
                     string time_str = DateTime.Now.ToString("MMddHHmmss");
@@ -553,6 +553,7 @@ public class ShopDataManager
     void StartTimmer()
     {
         t.Interval = 3000;
+        t.Elapsed -= new System.Timers.ElapsedEventHandler(t_Elapsed);
         t.Elapsed += new System.Timers.ElapsedEventHandler(t_Elapsed);
         t.AutoReset = false;//设置是执行一次（false）还是一直执行(true)；   
         t.Enabled = true;//是否执行System.Timers.Timer.Elapsed事件；  

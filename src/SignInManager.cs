@@ -277,6 +277,8 @@ public class SignInManager{
 		if(xayDay > 1)
 		{
 			SignInCnt = 0;
+			todaySign = false;
+			SignSts = 0;
 		}
 		else if(xayDay == 0)
 		{

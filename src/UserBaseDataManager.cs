@@ -236,6 +236,10 @@ public class UserBaseDataManager
         if (id == 0)
         {
             totalstarNum += num;
+            if (updateui)
+            {
+                JMFUtils.userUI.SetStar(totalstarNum);
+            }
             return;
         }
         userScore scoreinfo = JMFUtils.LeveDataMgr.GetScoreInfoFromId(id);

@@ -40,6 +40,7 @@ public class pieceDropTest : MonoBehaviour
         maxSpeed = JMFUtils.gm.maxSpeed;
         boundAccelerat = JMFUtils.gm.boundAccelerated;
         accelerat = JMFUtils.gm.accelerated;
+        acceleratedVelocity = JMFUtils.gm.acceleratedVelocity;
 
         if (JMFUtils.gm.acceleratedVelocity)
         {
