@@ -230,7 +230,7 @@ public class HeadLstMoveControl : MonoBehaviour {
     {
         // Dragging stops once the row is more than 2 units past either limit; MoveBack brings it
         // back inside.
-        if (thisTransform.position.x < minPosX-2 || thisTransform.position.x > maxPosX+2)
+        if (thisTransform.localPosition.x < minPosX-2 || thisTransform.localPosition.x > maxPosX+2)
         {
             return;
         }
@@ -246,15 +246,15 @@ public class HeadLstMoveControl : MonoBehaviour {
 
     public IEnumerator MoveBack()
     {
-        if (thisTransform.position.x < minPosX)
+        if (thisTransform.localPosition.x < minPosX)
         {
             // Snap back to the nearest limit over 0.3 seconds; inside the limits nothing moves.
-            LeanTween.moveX(gameObject, minPosX, 0.3f).setEase(LeanTweenType.easeOutBack);
+            LeanTween.moveLocalX(gameObject, minPosX, 0.3f).setEase(LeanTweenType.easeOutBack);
 
         }
-        else if (thisTransform.position.x > maxPosX)
+        else if (thisTransform.localPosition.x > maxPosX)
         {
-            LeanTween.moveX(gameObject, maxPosX, 0.3f).setEase(LeanTweenType.easeOutBack);
+            LeanTween.moveLocalX(gameObject, maxPosX, 0.3f).setEase(LeanTweenType.easeOutBack);
         }
 
 

@@ -75,6 +75,8 @@ public class MapMoveControl1:MonoBehaviour {
     /// Button按下
     /// </summary>
     public void ButtonDown() {
+        // A new touch stops a running slide, so two slides never move the map at once.
+        isbreakMove = true;
     }
 
     public IEnumerator MoveBack() {

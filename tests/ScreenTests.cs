@@ -151,6 +151,19 @@ public class ScreenTests
         Player.RunFrames(2);
     }
 
+    /// <summary>A finger down on the map at screen y from, moved to y to for some frames, then lifted; the map's y as it lifts.</summary>
+    static float Swipe(tk2dUIItem map, float from, float to, int frames)
+    {
+        Input.mousePosition = new Vector3(320, from, 0);
+        map.Press(new Vector2(320, from));
+        map.Touch.position = new Vector2(320, to);
+        Player.RunFrames(frames);
+        Input.mousePosition = new Vector3(320, to, 0);
+        float y = map.transform.position.y;
+        map.Release();
+        return y;
+    }
+
     [Fact]
     public void TheMapScrollsAndALevelIsChosenWithItsRankingsPaidWithALifeAndLoaded()
     {
@@ -170,17 +183,18 @@ public class ScreenTests
             TestGame.Obj("SceneLoad", null, "loadImgPre").AddComponent<LevelAsyncLoad>();
         };
 
-        // A fling down the map scrolls it; where it stops is kept.
+        // A fling down the map scrolls it; a short swipe while it still slides takes over from it, and the map
+        // stops where that swipe alone takes it (4 pixels: 20 units a second, slowing by 50, 4.2 units); where it
+        // stops is kept.
         tk2dUIItem map = GameObject.Find("BgRoot").GetComponent<tk2dUIItem>();
-        Input.mousePosition = new Vector3(320, 480, 0);
-        map.Press(new Vector2(320, 480));
-        map.Touch.position = new Vector2(320, 300);
+        Swipe(map, 480, 300, 5);
         Player.RunFrames(5);
-        Input.mousePosition = new Vector3(320, 300, 0);
-        map.Release();
-        TestGame.Run(() => JMFUtils.UserMgr.mapPos.y < 0);
+        float swiped = Swipe(map, 300, 296, 2);
+        Player.RunFrames(100);
         float mapY = JMFUtils.UserMgr.mapPos.y;
         Assert.InRange(mapY, -30f, -5f);
+        Assert.Equal(swiped - 4.2f, mapY, 2);
+        Assert.Equal(mapY, map.transform.position.y);
 
         // Level 11 is locked in the table: its button opens its window only once the player has reached it.
         LevelUIControl control = JMFUtils.levelUI.levelUIControl;
@@ -203,6 +217,16 @@ public class ScreenTests
         bobHead.Find("liveImg").GetComponent<HeadEvent>().MessageClick();
         TestGame.Run(() => Shown(bobHead, "gou"));
         Assert.Contains(bob.Mails, m => m.Type == "Energy" && m.FromUserId == uid);
+
+        // In a window away from the world origin the head row moves with a drag past its end and springs back to it.
+        HeadLstMoveControl headRow = heads.GetComponent<HeadLstMoveControl>();
+        heads.parent.position = new Vector3(20, -5, 0);
+        float headX = heads.localPosition.x, worldX = heads.position.x;
+        headRow.DrapHand(new Vector3(-1, 0, 0));
+        Assert.Equal(worldX - 1, heads.position.x, 3);
+        headRow.StartCoroutine(headRow.MoveBack());
+        Player.RunFrames(20);
+        Assert.Equal(headX, heads.localPosition.x, 3);
 
         RankBtnEvent rank = window.Find("Ranking/rankBtn").GetComponent<RankBtnEvent>();
         rank.CountryBtnDown();
