@@ -221,9 +221,10 @@ public class FriendControlUI : MonoBehaviour {
 				RelatInfo tempInfo = new RelatInfo();
 				tempInfo = getFriendInfoFromID(curSelectUserID,FriendsInfoLst);
 				// Only the row objects are cleared here (Clear1), so FriendsInfoLst keeps its
-				// remaining entries and the list is rebuilt from them.
+				// remaining entries and the list is rebuilt from them, from its start position.
 				FriendsInfoLst.Remove(tempInfo);
 				Clear1();
+				dragTransform.localPosition = originPos;
 
 				InitData(FriendsInfoLst);
 				string tiptext = "10012";
@@ -371,8 +372,10 @@ public class FriendControlUI : MonoBehaviour {
 		}else{
 			curInfo = getFriendInfoFromID(FriendId,CountryInfoLst);
 		}
+		// A reply for an id no longer in the active list (tab switched or window closed) marks no row.
+		if(curInfo == null)
+			return;
 		foreach(Transform tr in TrLst){
-			// curInfo is null when the id isn't in the active list, and this line then throws.
 			if(tr.FindChild("btn").GetComponent<FriendEvent>().userID == curInfo.userId){
 				tr.FindChild("btn").gameObject.SetActive(false);
 				tr.FindChild("gou").gameObject.SetActive(true);
@@ -413,8 +416,8 @@ public class FriendControlUI : MonoBehaviour {
 		}else{
 			maxPos = dragTransform.localPosition;
 		}
-		// The lower bound is the position when the rows are built, normally originPos after a tab
-		// switch.
+		// The lower bound is the position when the rows are built, originPos after a tab switch or
+		// a delete.
 		minPos = dragTransform.localPosition;
 	}
 	
@@ -469,8 +472,10 @@ public class FriendControlUI : MonoBehaviour {
 		isbreakMove = true;
 		//calculate tagposition distance at current dragTransform
 		Vector3 disPos = tgpos - dragTransform.position;
+		//maxpos and minpos are local positions, so the target is compared in the parent's space
+		Vector3 localTgPos = dragTransform.parent.InverseTransformPoint(tgpos);
 		//prevent dragTransform from moving over positon of maxpos or minpos
-		if ((tgpos.y > maxPos.y && disPos.y>0) || (tgpos.y < minPos.y && disPos.y<0)) {
+		if ((localTgPos.y > maxPos.y && disPos.y>0) || (localTgPos.y < minPos.y && disPos.y<0)) {
 			return;
 		}
 		Vector3 currentPos = Vector3.zero;
@@ -531,6 +536,8 @@ public class FriendControlUI : MonoBehaviour {
 		// own reply.
 		FriendsInfoLst.Clear();
 		CountryInfoLst.Clear();
+		// The selected row is gone with them, so add and delete wait for a new selection.
+		curSelectUserID = null;
 
 	}
 

@@ -436,6 +436,30 @@ public class ScreenTests
     }
 
     [Fact]
+    public void TheFriendsListScrollsInAWindowAwayFromTheOriginAndShowsItsTopAgainAfterADelete()
+    {
+        Menu();
+        GameServer.State.Account[] mates = Enumerable.Range(0, 8).Select(i => NewPlayer("Mate" + i, true)).ToArray();
+        FriendControlUI friends = JMFUtils.friendControlUI;
+        // The window slides in to a place above the world origin, as inside a UI panel.
+        GameObject.Find("Friends").transform.Find("IntPos").position = new Vector3(0, 20, 0);
+        friends.SwitchFriendRank();
+        Transform list = GameObject.Find("FriendLst").transform;
+        TestGame.Run(() => list.childCount == 9);
+        Player.RunFrames(30);
+        // Nine rows scroll up from the top: a drag of 3 units moves the list with the finger.
+        friends.HandDrag(list.position + new Vector3(0, 3, 0));
+        Assert.Equal(3f, list.localPosition.y, 3);
+
+        // After a delete the rows are built again from the top, which a drag back down still reaches.
+        Row(list, "nametext", mates[0].Name).Find("bg2").GetComponent<tk2dUIItem>().Click();
+        friends.DelFriend();
+        TestGame.Run(() => list.childCount == 8);
+        friends.HandDrag(list.position - new Vector3(0, 3, 0));
+        Assert.Equal(0f, list.localPosition.y, 3);
+    }
+
+    [Fact]
     public void FriendsAreAskedOnlyFromTheWorldRankingNotTwiceAndDeletedOnlyOnce()
     {
         Menu();
@@ -461,6 +485,8 @@ public class ScreenTests
 
         friends.FriendBtnDown();
         TestGame.Run(() => friends.FriendsInfoLst.Count == 2 && list.childCount == 2);
+        Player.RunFrames(1);
+        Row(list, "nametext", bob.Name).Find("bg2").GetComponent<tk2dUIItem>().Click();
         friends.DelFriend();
         TestGame.Run(() => list.childCount == 1);
         friends.DelFriend();

@@ -41,7 +41,7 @@ namespace UnityEngine
             set { localPosition = parentRef == null ? value : parentRef.InverseTransformPoint(value); }
         }
         internal Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
-        internal Vector3 InverseTransformPoint(Vector3 p)
+        public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 s = lossyScale, d = p - position;
             return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
