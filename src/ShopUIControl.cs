@@ -285,7 +285,7 @@ public class ShopUIControl : MonoBehaviour
 			
 			// Past either end the speed drops 70 times faster, which makes the list stop quickly
 			// once overscrolled.
-			if(ItemListTr.position.y > maxLstPos.y || ItemListTr.position.y < minLstPos.y )
+			if(ItemListTr.localPosition.y > maxLstPos.y || ItemListTr.localPosition.y < minLstPos.y )
 			{
 				// With accelerated at 80, inside the range speed falls 80 units per second;
 				// outside it falls 5600 units per second.
