@@ -457,7 +457,9 @@ public class MessageControlUI : MonoBehaviour {
 	public void HandDrag(Vector3 tgpos){
 		isbreakMove = true;
 		Vector3 distince = tgpos - dragTransform.position;
-		if ((tgpos.y > maxPos.y && distince.y >0) || (tgpos.y < minPos.y&& distince.y <0)) return;
+		//maxPos和minPos是本地坐标，目标点先转换到父节点空间再比较
+		Vector3 localTgPos = dragTransform.parent.InverseTransformPoint(tgpos);
+		if ((localTgPos.y > maxPos.y && distince.y >0) || (localTgPos.y < minPos.y&& distince.y <0)) return;
 		//在世界坐标中拖动
 		Vector3 tetemp = Vector3.zero;
 		tetemp = new Vector3(dragTransform.position.x, tgpos.y, dragTransform.position.z);
