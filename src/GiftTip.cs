@@ -47,8 +47,8 @@ public class GiftTip : MonoBehaviour {
             transform.Find("closeBtn").localPosition +=  new Vector3(0, 3.3f, 0); ;
             transform.Find("bg").GetComponent<tk2dSprite>().SetSprite("fish_giftbag01");
             transform.Find("description").GetComponent<tk2dTextMesh>().text = "仅需0.1元！";
-            transform.Find("deluxeGift").gameObject.SetActive(false);
-            transform.Find("newbieGift").gameObject.SetActive(true);
+            transform.Find("deluxeGift").gameObject.SetActive(true);
+            transform.Find("newbieGift").gameObject.SetActive(false);
         }
 
         this.gameObject.SetActive(true);

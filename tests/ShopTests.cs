@@ -251,6 +251,16 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheDeluxeGiftShowsTheDeluxePack()
+    {
+        Menu();
+        Scene("Activity", "newbieBtn", "deluxeBtn").AddComponent<ActivityGiftBtn>().DeluxeGiftBtnClick();
+        GameObject tip = Clone("giftTip");
+        Assert.True(Get<Transform>(tip, "deluxeGift").gameObject.activeSelf);
+        Assert.False(Get<Transform>(tip, "newbieGift").gameObject.activeSelf);
+    }
+
+    [Fact]
     public void TheConfirmTipBuysOnSureAndNothingOnCancel()
     {
         Menu();
