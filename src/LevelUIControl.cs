@@ -118,7 +118,9 @@ public class LevelUIControl : MonoBehaviour {
     /// level.
     /// </summary>
     private void OpenStartWindow() {
-        OpenStartWindowClick(JMFUtils.LeveDataMgr.StartLevel);
+        if (JMFUtils.LeveDataMgr.StartLevel != string.Empty) {
+            OpenStartWindowClick(JMFUtils.LeveDataMgr.StartLevel);
+        }
         JMFUtils.LeveDataMgr.StartLevel = string.Empty;
         JMFUtils.AllGameTipUI.PopDeluxeGiftFinishHandle -= OpenStartWindow;
     }

@@ -222,6 +222,18 @@ public class ScreenTests
     }
 
     [Fact]
+    public void ALaterLaunchWithNoNetworkAndNoLevelQueuedOpensTheMapWithItsStartWindowClosed()
+    {
+        Menu();
+        TestGame.Restart();
+        uid = TestGame.Login();
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Screens();
+        Assert.False(Shown(JMFUtils.levelUI.levelUIControl.transform, "GameStartWindow"));
+        Assert.Empty(Debug.Errors);
+    }
+
+    [Fact]
     public void DailySignInPaysTheDayOnceAndTheServerCountsIt()
     {
         Menu();
