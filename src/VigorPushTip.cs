@@ -190,12 +190,12 @@ public class VigorPushTip : MonoBehaviour
         string timestr = string.Empty;
         int RecvInt = JMFUtils.UserMgr.GetRecvInt();
         int MaxVigor = JMFUtils.UserMgr.GetMaxVigor();
-        VigorNum = JMFUtils.UserMgr.GetVigorNum();
-        countVigorNum = VigorNum;
         while (true)
         {
             leftTimeVigor = JMFUtils.UserMgr.GetVigorTime();
             countLeftTimeVigor = leftTimeVigor;
+            VigorNum = JMFUtils.UserMgr.GetVigorNum();
+            countVigorNum = VigorNum;
 
             // When the store time reaches zero, one life is counted as already gained and the
             // count restarts from RecvInt-1; -100 flags that the lives are full.

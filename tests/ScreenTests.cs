@@ -338,6 +338,9 @@ public class ScreenTests
         Assert.Equal(0, JMFUtils.propDataMgr.GetPropNumFromID(10));
         Assert.Equal("5", Text(top, "Lives/LvTxt"));
         Assert.Equal(5, Saved("user").GetProperty("vigorNum").GetInt32());
+        // The open tip shows the lives it now has.
+        Player.RunFrames(55);
+        Assert.Equal("5/5", Text(tip, "vigornum"));
     }
 
     [Fact]
