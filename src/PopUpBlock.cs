@@ -36,6 +36,8 @@ public class PopUpBlock : MonoBehaviour {
 			curAp = sprite.color.a * 0.8f;
 		}
 		
+		// A new fade replaces the one still running, so an old fade-out cannot close the overlay shown again.
+		StopAllCoroutines();
 		if(show)
 		{
 			BlockClone.SetActive(true);

@@ -592,6 +592,21 @@ public class ScreenTests
     }
 
     [Fact]
+    public void TheOverlayShownAgainWhileItFadesOutStaysShown()
+    {
+        TestGame.Boot();
+        PopUpBlock();
+        Player.RunFrames(1);
+        JMFUtils.PopUpControl.PopUp(PopBlockType.normalWindow, true);
+        Player.RunFrames(10);
+        JMFUtils.PopUpControl.PopUp(PopBlockType.normalWindow, false);
+        Player.RunFrames(1);
+        JMFUtils.PopUpControl.PopUp(PopBlockType.normalWindow, true);
+        Player.RunFrames(10);
+        Assert.NotNull(GameObject.Find("block(Clone)"));
+    }
+
+    [Fact]
     public void TheNewPlayerGuideStepsThroughItsTipsOnceAndCanBeSkipped()
     {
         Menu();
