@@ -53,6 +53,8 @@ public class VigorPushTip : MonoBehaviour
         if (Input.GetKey(KeyCode.Escape))
         {
             Destroy(gameObject);
+            JMFUtils.PopUpControl.ClosePopUp();
+            JMFUtils.PopUpControl.PopUp(PopBlockType.normalWindow, true, 10f);
         }
     }
 

@@ -27,6 +27,7 @@ public class firstLoginPushTip : MonoBehaviour {
         if (Input.GetKey(KeyCode.Escape))
         {
             Destroy(gameObject);
+            JMFUtils.PopUpControl.ClosePopUp();
         }
     }
 

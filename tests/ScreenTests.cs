@@ -341,6 +341,11 @@ public class ScreenTests
         // The open tip shows the lives it now has.
         Player.RunFrames(55);
         Assert.Equal("5/5", Text(tip, "vigornum"));
+        // The back key closes the tip and puts the overlay back behind the start window, as its close button does.
+        Input.SetKey(KeyCode.Escape, true);
+        Player.RunFrames(2);
+        Assert.Null(GameObject.Find("VigorPushTip(Clone)"));
+        Assert.Equal(10, GameObject.Find("block(Clone)").transform.position.z);
     }
 
     [Fact]

@@ -371,5 +371,12 @@ public class ShopTests
         TestGame.Run(() => Clone("commonTip") != null);
         Assert.Equal("激活码无效", Text(Clone("commonTip"), "TipsTxt"));
         Assert.Equal(10, JMFUtils.propDataMgr.GetPropNumFromID(10));
+
+        // The back key closes the dialog and the overlay behind it.
+        Assert.NotNull(GameObject.Find("block(Clone)"));
+        Input.SetKey(KeyCode.Escape, true);
+        Player.RunFrames(2);
+        Assert.Null(Clone("codeTip"));
+        Assert.Null(GameObject.Find("block(Clone)"));
     }
 }
