@@ -187,7 +187,6 @@ public class SettingUIControl : MonoBehaviour
     public void moregameClick()
     {
         JMFUtils.audioScript.playSound(PlayFx.BUTTONCLICK);
-        JMFUtils.audioScript.playSound(PlayFx.BUTTONCLICK);
         JMFUtils.serviceUI.OpenPanel();
     }
 
