@@ -397,7 +397,7 @@ public class GameTipUI : MonoBehaviour {
 
 	public void CloseShopingBackTips()
 	{
-		StartCoroutine(CloseShopingBackTween());
+		StartCoroutine(CloseShopingBackTween(shopingBackTipClone));
 	}
 
 	/// <summary>
@@ -406,21 +406,22 @@ public class GameTipUI : MonoBehaviour {
 	/// </summary>
 	IEnumerator ShopingBackTween(bool sc)
 	{
+		GameObject tip = shopingBackTipClone;
 		LeanTween.scale(shopingBackTipClone,Vector3.one,0.7f).setEase(LeanTweenType.easeOutBounce);
 		yield return new WaitForSeconds(0.7f);
         if(sc)
         {
             yield return new WaitForSeconds(0.3f);
-            StartCoroutine(CloseShopingBackTween());
+            StartCoroutine(CloseShopingBackTween(tip));
         }
 	}
 	
-	IEnumerator CloseShopingBackTween()
+	IEnumerator CloseShopingBackTween(GameObject tip)
 	{
-		LeanTween.scale(shopingBackTipClone,new Vector3(0.5f,0.5f,0.5f),0.3f);
-		LeanTween.move(shopingBackTipClone , shopingBackTipClone.transform.position + new Vector3(0 ,-70 ,0) ,0.3f);
+		LeanTween.scale(tip,new Vector3(0.5f,0.5f,0.5f),0.3f);
+		LeanTween.move(tip , tip.transform.position + new Vector3(0 ,-70 ,0) ,0.3f);
 		yield return new WaitForSeconds(0.3f);
-		Destroy(shopingBackTipClone);
+		Destroy(tip);
 	}
 
 

@@ -90,8 +90,8 @@ public class firstLoginPushTip : MonoBehaviour {
         if(codeNum != null){
             ActionParam param = new ActionParam();
             param["CodeNum"] = codeNum;
-            // The error handler is added on every send and removes itself when it runs, so each
-            // request registers one handler.
+            // The error handler is added on every send and removed when it runs or the reply
+            // arrives, so each request registers one handler.
             JMFUtils.transAtionBack += payIMErrorBack;
             Net.Instance.Send(8701, checkCallback, param, true); 
 
@@ -101,6 +101,7 @@ public class firstLoginPushTip : MonoBehaviour {
     }
 
     private void checkCallback(ActionResult actionResult){
+        JMFUtils.transAtionBack -= payIMErrorBack;
         // A null result and any Available value other than 0 both count as a rejected code.
         if(actionResult != null && 
            actionResult.Get<int>("Available") == 0){
