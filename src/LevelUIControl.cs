@@ -130,6 +130,7 @@ public class LevelUIControl : MonoBehaviour {
     /// </summary>
     public void StartTimmer() {
         t.Interval = 3000;
+        t.Elapsed -=new ElapsedEventHandler(t_Elapsed);
         t.Elapsed +=new ElapsedEventHandler(t_Elapsed);
         t.AutoReset=false;
         t.Enabled = true;
@@ -140,6 +141,10 @@ public class LevelUIControl : MonoBehaviour {
     /// </summary>
     void t_Elapsed(object sender, ElapsedEventArgs e) {
         isEnterLevelGame = false;
+    }
+
+    void OnDestroy() {
+        t.Dispose();
     }
 
     /// <summary>
@@ -200,8 +205,8 @@ public class LevelUIControl : MonoBehaviour {
     public void OpenStartWindowClick(String levelNum) {
         int curLevelNum = int.Parse(levelNum);
         curLevel = levelNum;
-        // The two ranking requests reply asynchronously into lists that are cleared here, so a
-        // slow reply can land while another level's window is open.
+        // The two ranking requests reply asynchronously; each reply replaces its list, and replies
+        // come in the order sent, so the last level's replies are the ones that stay.
         gameStartWindow.transform.position = inPosTr.position;
         getlvlCountryList(curLevel, 15);
         getlvlFriendList(curLevel, 15);
@@ -309,6 +314,7 @@ public class LevelUIControl : MonoBehaviour {
             int Friendlength=actionResult.Get<Int32>("Friendlength");
             ActionResult[] Friendpack = new ActionResult[Friendlength]; 
             Friendpack=actionResult.Get<ActionResult[]>("Friendpack");
+            lvlCountryList.Clear();
             for (int i = 0; i < Friendlength;i++ ) {
             RelatInfo mo = new RelatInfo();
             mo.userId = Friendpack[i].Get<string>("userId");
@@ -341,6 +347,7 @@ public class LevelUIControl : MonoBehaviour {
             int Friendlength = actionResult.Get<Int32>("Friendlength");
             ActionResult[] Friendpack = new ActionResult[Friendlength];
             Friendpack = actionResult.Get<ActionResult[]>("Friendpack");
+            lvlFriendList.Clear();
             for (int i = 0; i < Friendlength; i++) {
                 RelatInfo mo = new RelatInfo();
                 mo.userId = Friendpack[i].Get<string>("userId");

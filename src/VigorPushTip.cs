@@ -75,6 +75,11 @@ public class VigorPushTip : MonoBehaviour
         JMFUtils.shopDataMgr.sendActionGetMode("Life", false);
     }
 
+    void OnDestroy()
+    {
+        JMFUtils.BOGResult -= setMode;
+    }
+
     public void setMode(string mode)
     {
         this.mode = mode;
