@@ -53,6 +53,8 @@ public class VigorPushTip : MonoBehaviour
         if (Input.GetKey(KeyCode.Escape))
         {
             Destroy(gameObject);
+            JMFUtils.PopUpControl.ClosePopUp();
+            JMFUtils.PopUpControl.PopUp(PopBlockType.normalWindow, true, 10f);
         }
     }
 
@@ -71,6 +73,11 @@ public class VigorPushTip : MonoBehaviour
         JMFUtils.BOGResult = null;
         JMFUtils.BOGResult += setMode;
         JMFUtils.shopDataMgr.sendActionGetMode("Life", false);
+    }
+
+    void OnDestroy()
+    {
+        JMFUtils.BOGResult -= setMode;
     }
 
     public void setMode(string mode)
@@ -190,12 +197,12 @@ public class VigorPushTip : MonoBehaviour
         string timestr = string.Empty;
         int RecvInt = JMFUtils.UserMgr.GetRecvInt();
         int MaxVigor = JMFUtils.UserMgr.GetMaxVigor();
-        VigorNum = JMFUtils.UserMgr.GetVigorNum();
-        countVigorNum = VigorNum;
         while (true)
         {
             leftTimeVigor = JMFUtils.UserMgr.GetVigorTime();
             countLeftTimeVigor = leftTimeVigor;
+            VigorNum = JMFUtils.UserMgr.GetVigorNum();
+            countVigorNum = VigorNum;
 
             // When the store time reaches zero, one life is counted as already gained and the
             // count restarts from RecvInt-1; -100 flags that the lives are full.

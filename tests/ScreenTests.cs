@@ -246,6 +246,18 @@ public class ScreenTests
     }
 
     [Fact]
+    public void ALaterLaunchWithNoNetworkAndNoLevelQueuedOpensTheMapWithItsStartWindowClosed()
+    {
+        Menu();
+        TestGame.Restart();
+        uid = TestGame.Login();
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Screens();
+        Assert.False(Shown(JMFUtils.levelUI.levelUIControl.transform, "GameStartWindow"));
+        Assert.Empty(Debug.Errors);
+    }
+
+    [Fact]
     public void DailySignInPaysTheDayOnceAndTheServerCountsIt()
     {
         Menu();
@@ -350,6 +362,14 @@ public class ScreenTests
         Assert.Equal(0, JMFUtils.propDataMgr.GetPropNumFromID(10));
         Assert.Equal("5", Text(top, "Lives/LvTxt"));
         Assert.Equal(5, Saved("user").GetProperty("vigorNum").GetInt32());
+        // The open tip shows the lives it now has.
+        Player.RunFrames(55);
+        Assert.Equal("5/5", Text(tip, "vigornum"));
+        // The back key closes the tip and puts the overlay back behind the start window, as its close button does.
+        Input.SetKey(KeyCode.Escape, true);
+        Player.RunFrames(2);
+        Assert.Null(GameObject.Find("VigorPushTip(Clone)"));
+        Assert.Equal(10, GameObject.Find("block(Clone)").transform.position.z);
     }
 
     [Fact]
@@ -624,6 +644,21 @@ public class ScreenTests
     {
         PopUpBlock();
         TestGame.Obj("Guide", null, "InPos", "OutPos").AddComponent<NewBieGuide>().wordIds = words;
+    }
+
+    [Fact]
+    public void TheOverlayShownAgainWhileItFadesOutStaysShown()
+    {
+        TestGame.Boot();
+        PopUpBlock();
+        Player.RunFrames(1);
+        JMFUtils.PopUpControl.PopUp(PopBlockType.normalWindow, true);
+        Player.RunFrames(10);
+        JMFUtils.PopUpControl.PopUp(PopBlockType.normalWindow, false);
+        Player.RunFrames(1);
+        JMFUtils.PopUpControl.PopUp(PopBlockType.normalWindow, true);
+        Player.RunFrames(10);
+        Assert.NotNull(GameObject.Find("block(Clone)"));
     }
 
     [Fact]

@@ -251,6 +251,16 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheDeluxeGiftShowsTheDeluxePack()
+    {
+        Menu();
+        Scene("Activity", "newbieBtn", "deluxeBtn").AddComponent<ActivityGiftBtn>().DeluxeGiftBtnClick();
+        GameObject tip = Clone("giftTip");
+        Assert.True(Get<Transform>(tip, "deluxeGift").gameObject.activeSelf);
+        Assert.False(Get<Transform>(tip, "newbieGift").gameObject.activeSelf);
+    }
+
+    [Fact]
     public void TheConfirmTipBuysOnSureAndNothingOnCancel()
     {
         Menu();
@@ -361,5 +371,12 @@ public class ShopTests
         TestGame.Run(() => Clone("commonTip") != null);
         Assert.Equal("激活码无效", Text(Clone("commonTip"), "TipsTxt"));
         Assert.Equal(10, JMFUtils.propDataMgr.GetPropNumFromID(10));
+
+        // The back key closes the dialog and the overlay behind it.
+        Assert.NotNull(GameObject.Find("block(Clone)"));
+        Input.SetKey(KeyCode.Escape, true);
+        Player.RunFrames(2);
+        Assert.Null(Clone("codeTip"));
+        Assert.Null(GameObject.Find("block(Clone)"));
     }
 }
