@@ -215,10 +215,12 @@ public class LoginStateManager {
             else {
                 curUserID = actionResult.Get<string>("UserID");
                 SessionId = actionResult.Get<string>("SessionID");
+                // The login's error handler goes with its reply; InitClient adds one for the sync.
+                JMFUtils.transAtionBack -= NetErrorBack;
 
-                // Stored login info on this device (saveDataF) means local progress is pushed to
-                // the server. Otherwise the server copy is downloaded.
-                InitClient(saveDataF ? ServerSyc.Send : ServerSyc.Load);
+                // Stored login info on this device (saveDataF) for this same account means local
+                // progress is pushed to the server. Otherwise the server copy is downloaded.
+                InitClient(saveDataF && preUserId == curUserID ? ServerSyc.Send : ServerSyc.Load);
             }
         }
         else {
@@ -234,6 +236,7 @@ public class LoginStateManager {
 	/// 获取角色回调
 	/// </summary>
 	public void RoteCallback(ActionResult actionResult){
+        JMFUtils.transAtionBack -= NetErrorBack;
         if (actionResult != null)
         {
             // firstLoginF marks a freshly created role for other code to read.
@@ -371,9 +374,11 @@ public class LoginStateManager {
             EnterMenuScene();
         }
         else {
-            // On failure the previous local save is opened. curUserID keeps the server id.
+            // On failure the previous local save is opened, with the previous id and type.
             Debug.Log("download server data failed!");
             JMFUtils.ahiveMgr.SetCurSaveData(preUserId);
+            curUserID = preUserId;
+            curLoginType = preLoginType;
             EnterMenuScene();
         }
     }
@@ -502,9 +507,10 @@ public class LoginStateManager {
     {
         if (actionResult != null)
         {
-            // Mail is added to the existing list, so a repeated fetch can add the same mail again.
-            // The badge is refreshed after each mail with the running total.
+            // The list is rebuilt from the reply, as the mail window does. The badge is refreshed
+            // after each mail with the running total.
             int mailLength = actionResult.Get<int>("MailLength");
+            JMFUtils.UserMgr.MessageInfoLst.Clear();
 
             ActionResult[] m_reader;
             m_reader = new ActionResult[mailLength];

@@ -2,7 +2,8 @@ using UnityEngine;
  
 /// <summary>
 /// Same duty as LoginStateManager. Here tourist login reuses stored credentials, offline fallbacks
-/// keep the current id and type, and the upload choice is made in LoginCallback.
+/// keep the current type (a failed download goes back to the stored id), and the upload choice is
+/// made in LoginCallback.
 /// </summary>
 public class LoginStateManagerbk {
     //登录方式
@@ -190,9 +191,11 @@ public class LoginStateManagerbk {
             else {
                 curUserID = actionResult.Get<string>("UserID");
                 SessionId = actionResult.Get<string>("SessionID");
-                // Upload when a stored id exists and login info was loaded. Otherwise download
-                // from the server.
-                bool savS = (preUserId != string.Empty && preUserId != null) && (saveDataF == re);
+                // The login's error handler goes with its reply; InitClient adds one for the sync.
+                JMFUtils.transAtionBack -= NetErrorBack;
+                // Upload when the stored id is this account's or the default "999999" and login info
+                // was loaded. Otherwise download from the server.
+                bool savS = (preUserId == curUserID || preUserId == "999999") && (saveDataF == re);
                 if (savS)
                 { //将本机数据与账号数据合并
                     // Local progress is merged into the account only for a device still on the
@@ -221,6 +224,7 @@ public class LoginStateManagerbk {
 	/// 获取角色回调
 	/// </summary>
 	public void RoteCallback(ActionResult actionResult){
+        JMFUtils.transAtionBack -= NetErrorBack;
         if (actionResult != null)
         {
             // firstLoginF is set when a role was just created.
@@ -352,9 +356,10 @@ public class LoginStateManagerbk {
             EnterMenuScene();
         }
         else {
-            // On failure the previous local save is opened. curUserID keeps the server id.
+            // On failure the previous local save is opened, with the previous id.
             Debug.Log("download server data failed!");
             JMFUtils.ahiveMgr.SetCurSaveData(preUserId);
+            curUserID = preUserId;
             EnterMenuScene();
         }
     }
@@ -481,9 +486,9 @@ public class LoginStateManagerbk {
     {
         if (actionResult != null)
         {
-            // Mail is appended, so a repeated fetch can add duplicates. The badge count follows
-            // the list size.
+            // The list is rebuilt from the reply. The badge count follows the list size.
             int mailLength = actionResult.Get<int>("MailLength");
+            JMFUtils.UserMgr.MessageInfoLst.Clear();
 
             ActionResult[] m_reader;
             m_reader = new ActionResult[mailLength];

@@ -53,6 +53,16 @@ public class LoginTests
         Assert.Equal("storeNum03", badge.GetComponent<tk2dSprite>().CurrentSprite.name);
         Assert.Equal(DateTime.Today, JMFUtils.UserMgr.MessageInfoLst[0].SendDate.Date);
         Assert.Empty(Debug.Errors);
+
+        // A connection lost later in the game leaves the player where they are.
+        JMFUtils.LeveDataMgr.LoadScene("SceneLoad");
+        ActionResult reply = new ActionResult();
+        TestGame.NoServer(() =>
+        {
+            Net.Instance.Send(8001, r => reply = r);
+            TestGame.Run(() => reply == null);
+        });
+        Assert.Equal("SceneLoad", Application.loadedLevelName);
     }
 
     [Fact]
@@ -74,6 +84,17 @@ public class LoginTests
         Assert.Equal(500, JMFUtils.UserMgr.goldCoin);
         Assert.Equal(2, JMFUtils.propDataMgr.GetPropNumFromID(7));
         Assert.Equal(4200, JMFUtils.LeveDataMgr.GetScoreInfoFromId(3).scoreNum);
+
+        // So does a device where another account logged in before; the account's progress stays.
+        TestGame.Boot();
+        TestGame.Login();
+        Application.Quit();
+        TestGame.Restart();
+        JMFUtils.loginMgr.loginInfo.touristPid = old.touristPid;
+        JMFUtils.loginMgr.loginInfo.touristPwd = old.touristPwd;
+        TestGame.Login();
+        Assert.Equal((uid, 500), (JMFUtils.ahiveMgr.curUserId, JMFUtils.UserMgr.goldCoin));
+        Assert.Equal(500, Account(uid).Gold);
     }
 
     [Fact]
@@ -99,21 +120,13 @@ public class LoginTests
         TestGame.Boot();
         JMFUtils.UserMgr.goldCoin = 9;
         JMFUtils.ahiveMgr.SaveData();
-        string server = Environment.GetEnvironmentVariable("GAME_SERVER");
         int codes = 0;
-        try
+        TestGame.NoServer(() =>
         {
-            Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:1");
-            NetWriter.SetUrl("unused");
             TestGame.PressLogin();
             JMFUtils.transAtionBack += code => codes = code;
             TestGame.Run(() => Application.loadedLevelName == JMFUtils.LeveDataMgr.menuLevelName);
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("GAME_SERVER", server);
-            NetWriter.SetUrl("unused");
-        }
+        });
         Assert.Equal(-1, codes);
         Assert.Equal("999999", JMFUtils.loginMgr.curUserID);
         Assert.Equal(9, JMFUtils.UserMgr.goldCoin);

@@ -113,6 +113,23 @@ public static class TestGame
         Sdk("LTSDK").SendMessage(method, msg);
     }
 
+    /// <summary>Runs act with the server address on a closed port, as when the connection is lost.</summary>
+    public static void NoServer(Action act)
+    {
+        string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+        try
+        {
+            Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:1");
+            NetWriter.SetUrl("unused");
+            act();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_SERVER", server);
+            NetWriter.SetUrl("unused");
+        }
+    }
+
     public static void Run(Func<bool> until, int max = 20000)
     {
         Assert.True(Player.RunUntil(until, max), "the game did not get there");
