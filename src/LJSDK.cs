@@ -172,7 +172,7 @@ public class LJSDK : MonoBehaviour
             }
 
             int max_login_id;
-            if (!int.TryParse(strs[2], out max_login_id))
+            if (strs.Length < 3 || !int.TryParse(strs[2], out max_login_id))
             {
                 max_login_id = 0;
             }
@@ -244,12 +244,12 @@ public class LJSDK : MonoBehaviour
 	 
 	private void afterSuccess(string msg) {
 		UnityEngine.Debug.Log ("afterSuccess=" + msg);
-		Instance.setExtData ("enterServer", "13524696", "testrole", 24, 1,
-			"mutu1qu", 88, 2, "wujintianya");
-		Instance.setExtData ("createRole", "13524696", "testrole", 24, 1,
-			"mutu1qu", 88, 2, "wujintianya");
-		Instance.setExtData ("levelUp", "13524696", "testrole", 24, 1,
-			"mutu1qu", 88, 2, "wujintianya");
+		Instance.setExtData ("enterServer", JMFUtils.loginMgr.curUserID, JMFUtils.UserMgr.name, JMFUtils.UserMgr.curLevelId, 1,
+			"mutu1qu", JMFUtils.UserMgr.goldCoin, 2, "wujintianya");
+		Instance.setExtData ("createRole", JMFUtils.loginMgr.curUserID, JMFUtils.UserMgr.name, JMFUtils.UserMgr.curLevelId, 1,
+			"mutu1qu", JMFUtils.UserMgr.goldCoin, 2, "wujintianya");
+		Instance.setExtData ("levelUp", JMFUtils.loginMgr.curUserID, JMFUtils.UserMgr.name, JMFUtils.UserMgr.curLevelId, 1,
+			"mutu1qu", JMFUtils.UserMgr.goldCoin, 2, "wujintianya");
 	}
 
 	private void afterFailed(string msg) {
@@ -299,8 +299,8 @@ public class LJSDK : MonoBehaviour
                 GameSetting.Instance.RetailID = channellabel;
                 JMFUtils.loginMgr.curUserID = actionResult.Get<string>("Uid");
                 JMFUtils.loginMgr.SessionId = actionResult.Get<string>("Sid");
-                //普通登录
-                if (JMFUtils.loginMgr.preLoginType != LoginType.tourist)
+                //普通登录：本机存的是该账号才上传
+                if (JMFUtils.loginMgr.preLoginType != LoginType.tourist && JMFUtils.loginMgr.preUserId == JMFUtils.loginMgr.curUserID)
                 {
                     JMFUtils.loginMgr.InitClient(LoginStateManager.ServerSyc.Send);
                 }

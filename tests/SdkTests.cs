@@ -208,6 +208,17 @@ public class SdkTests
         TestGame.Run(() => ServerGold(a.UserId) == 77 && InMenu());
         Assert.Equal(a.UserId, JMFUtils.ahiveMgr.curUserId);
         Assert.Empty(Debug.Errors);
+
+        // The platform's report after the login carries the player's role, level and gold.
+        TestGame.Sdk("LJSDK").SendMessage("afterSuccess", "");
+        Assert.Equal(new object[] { "levelUp", a.UserId, JMFUtils.UserMgr.name, 1 }, Last().Args.Take(4));
+        Assert.Equal(77, Last().Args[6]);
+
+        // A fresh device downloads the account's progress.
+        TestGame.Boot();
+        TestGame.Sdk("LJSDK").SendMessage("onLoginSuccess", msg);
+        TestGame.Run(() => InMenu() && JMFUtils.UserMgr.goldCoin == 77, 2000);
+        Assert.Equal(77, ServerGold(a.UserId));
     }
 
     [Theory]
