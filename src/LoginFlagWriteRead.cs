@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class LoginFlagWriteRead : MonoBehaviour {
 	private static string fileName = "loginF.txt";
-	private static string path = Application.persistentDataPath + "/SaveData/";
+	private static string path { get { return Application.persistentDataPath + "/SaveData/"; } }
 
 	//写入登陆标识
 	public void Write(string msg) {

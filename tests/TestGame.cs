@@ -21,8 +21,6 @@ public static class TestGame
         string dir = Path.Combine(Path.GetTempPath(), "match3-tests-" + Environment.ProcessId, (++dirCount).ToString());
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
-        // A new device: the login flag file's folder is taken from the new data path, as at a first start.
-        typeof(LoginFlagWriteRead).GetField("path", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Application.persistentDataPath + "/SaveData/");
         Restart();
     }
 
