@@ -21,8 +21,6 @@ public static class TestGame
         string dir = Path.Combine(Path.GetTempPath(), "match3-tests-" + Environment.ProcessId, (++dirCount).ToString());
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
-        // A new device: the login flag file's folder is taken from the new data path, as at a first start.
-        typeof(LoginFlagWriteRead).GetField("path", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Application.persistentDataPath + "/SaveData/");
         Restart();
     }
 
@@ -111,6 +109,23 @@ public static class TestGame
     public static void Platform(string method, string msg)
     {
         Sdk("LTSDK").SendMessage(method, msg);
+    }
+
+    /// <summary>Runs act with the server address on a closed port, as when the connection is lost.</summary>
+    public static void NoServer(Action act)
+    {
+        string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+        try
+        {
+            Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:1");
+            NetWriter.SetUrl("unused");
+            act();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_SERVER", server);
+            NetWriter.SetUrl("unused");
+        }
     }
 
     public static void Run(Func<bool> until, int max = 20000)
