@@ -19,7 +19,7 @@ public class LJSDK : MonoBehaviour
     // 单例LJSDK
     public static LJSDK Instance
     {
-        get { if (_instance == null) { _instance = new LJSDK(); }
+        get { if (ReferenceEquals(_instance, null)) { _instance = new LJSDK(); }
             return _instance;
         }
     }

@@ -21,7 +21,7 @@ public class LTSDK : MonoBehaviour
     {
         get
         {
-            if (_instance == null && _instance == null)
+            if (ReferenceEquals(_instance, null))
             {
                 _instance = new LTSDK();
             }

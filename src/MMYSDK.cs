@@ -17,7 +17,7 @@ public class MMYSDK : MonoBehaviour
     public static MMYSDK Instance
     {
         get {
-            if (_instance == null)
+            if (ReferenceEquals(_instance, null))
             {
                 _instance = new MMYSDK();
             }

@@ -20,7 +20,7 @@ public class MiSDK : MonoBehaviour
     public static MiSDK Instance
     {
         get {
-            if (_instance == null && _instance == null)
+            if (ReferenceEquals(_instance, null))
             {
                 _instance = new MiSDK();
             }

@@ -18,7 +18,7 @@ public class QHSDK : MonoBehaviour
     public static QHSDK Instance
     {
         get {
-            if (_instance == null)
+            if (ReferenceEquals(_instance, null))
             {
                 _instance = new QHSDK();
             }

@@ -17,7 +17,7 @@ public class QQSDK : MonoBehaviour
     public static QQSDK Instance
     {
         get {
-            if (_instance == null && _instance == null)
+            if (ReferenceEquals(_instance, null))
             {
                 _instance = new QQSDK();
             }

@@ -14,7 +14,7 @@ public class UCSDK : MonoBehaviour
     // 单例
     public static UCSDK Instance
     {
-        get { if (_instance == null)
+        get { if (ReferenceEquals(_instance, null))
         {
             _instance = new UCSDK();
         }

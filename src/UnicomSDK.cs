@@ -16,7 +16,7 @@ public class UnicomSDK : MonoBehaviour
     public static UnicomSDK Instance
     {
         get {
-            if (_instance == null)
+            if (ReferenceEquals(_instance, null))
             {
                 _instance = new UnicomSDK();
             }

@@ -13,7 +13,7 @@ public class WDJSDK : MonoBehaviour
     // 单例WDJSDK
     public static WDJSDK Instance
     {
-        get { if (_instance == null)
+        get { if (ReferenceEquals(_instance, null))
         {
             _instance = new WDJSDK();
         }

@@ -14,7 +14,7 @@ public class YDMMSDK : MonoBehaviour
     {
         get
         {
-            if (_instance == null)
+            if (ReferenceEquals(_instance, null))
             {
                 _instance = new YDMMSDK();
             }

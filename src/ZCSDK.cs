@@ -14,7 +14,7 @@ public class ZCSDK : MonoBehaviour
     {
         get
         {
-            if (_instance == null) 
+            if (ReferenceEquals(_instance, null)) 
 			{
 				_instance = new ZCSDK();
             }
