@@ -32,7 +32,7 @@ public class LoginStateManager {
         {
             loginInfo = new LoginInfo();
             preLoginType = LoginType.none;
-            preUserId = "999999";
+            preUserId = ArchiveManager.LocalUserId;
         }
         else
         {
@@ -246,7 +246,7 @@ public class LoginStateManager {
             // Only a device whose stored id is still the local default "999999", with saved login
             // info, merges its local progress into the new account and uploads it. This happens
             // after the menu has already been entered.
-            if (preUserId == "999999" && saveDataF)
+            if (preUserId == ArchiveManager.LocalUserId && saveDataF)
             { //将本机数据与账号数据合并
                 JMFUtils.ahiveMgr.mergeSaveData(curUserID);
                 InitClient(ServerSyc.Send);

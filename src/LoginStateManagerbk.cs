@@ -32,7 +32,7 @@ public class LoginStateManagerbk {
         {
             loginInfo = new LoginInfo();
             preLoginType = LoginType.none;
-            preUserId = "999999";
+            preUserId = ArchiveManager.LocalUserId;
         }
         else
         {
@@ -195,12 +195,12 @@ public class LoginStateManagerbk {
                 JMFUtils.transAtionBack -= NetErrorBack;
                 // Upload when the stored id is this account's or the default "999999" and login info
                 // was loaded. Otherwise download from the server.
-                bool savS = (preUserId == curUserID || preUserId == "999999") && (saveDataF == re);
+                bool savS = (preUserId == curUserID || preUserId == ArchiveManager.LocalUserId) && (saveDataF == re);
                 if (savS)
                 { //将本机数据与账号数据合并
                     // Local progress is merged into the account only for a device still on the
                     // default id "999999".
-                    if (preUserId == "999999" && saveDataF)
+                    if (preUserId == ArchiveManager.LocalUserId && saveDataF)
                     {
                         JMFUtils.ahiveMgr.mergeSaveData(curUserID);
                     }
@@ -233,7 +233,7 @@ public class LoginStateManagerbk {
             EnterMenuScene();
             // A device still on the default id merges local data into the new account and uploads
             // it after the menu is entered.
-            if (preUserId == "999999" && saveDataF)
+            if (preUserId == ArchiveManager.LocalUserId && saveDataF)
             { //将本机数据与账号数据合并
                 JMFUtils.ahiveMgr.mergeSaveData(curUserID);
                 InitClient(ServerSyc.Send);
