@@ -128,7 +128,7 @@ public class LoginStateManager {
         curLoginType = preLoginType;
         // Only error codes -1 and -2 fall back to the local save and the menu. Other codes only
         // roll the ids back and leave the scene as it is.
-        if (errorNum == -1 || errorNum == -2)
+        if (errorNum == (int)ErrorCode.ConnectError || errorNum == (int)ErrorCode.TimeOutError)
         {
             JMFUtils.ahiveMgr.SetCurSaveData(preUserId);
             EnterMenuScene();

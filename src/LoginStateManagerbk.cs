@@ -113,7 +113,7 @@ public class LoginStateManagerbk {
     /// </summary>
     private void NetErrorBack(int errorNum) {
         JMFUtils.transAtionBack -= NetErrorBack;
-        if (errorNum == -1 || errorNum == -2)
+        if (errorNum == (int)ErrorCode.ConnectError || errorNum == (int)ErrorCode.TimeOutError)
         {
             JMFUtils.ahiveMgr.SetCurSaveData(preUserId);
             EnterMenuScene();
