@@ -24,7 +24,7 @@ public class LoginFlagWriteRead : MonoBehaviour {
 
 	public string Read()
 	{
-		string s = string.Empty;
+		string lastLine = string.Empty;
 		try 
 		{
 			if (!Directory.Exists (path)) 
@@ -40,7 +40,7 @@ public class LoginFlagWriteRead : MonoBehaviour {
 			// Only the last line is kept.
 			while ((line = sr.ReadLine()) != null)
 			{
-				s = line.ToString();
+				lastLine = line.ToString();
 			}
 			sr.Close();
 			fs.Close();
@@ -50,26 +50,26 @@ public class LoginFlagWriteRead : MonoBehaviour {
 			Debug.LogError (e.ToString ());
 		}
 
-		return s;
+		return lastLine;
 	}
 
 	/// <summary>
 	/// 判断是否登陆过
 	/// </summary>
-	public bool loginOrNot(string flagStr, string f)
+	public bool loginOrNot(string flagStr, string flag)
 	{
-		bool boo = false;
+		bool loggedIn = false;
 
-		if (flagStr.IndexOf (f) > -1 || flagStr.IndexOf(f) > -1) 
+		if (flagStr.IndexOf (flag) > -1 || flagStr.IndexOf(flag) > -1) 
 		{
-			boo = true;
+			loggedIn = true;
 		} 
 		else 
 		{
-			boo = false;
+			loggedIn = false;
 		}
 
-		return boo;
+		return loggedIn;
 	}
 
 	private void Create() 
