@@ -6,7 +6,7 @@ using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
-// The menu's screens built as "0 - main menu" holds them; each job runs from its screen's Start and click
+// The menu's screens built as "0 - main menu" holds them; each is driven through its Start and click
 // handlers against the game server stand-in.
 public class ScreenTests
 {

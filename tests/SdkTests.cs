@@ -46,7 +46,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// The shop's money purchase of the 100-gold pack as the first commit makes it: an order (9101) and
+    /// The shop's money purchase of the 100-gold pack as the game makes it: an order (9101) and
     /// GmccBillBack waiting on payBackResult. A channel build's wrapper takes the payment in LTSDK's place.
     /// Orders are numbered by the second, so an order whose id must match starts in a second of its own.
     /// </summary>
