@@ -72,7 +72,7 @@ public class HorizontalPiece : PieceDefinition {
 		}
 		gm.board [posX1, posY1].destroyMarked ();
 		gm.board [posX2, posY2].destroyMarked ();
-		// Two in one column get the cross, as for a vertical one; two in other rows clear both rows.
+		// Two in one row get the cross, as for a vertical one; two in different rows clear both rows.
 		if (otherPd is VerticalPiece || (otherPd is HorizontalPiece && posY1 == posY2)) {
 			gm.animScript.doAnim (animType.ARROWVH, posX2, posY2, Vector3.zero);
 			gm.verticalPiece.doPowerVertical (new int[] { posX2, posY2 });
