@@ -116,8 +116,8 @@ public class PieceDrop : MonoBehaviour {
 	
 	IEnumerator BounceTween()
 	{
-		// Each rebound starts bounceNum-th lower: with bounceNum 4 the heights run 100%, 75%, 50%,
-		// 25% of the first until the speed falls below 1.
+		// Each rebound starts a bounceNum-th of the first speed slower: with bounceNum 4 the rebound
+		// speeds run 100%, 75%, 50%, 25% of the first until the speed falls below 1.
 		float bounceSpeed = CurSpeed * JMFUtils.gm.zFnum;
 		float curBoundSpeed = CurSpeed * JMFUtils.gm.zFnum;
 		float gapnum = bounceSpeed / JMFUtils.gm.bounceNum;
