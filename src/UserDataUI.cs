@@ -35,13 +35,13 @@ public class UserDataUI : MonoBehaviour
         messageTips.gameObject.SetActive(false);
 
         GameObject leftobj = GameObject.Find("Left");
-        starTxt = (tk2dTextMesh)leftobj.transform.FindChild("Star/LvTxt").GetComponent<tk2dTextMesh>();
+        starTxt = leftobj.transform.FindChild("Star/LvTxt").GetComponent<tk2dTextMesh>();
 
         GameObject topobj = GameObject.Find("Top");
-        goldCoinTxt = (tk2dTextMesh)topobj.transform.FindChild("goldCoin/txtnum").GetComponent<tk2dTextMesh>();
-        silverCoinTxt = (tk2dTextMesh)topobj.transform.FindChild("silverCoin/txtnum").GetComponent<tk2dTextMesh>();
-        liveTxt = (tk2dTextMesh)topobj.transform.FindChild("Lives/LvTxt").GetComponent<tk2dTextMesh>();
-        countTimeTxt = (tk2dTextMesh)topobj.transform.FindChild("Lives/txtCountDownTime").GetComponent<tk2dTextMesh>();
+        goldCoinTxt = topobj.transform.FindChild("goldCoin/txtnum").GetComponent<tk2dTextMesh>();
+        silverCoinTxt = topobj.transform.FindChild("silverCoin/txtnum").GetComponent<tk2dTextMesh>();
+        liveTxt = topobj.transform.FindChild("Lives/LvTxt").GetComponent<tk2dTextMesh>();
+        countTimeTxt = topobj.transform.FindChild("Lives/txtCountDownTime").GetComponent<tk2dTextMesh>();
         topobj.transform.FindChild("Lives").GetComponent<ShopEvent2>().itemId = 8;
         SetGoldCoin(JMFUtils.UserMgr.goldCoin);
         SetSilverCoin(JMFUtils.UserMgr.silverCoin);
