@@ -110,7 +110,7 @@ public class WinFailUIControl : MonoBehaviour {
 	IEnumerator InitWinWindow()
 	{
 		// Rewards and progress are saved before any animation, so leaving early still keeps them.
-		int scorenum = (int)JMFUtils.gm.score;
+		int scorenum = JMFUtils.gm.score;
 		
 		
 		// A starnum set beforehand wins; otherwise the top bar's count is used.
