@@ -273,19 +273,19 @@ public class SignInManager{
 	{
 		double nowTotalDay = new TimeSpan(DateTime.Now.Ticks).TotalDays;
 		// Both values are cut to whole days, so 23:59 and 00:01 the next day differ by 1.
-		int xayDay = (int)nowTotalDay - (int)preSignTotalDay;
-		if(xayDay > 1)
+		int daysSinceSign = (int)nowTotalDay - (int)preSignTotalDay;
+		if(daysSinceSign > 1)
 		{
 			SignInCnt = 0;
 			todaySign = false;
 			SignSts = 0;
 		}
-		else if(xayDay == 0)
+		else if(daysSinceSign == 0)
 		{
 			todaySign = true;
 			SignSts = 1;
 		}
-		else if(xayDay == 1)
+		else if(daysSinceSign == 1)
 		{
 			// A count of 9 or more starts a new cycle the next day.
 			if(SignInCnt >= 9)
