@@ -193,11 +193,11 @@ public class SignInManager{
 		bSignInCnt = -1;
 		JMFUtils.transAtionBack -= SignInErrorBack;
 		
-		if(errorNum == -1)
+		if(errorNum == (int)ErrorCode.ConnectError)
 		{
 			JMFUtils.AllGameTipUI.PopGameTip(TxTFiles.GetChineseString("10005"), TipType.autodispear);
 		}
-		else if(errorNum == -2)
+		else if(errorNum == (int)ErrorCode.TimeOutError)
 		{
 			JMFUtils.AllGameTipUI.PopGameTip(TxTFiles.GetChineseString("10006"), TipType.autodispear);
 		}
