@@ -16,7 +16,7 @@ public class ActivityGiftBtn : MonoBehaviour {
         {
         if (mNewbieGiftBtnTr != null) {
             mNewbieGiftBtnTr.gameObject.SetActive(true);
-            StartCoroutine(TweenAmiDeluxe(mNewbieGiftBtnTr));
+            StartCoroutine(TweenAmiNewbie(mNewbieGiftBtnTr));
         }
 }
 
@@ -24,10 +24,10 @@ public class ActivityGiftBtn : MonoBehaviour {
         mDeluxeGiftBtnTr = this.transform.Find("deluxeBtn");
         // This button waits one second before it pulses, so its pulse never lines up with the
         // newbie button's.
-        StartCoroutine(TweenAmiNewbie(mDeluxeGiftBtnTr));
+        StartCoroutine(TweenAmiDeluxe(mDeluxeGiftBtnTr));
     }
 
-    IEnumerator TweenAmiDeluxe(Transform tr) {
+    IEnumerator TweenAmiNewbie(Transform tr) {
         if (tr != null) {
             // Starts squashed to 0.96 x 0.9; the ping-pong tween then swings it to full scale and
             // back, 1.5 s each way.
@@ -42,7 +42,7 @@ public class ActivityGiftBtn : MonoBehaviour {
         }
     }
 
-    IEnumerator TweenAmiNewbie(Transform tr) {
+    IEnumerator TweenAmiDeluxe(Transform tr) {
         if (tr != null) {
             yield return new WaitForSeconds(1f);
             tr.localScale = new Vector3(0.96f, 0.9f, 1);
