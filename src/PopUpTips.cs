@@ -2,16 +2,16 @@ using UnityEngine;
 
 public class PopUpTips : MonoBehaviour {
 
-	private Transform winFailUI;
+	private Transform propPopUpTip;
 	public bool isTps;
 
 	// Use this for initialization
 	void Start () {
 
-		winFailUI = this.gameObject.transform.FindChild("propPopUpTip");
+		propPopUpTip = this.gameObject.transform.FindChild("propPopUpTip");
 
-		if (winFailUI != null) {
-			winFailUI.gameObject.SetActive(false);
+		if (propPopUpTip != null) {
+			propPopUpTip.gameObject.SetActive(false);
 		}
 	}
 	
@@ -29,11 +29,11 @@ public class PopUpTips : MonoBehaviour {
 
 		if (ishow) {
 			JMFUtils.gm.canMove = false;
-			winFailUI.gameObject.SetActive(true);
+			propPopUpTip.gameObject.SetActive(true);
 			
-			Transform addMovesTr = winFailUI.FindChild("propTip/addMoves");
-			Transform addTimeTr = winFailUI.FindChild("propTip/addTime"); 
-			Transform fishReset = winFailUI.FindChild("propTip/fishReset"); 
+			Transform addMovesTr = propPopUpTip.FindChild("propTip/addMoves");
+			Transform addTimeTr = propPopUpTip.FindChild("propTip/addTime"); 
+			Transform fishReset = propPopUpTip.FindChild("propTip/fishReset"); 
 			
 			if(type == PropType.addTime)
 			{
@@ -56,7 +56,7 @@ public class PopUpTips : MonoBehaviour {
 		}
 		else
 		{JMFUtils.gm.canMove = true;
-			winFailUI.gameObject.SetActive(false);
+			propPopUpTip.gameObject.SetActive(false);
 		}
 	}
 }
