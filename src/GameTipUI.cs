@@ -404,12 +404,12 @@ public class GameTipUI : MonoBehaviour {
 	/// A success result closes itself 1 s after opening (0.7 s tween + 0.3 s wait); a failure stays
 	/// until closed.
 	/// </summary>
-	IEnumerator ShopingBackTween(bool sc)
+	IEnumerator ShopingBackTween(bool success)
 	{
 		GameObject tip = shopingBackTipClone;
 		LeanTween.scale(shopingBackTipClone,Vector3.one,0.7f).setEase(LeanTweenType.easeOutBounce);
 		yield return new WaitForSeconds(0.7f);
-        if(sc)
+        if(success)
         {
             yield return new WaitForSeconds(0.3f);
             StartCoroutine(CloseShopingBackTween(tip));
@@ -481,7 +481,7 @@ public class GameTipUI : MonoBehaviour {
 	/// Makes the guide tip on demand so its position can be set before the first PopUpGuideTip
 	/// call.
 	/// </summary>
-	public void SetGuiTipPos(Vector3 vt)
+	public void SetGuiTipPos(Vector3 pos)
 	{
 		if(guideTip == null)
 			return;
@@ -489,7 +489,7 @@ public class GameTipUI : MonoBehaviour {
 		{
             guideTipClone = (GameObject)Object.Instantiate(guideTip);
 		}
-		guideTipClone.transform.position = vt;
+		guideTipClone.transform.position = pos;
 	}
 	
 	public void DestroyGuideTip()
