@@ -280,7 +280,7 @@ public class VigorPushTip : MonoBehaviour
 
             // The icon shows stored life props in groups of 5, so 12 props show "storeNum02"; 50
             // or more show the "storeNumn" sprite.
-            int vigornum = JMFUtils.propDataMgr.GetPropNumFromID(10) / 5;
+            int vigornum = JMFUtils.propDataMgr.GetPropNumFromID(propVigorId) / 5;
             switch (vigornum)
             {
                 case 0:
