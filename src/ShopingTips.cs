@@ -24,11 +24,11 @@ public class ShopingTips : MonoBehaviour
 
         ShopInfo info = JMFUtils.shopDataMgr.GetShopInfoFromID(id);
 
-        ShopInfo info2 = JMFUtils.shopDataMgr.GetShopOriInfoFromID(id);
+        ShopInfo oriInfo = JMFUtils.shopDataMgr.GetShopOriInfoFromID(id);
 
-        if (info2.spriteName != string.Empty)
+        if (oriInfo.spriteName != string.Empty)
         {
-            thisTransform.FindChild("propImg").GetComponent<tk2dSprite>().SetSprite(info2.spriteName);
+            thisTransform.FindChild("propImg").GetComponent<tk2dSprite>().SetSprite(oriInfo.spriteName);
         }
 
         coinTxtM = thisTransform.FindChild("surebtn/coinTxt").GetComponent<tk2dTextMesh>();
@@ -40,7 +40,7 @@ public class ShopingTips : MonoBehaviour
         buyNumTxtM.text = 1.ToString();
         curBuyNum = 1;
 
-        thisTransform.FindChild("propNameTxt").GetComponent<tk2dTextMesh>().text = (info2.name);
+        thisTransform.FindChild("propNameTxt").GetComponent<tk2dTextMesh>().text = (oriInfo.name);
 
         thisTransform.FindChild("myGold/goldNumTxt").GetComponent<tk2dTextMesh>().text = JMFUtils.UserMgr.goldCoin.ToString();
 
