@@ -86,33 +86,33 @@ public class ShopDataManager
             }
         }
 
-        List<ShopInfo> ts = new List<ShopInfo>();
+        List<ShopInfo> items = new List<ShopInfo>();
 
-        foreach (ShopInfo tj in saveDataLst)
+        foreach (ShopInfo item in saveDataLst)
         {
             if (num == 0)
             {
-                if (tj.id >= 50 && tj.id < 100)
+                if (item.id >= 50 && item.id < 100)
                 {
-                    ts.Add(tj);
+                    items.Add(item);
                 }
             }
             else if (num == 1)
             {
-                if (tj.id >= 0 && tj.id < 50)
+                if (item.id >= 0 && item.id < 50)
                 {
-                    ts.Add(tj);
+                    items.Add(item);
                 }
             }
             else if (num == 2)
             {
-                if (tj.id >= 100)
+                if (item.id >= 100)
                 {
-                    ts.Add(tj);
+                    items.Add(item);
                 }
             }
         }
-        return ts;
+        return items;
     }
 
     public ShopInfo GetShopInfoFromID(int id)
