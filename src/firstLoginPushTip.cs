@@ -92,7 +92,7 @@ public class firstLoginPushTip : MonoBehaviour {
             param["CodeNum"] = codeNum;
             // The error handler is added on every send and removed when it runs or the reply
             // arrives, so each request registers one handler.
-            JMFUtils.transAtionBack += payIMErrorBack;
+            JMFUtils.transAtionBack += checkErrorBack;
             Net.Instance.Send(8701, checkCallback, param, true); 
 
         }else{
@@ -101,7 +101,7 @@ public class firstLoginPushTip : MonoBehaviour {
     }
 
     private void checkCallback(ActionResult actionResult){
-        JMFUtils.transAtionBack -= payIMErrorBack;
+        JMFUtils.transAtionBack -= checkErrorBack;
         // A null result and any Available value other than 0 both count as a rejected code.
         if(actionResult != null && 
            actionResult.Get<int>("Available") == 0){
@@ -115,9 +115,9 @@ public class firstLoginPushTip : MonoBehaviour {
         }
     }
 
-    void payIMErrorBack(int errorNum)
+    void checkErrorBack(int errorNum)
     {
-        JMFUtils.transAtionBack -= payIMErrorBack;
+        JMFUtils.transAtionBack -= checkErrorBack;
         if (errorNum == -1)
         {
             JMFUtils.AllGameTipUI.PopGameTip(TxTFiles.GetChineseString("10005"), TipType.autodispear);
