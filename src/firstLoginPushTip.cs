@@ -118,11 +118,11 @@ public class firstLoginPushTip : MonoBehaviour {
     void checkErrorBack(int errorNum)
     {
         JMFUtils.transAtionBack -= checkErrorBack;
-        if (errorNum == -1)
+        if (errorNum == (int)ErrorCode.ConnectError)
         {
             JMFUtils.AllGameTipUI.PopGameTip(TxTFiles.GetChineseString("10005"), TipType.autodispear);
         }
-        else if (errorNum == -2)
+        else if (errorNum == (int)ErrorCode.TimeOutError)
         {
             JMFUtils.AllGameTipUI.PopGameTip(TxTFiles.GetChineseString("10006"), TipType.autodispear);
         }
