@@ -53,14 +53,11 @@ public class LevelDataManager{
     {
 
         // An unknown ID returns null rather than throwing.
-        OneCondition dd = (OneCondition)allConditionHs[levelID];
-        return dd;
+        return (OneCondition)allConditionHs[levelID];
     }
     public LevelInfo GetLevelInfoFromID(int levelID)
     {
-        LevelInfo leveldata = (LevelInfo)allLevelsDataHs[levelID];
-
-        return leveldata;
+        return (LevelInfo)allLevelsDataHs[levelID];
     }
 
     public void LoadScene(string sceneName)
