@@ -145,11 +145,7 @@ public class LevelStatManager {
 	
 	public string getSystemID()
 	{
-		string _systemId =string.Empty;
-
-		_systemId = SystemInfo.deviceUniqueIdentifier;
-		
-		return _systemId;
+		return SystemInfo.deviceUniqueIdentifier;
 	}
 
 
