@@ -266,8 +266,7 @@ public class LevelUIControl : MonoBehaviour {
     /// 关闭开始游戏的窗口
     /// </summary>
     public void CloseStartWindowClick() {
-        bool vv = shopping.activeSelf;
-        if (vv) return;
+        if (shopping.activeSelf) return;
         for (int i = 0; i < 3;i++ ) {
             StartWindowItemEvent itemScript = itemBuyLst[i].GetComponent<StartWindowItemEvent>();
             itemScript.returnProp();
