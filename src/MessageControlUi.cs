@@ -140,8 +140,7 @@ public class MessageControlUI : MonoBehaviour {
 			tempWriter.Write(mif.MessageID);
 		}
 		tempWriter.WriteArrayEnd();
-		string frineslstofjson = tempStringWriter.GetStringBuilder().ToString();
-		ap["JsonMailId"] =frineslstofjson;
+		ap["JsonMailId"] =tempStringWriter.GetStringBuilder().ToString();
 		Net.Instance.Send(8502, handleCallback, ap, true);
 	}
 
