@@ -174,11 +174,11 @@ public class MessageControlUI : MonoBehaviour {
 	void handleCallback(ActionResult actionResult){
 		if (actionResult != null) {
 			int itemlength = actionResult.Get <int > ("MailLength");
-			ActionResult[] heroReduceItem = new ActionResult[itemlength];
-			heroReduceItem = actionResult.Get<ActionResult[]>("MailPack");
+			ActionResult[] mailPack = new ActionResult[itemlength];
+			mailPack = actionResult.Get<ActionResult[]>("MailPack");
 			for(int i=0;i<itemlength;i++){
 				MessageInfo messageInfo=new MessageInfo();
-				messageInfo.MessageID=heroReduceItem[i].Get<string>("MailID");
+				messageInfo.MessageID=mailPack[i].Get<string>("MailID");
 				// The new MessageInfo only carries the ID for the lookup; the object kept in
 				// MessageList is the one that gets updated.
 				messageInfo=getMessageInfoFromID(messageInfo.MessageID,MessageList);
@@ -213,8 +213,8 @@ public class MessageControlUI : MonoBehaviour {
 			
 			// Row height comes from the first row's bg2 collider and is reused for every row.
 			if(i==0){
-				Transform bg1=messageTR.FindChild("bg2");
-				BoxCollider bgc=bg1.GetComponent<BoxCollider>();
+				Transform bg=messageTR.FindChild("bg2");
+				BoxCollider bgc=bg.GetComponent<BoxCollider>();
 				if(bgc!=null){
 					transformH=bgc.size.y;
 				}
@@ -338,9 +338,9 @@ public class MessageControlUI : MonoBehaviour {
 			return;
 		}
 
-	    float midline=dragTransform.position.z - viewingCamera.transform.position.z;
-		screenTopWorldPos=viewingCamera.ScreenToWorldPoint(new Vector3(curScreenW*0.5f,curScreenH,midline));
-		screenBottomWorldPos=viewingCamera.ScreenToWorldPoint(new Vector3(curScreenW*0.5f,0,midline));
+	    float distance=dragTransform.position.z - viewingCamera.transform.position.z;
+		screenTopWorldPos=viewingCamera.ScreenToWorldPoint(new Vector3(curScreenW*0.5f,curScreenH,distance));
+		screenBottomWorldPos=viewingCamera.ScreenToWorldPoint(new Vector3(curScreenW*0.5f,0,distance));
 
 		if(infoNum>3){
 			maxPos=dragTransform.localPosition+new Vector3(0,transformH*(infoNum-4)+(infoNum-3)*gap,0);
@@ -357,16 +357,16 @@ public class MessageControlUI : MonoBehaviour {
 	public void SwitchMessageRank(){
 
 		JMFUtils.audioScript.playSound(PlayFx.BUTTONCLICK);
-		bool tem=messageWindow.activeSelf;
-		// tem is the state before the toggle, so the popup opens when the window was hidden.
-		JMFUtils.PopUpControl.PopUp(PopBlockType.normalWindow,!tem,10);
-		if (!tem) {
+		bool isOpen=messageWindow.activeSelf;
+		// isOpen is the state before the toggle, so the popup opens when the window was hidden.
+		JMFUtils.PopUpControl.PopUp(PopBlockType.normalWindow,!isOpen,10);
+		if (!isOpen) {
 			messageWindow.SetActive(true);
 			// The scroll offset is reset before each opening so that CalculateRange measures from
 			// the same origin every time.
 			dragTransform.localPosition=originPos;
 			messageWindow.transform.position=OutPos.transform.position;
-			StartCoroutine(MoveTween(IntPos.transform.position,tem));
+			StartCoroutine(MoveTween(IntPos.transform.position,isOpen));
 			// Rows are built only after the server reply, using the list that
 			// UpdateMailDataFromService has just refilled.
 			UpdateMailDataFromService(delegate() {
@@ -374,7 +374,7 @@ public class MessageControlUI : MonoBehaviour {
 				InitMessage(MessageList);
 			});
 		} else {
-			StartCoroutine(MoveTween(OutPos.transform.position,tem));
+			StartCoroutine(MoveTween(OutPos.transform.position,isOpen));
 			UpdateMailDataFromService(delegate() {
 				// On close the rows are destroyed and the badge counts mail with handleFlag 0 in
 				// the list held by this class.
@@ -400,21 +400,21 @@ public class MessageControlUI : MonoBehaviour {
 		CheckServiceMail (delegate(ActionResult result){
 			if (result != null) {
 				int itemlength = result.Get <int> ("MailLength");
-				ActionResult[] heroReduceItem = new ActionResult[itemlength];
-				heroReduceItem = result.Get<ActionResult[]>("MailPack");
+				ActionResult[] mailPack = new ActionResult[itemlength];
+				mailPack = result.Get<ActionResult[]>("MailPack");
 				JMFUtils.UserMgr.MessageInfoLst.Clear();
 					
 				for (int i = 0; i < itemlength; i++) {
 					MessageInfo messageInfo=new MessageInfo();
-					messageInfo.MessageID = heroReduceItem[i].Get<string>("MailID");
-					messageInfo.MessageType = heroReduceItem[i].Get<string>("MailType");
-					messageInfo.MessageTitle =heroReduceItem[i].Get<string>("Title");
-					messageInfo.MessageContent =heroReduceItem[i].Get<string>("Content");
-					messageInfo.FromUserID =heroReduceItem[i].Get<string>("FromUserID");
-					messageInfo.FromUserName =heroReduceItem[i].Get<string>("FromUserName");
-					messageInfo.SendDate =heroReduceItem[i].Get<System.DateTime>("SendDate");
-					messageInfo.headImg=heroReduceItem[i].Get<string>("headImg");
-					messageInfo.curLevel=heroReduceItem[i].Get<int>("ReachLvl");
+					messageInfo.MessageID = mailPack[i].Get<string>("MailID");
+					messageInfo.MessageType = mailPack[i].Get<string>("MailType");
+					messageInfo.MessageTitle =mailPack[i].Get<string>("Title");
+					messageInfo.MessageContent =mailPack[i].Get<string>("Content");
+					messageInfo.FromUserID =mailPack[i].Get<string>("FromUserID");
+					messageInfo.FromUserName =mailPack[i].Get<string>("FromUserName");
+					messageInfo.SendDate =mailPack[i].Get<System.DateTime>("SendDate");
+					messageInfo.headImg=mailPack[i].Get<string>("headImg");
+					messageInfo.curLevel=mailPack[i].Get<int>("ReachLvl");
 					JMFUtils.UserMgr.MessageInfoLst.Add(messageInfo);
 					JMFUtils.userUI.setMessageTips(JMFUtils.UserMgr.MessageInfoLst.Count);
 				}
