@@ -67,7 +67,7 @@ public class MapMoveControl : MonoBehaviour {
     /// </summary>
     void SetMapPos() {
         SetBtn();
-        GameObject toleftMap;
+        GameObject rightMap;
         GameObject leftMap;
         GameObject middleMap;
         // Positions the current page and its neighbours; curMapNum must lie between 1 and
@@ -81,23 +81,23 @@ public class MapMoveControl : MonoBehaviour {
             leftMap.transform.position = leftPos;
         }
         else if (curMapNum == 1) {               //第一张
-            toleftMap = bgDc[curMapNum + 1];
+            rightMap = bgDc[curMapNum + 1];
             middleMap = bgDc[curMapNum];
-            toleftMap.SetActive(true);
+            rightMap.SetActive(true);
             middleMap.SetActive(true);
             middleMap.transform.position = middlePos;
-            toleftMap.transform.position = rightPos;
+            rightMap.transform.position = rightPos;
         }
         else {                                    //中间图片
             leftMap = bgDc[curMapNum - 1];
             middleMap = bgDc[curMapNum];
-            toleftMap = bgDc[curMapNum + 1];         
+            rightMap = bgDc[curMapNum + 1];         
             leftMap.SetActive(true);
             middleMap.SetActive(true);
-            toleftMap.SetActive(true);
+            rightMap.SetActive(true);
             middleMap.transform.position = middlePos;
             leftMap.transform.position = leftPos;
-            toleftMap.transform.position = rightPos;
+            rightMap.transform.position = rightPos;
         }
     }
 
@@ -212,13 +212,13 @@ public class MapMoveControl : MonoBehaviour {
             // The page two steps away is the one that will become a neighbour after the move; the
             // guards keep keys within 1 to maxMapNum.
             if (curMapNum - 2 >= 1) {
-                rightMap = bgDc[curMapNum - 2];
-                rightMap.SetActive(true);
-                rightMap.transform.position = leftPos - new Vector3(moveDistance, 0, 0)+thisTransform.position-handDownPos;
+                leftPreMap = bgDc[curMapNum - 2];
+                leftPreMap.SetActive(true);
+                leftPreMap.transform.position = leftPos - new Vector3(moveDistance, 0, 0)+thisTransform.position-handDownPos;
             }
             if (curMapNum < maxMapNum) {
-                leftPreMap = bgDc[curMapNum + 1];
-                leftPreMap.SetActive(false);
+                rightMap = bgDc[curMapNum + 1];
+                rightMap.SetActive(false);
             }
         }
         else {
@@ -246,13 +246,13 @@ public class MapMoveControl : MonoBehaviour {
         middleMap = bgDc[curMapNum];
         if (R) {
             if (curMapNum- 2>=1) {
-                rightMap = bgDc[curMapNum - 2];
-                rightMap.SetActive(true);
-                rightMap.transform.position = leftPos - new Vector3(moveDistance, 0, 0);
+                leftPreMap = bgDc[curMapNum - 2];
+                leftPreMap.SetActive(true);
+                leftPreMap.transform.position = leftPos - new Vector3(moveDistance, 0, 0);
             }
             if (curMapNum <maxMapNum) {
-                leftPreMap = bgDc[curMapNum + 1];
-                leftPreMap.SetActive(false);
+                rightMap = bgDc[curMapNum + 1];
+                rightMap.SetActive(false);
             }            
         }
         else {
