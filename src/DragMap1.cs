@@ -9,9 +9,9 @@ public class DragMap1 : MonoBehaviour {
     Vector3 smoothVelocity = Vector3.zero;
     public float smoothTime = 0.15f;
     private bool isBtnActive = false;
-    private float preMouseX = 0f;
-    private float curMouseX = 0f;
-    private float startPosX = 0f;
+    private float preMouseY = 0f;
+    private float curMouseY = 0f;
+    private float startPosY = 0f;
     private float mouseIncrement;
     public bool ismoveX = false;
     public bool ismoveXY = false;
@@ -86,12 +86,12 @@ public class DragMap1 : MonoBehaviour {
 
     Vector3 CalculateNewPos() {
         Vector2 touchpos = uiItem.Touch.position;
-        // preMouseX keeps the previous distinct y, giving the last step of the drag rather than
+        // preMouseY keeps the previous distinct y, giving the last step of the drag rather than
         // zero when the finger paused.
-        if (curMouseX != touchpos.y) {
-            preMouseX = curMouseX;
+        if (curMouseY != touchpos.y) {
+            preMouseY = curMouseY;
         }
-        curMouseX = touchpos.y;
+        curMouseY = touchpos.y;
 
         worldPos = viewingCamera.ScreenToWorldPoint(new Vector3(touchpos.x, touchpos.y, this.transform.position.z - viewingCamera.transform.position.z));
         worldPos.z = this.gameObject.transform.position.z;
@@ -112,7 +112,7 @@ public class DragMap1 : MonoBehaviour {
 
         offset = Vector3.zero;
         // The grab offset is set the same way as in DragMap, using y for the tap test.
-        startPosX = curMouseX = preMouseX = (Input.mousePosition).y;
+        startPosY = curMouseY = preMouseY = (Input.mousePosition).y;
 
         Vector3 pos = CalculateNewPos();
         offset = transform.position - pos;
@@ -127,13 +127,13 @@ public class DragMap1 : MonoBehaviour {
         isBtnActive = false;
         float dis = 0;
         // A tap with no vertical travel does nothing at all, with no snap back.
-        if (curMouseX == startPosX) {
+        if (curMouseY == startPosY) {
             return;
         }
-        curMouseX = Input.mousePosition.y;
+        curMouseY = Input.mousePosition.y;
         // Unlike DragMap, the fling uses only the last step, e.g. previous y 400, release 410
         // gives 10, so a slow drag that ends still barely flings.
-        dis = curMouseX - preMouseX;
+        dis = curMouseY - preMouseY;
         // Steps of 1.5 pixels or less snap back instead of flinging.
         if (Mathf.Abs(dis) > 1.5f) {
 
