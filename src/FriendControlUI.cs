@@ -354,8 +354,8 @@ public class FriendControlUI : MonoBehaviour {
 	}
 	private void SGcallback(ActionResult actionResult){
 		if (null != actionResult) { 
-			int addRet = actionResult.Get<int>("sendEnergyResult");
-			if(addRet == 0){
+			int sendRet = actionResult.Get<int>("sendEnergyResult");
+			if(sendRet == 0){
 				Debug.Log("send successfully");
 				string userID = actionResult.Get<string>("FriendId");
 				updateMessageSts(userID);

@@ -181,8 +181,8 @@ public class HeadLstMoveControl : MonoBehaviour {
     {
         if (actionResult != null)
         {
-            int scanFlag = actionResult.Get<int>("sendEnergyResult");
-            if (scanFlag == 0)
+            int sendRet = actionResult.Get<int>("sendEnergyResult");
+            if (sendRet == 0)
             {
                 Debug.Log("send successfully");
                 string FriendId = actionResult.Get<string>("FriendId");
