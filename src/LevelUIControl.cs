@@ -315,14 +315,14 @@ public class LevelUIControl : MonoBehaviour {
             Friendpack=actionResult.Get<ActionResult[]>("Friendpack");
             lvlCountryList.Clear();
             for (int i = 0; i < Friendlength;i++ ) {
-            RelatInfo mo = new RelatInfo();
-            mo.userId = Friendpack[i].Get<string>("userId");
-            mo.nickname = Friendpack[i].Get<string>("nickname");
-            mo.headImg = Friendpack[i].Get<string>("headImg");
-            mo.userSource=Friendpack[i].Get<string>("userSource");
-            mo.starNum=Friendpack[i].Get<int>("starNum");
-            mo.scoreNum=Friendpack[i].Get<int>("scoreNum");
-            lvlCountryList.Add(mo);
+            RelatInfo info = new RelatInfo();
+            info.userId = Friendpack[i].Get<string>("userId");
+            info.nickname = Friendpack[i].Get<string>("nickname");
+            info.headImg = Friendpack[i].Get<string>("headImg");
+            info.userSource=Friendpack[i].Get<string>("userSource");
+            info.starNum=Friendpack[i].Get<int>("starNum");
+            info.scoreNum=Friendpack[i].Get<int>("scoreNum");
+            lvlCountryList.Add(info);
             }
         }
     }
@@ -348,14 +348,14 @@ public class LevelUIControl : MonoBehaviour {
             Friendpack = actionResult.Get<ActionResult[]>("Friendpack");
             lvlFriendList.Clear();
             for (int i = 0; i < Friendlength; i++) {
-                RelatInfo mo = new RelatInfo();
-                mo.userId = Friendpack[i].Get<string>("userId");
-                mo.nickname = Friendpack[i].Get<string>("nickname");
-                mo.headImg = Friendpack[i].Get<string>("headImg");
-                mo.userSource = Friendpack[i].Get<string>("userSource");
-                mo.starNum = Friendpack[i].Get<int>("starNum");
-                mo.scoreNum = Friendpack[i].Get<int>("scoreNum");
-                lvlFriendList.Add(mo);
+                RelatInfo info = new RelatInfo();
+                info.userId = Friendpack[i].Get<string>("userId");
+                info.nickname = Friendpack[i].Get<string>("nickname");
+                info.headImg = Friendpack[i].Get<string>("headImg");
+                info.userSource = Friendpack[i].Get<string>("userSource");
+                info.starNum = Friendpack[i].Get<int>("starNum");
+                info.scoreNum = Friendpack[i].Get<int>("scoreNum");
+                lvlFriendList.Add(info);
             }
             Ranking.Find("rankBtn").GetComponent<RankBtnEvent>().InitUI();
         }
