@@ -41,7 +41,7 @@ public class LevelAsyncLoad : MonoBehaviour
 
     IEnumerator LoadTween(float delaytime)
     {
-        float randomNum = 1;
+        float fullScale = 1;
         float speed = 1.0f;
 
         // The bar grows from empty to full at one unit per second, independent of real load
@@ -53,7 +53,7 @@ public class LevelAsyncLoad : MonoBehaviour
             pro += speed * Time.deltaTime;
             loadpre.localScale = new Vector3(pro, 1, 1);
 
-            if (pro >= randomNum)
+            if (pro >= fullScale)
             {
                 break;
             }
