@@ -377,10 +377,10 @@ public class LevelUIControl : MonoBehaviour {
     /// <param name="errorNum"></param>
     public void checknet(int errorNum) {
         JMFUtils.transAtionBack -= checknet;
-        if (errorNum == -1) {
+        if (errorNum == (int)ErrorCode.ConnectError) {
             isConnect = false;
         }
-        else if (errorNum == -2) {
+        else if (errorNum == (int)ErrorCode.TimeOutError) {
             isConnect = false;
         }
         else if (errorNum == 10001) {
