@@ -60,7 +60,7 @@ public class LoginFlagWriteRead : MonoBehaviour {
 	{
 		bool loggedIn = false;
 
-		if (flagStr.IndexOf (flag) > -1 || flagStr.IndexOf(flag) > -1) 
+		if (flagStr.IndexOf (flag) > -1) 
 		{
 			loggedIn = true;
 		} 
