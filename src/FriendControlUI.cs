@@ -131,10 +131,8 @@ public class FriendControlUI : MonoBehaviour {
 		if (null != actionResult) { 
 			userPos = actionResult.Get<int>("userPos");
 			int fLen = actionResult.Get<int>("Friendlength");
-			// This array is replaced by the next line; fLen, not the returned array length, bounds
-			// the loop, so a shorter Friendpack throws.
-			ActionResult[] pack = new ActionResult[fLen];
-			pack = actionResult.Get<ActionResult[]> ("Friendpack");
+			// fLen, not the returned array length, bounds the loop, so a shorter Friendpack throws.
+			ActionResult[] pack = actionResult.Get<ActionResult[]> ("Friendpack");
 			for(int i = 0;i < fLen;i++){
 				RelatInfo relatinfo = new RelatInfo();
 				relatinfo.userId = pack[i].Get<string>("userId");
@@ -168,8 +166,7 @@ public class FriendControlUI : MonoBehaviour {
 		if (null != actionResult) { 
 			userPos = actionResult.Get<int>("userPos");
 			int fLen = actionResult.Get<int>("Friendlength");
-			ActionResult[] pack = new ActionResult[fLen];
-			pack = actionResult.Get<ActionResult[]> ("Friendpack");
+			ActionResult[] pack = actionResult.Get<ActionResult[]> ("Friendpack");
 			for(int i = 0;i < fLen;i++){
 				RelatInfo relatinfo = new RelatInfo();
 				relatinfo.userId = pack[i].Get<string>("userId");

@@ -311,8 +311,7 @@ public class LevelUIControl : MonoBehaviour {
         if (actionResult!=null) {
             int userPos=actionResult.Get<Int32>("userPos");
             int Friendlength=actionResult.Get<Int32>("Friendlength");
-            ActionResult[] Friendpack = new ActionResult[Friendlength]; 
-            Friendpack=actionResult.Get<ActionResult[]>("Friendpack");
+            ActionResult[] Friendpack = actionResult.Get<ActionResult[]>("Friendpack");
             lvlCountryList.Clear();
             for (int i = 0; i < Friendlength;i++ ) {
             RelatInfo info = new RelatInfo();
@@ -344,8 +343,7 @@ public class LevelUIControl : MonoBehaviour {
         if (actionResult != null) {
             int userPos = actionResult.Get<Int32>("userPos");
             int Friendlength = actionResult.Get<Int32>("Friendlength");
-            ActionResult[] Friendpack = new ActionResult[Friendlength];
-            Friendpack = actionResult.Get<ActionResult[]>("Friendpack");
+            ActionResult[] Friendpack = actionResult.Get<ActionResult[]>("Friendpack");
             lvlFriendList.Clear();
             for (int i = 0; i < Friendlength; i++) {
                 RelatInfo info = new RelatInfo();

@@ -316,7 +316,6 @@ public class LoginStateManagerbk {
             int proplength = actionResult.Get<int>("proplength");
             System.Collections.Generic.List<userProp> userPropLst = new System.Collections.Generic.List<userProp>();
             ActionResult[] m_reader;
-            m_reader = new ActionResult[proplength];
             m_reader = actionResult.Get<ActionResult[]>("PropPack");
             for (int i = 0; i < proplength; i++)
             { //同步道具
@@ -328,7 +327,6 @@ public class LoginStateManagerbk {
 
             int cardLength = actionResult.Get<int>("cardlength");
             System.Collections.Generic.List<userCard> userCardLst = new System.Collections.Generic.List<userCard>();
-            m_reader = new ActionResult[cardLength];
             m_reader = actionResult.Get<ActionResult[]>("cardPack");
             for (int i = 0; i < cardLength; i++)
             { //同步卡牌
@@ -340,7 +338,6 @@ public class LoginStateManagerbk {
 
             int scorelength = actionResult.Get<int>("scorelength");
             System.Collections.Generic.List<userScore> userScoreLst = new System.Collections.Generic.List<userScore>();
-            m_reader = new ActionResult[scorelength];
             m_reader = actionResult.Get<ActionResult[]>("ScorePack");
             for (int i = 0; i < scorelength; i++)
             { //同步分数
@@ -402,7 +399,6 @@ public class LoginStateManagerbk {
                 System.Collections.Generic.List<userProp> propData = new System.Collections.Generic.List<userProp>();
                 int proplength = actionResult.Get<int>("proplength");
                 ActionResult[] m_reader;
-                m_reader = new ActionResult[proplength];
                 m_reader = actionResult.Get<ActionResult[]>("PropPack");
                 for (int i = 0; i < proplength; i++)
                 {
@@ -430,7 +426,6 @@ public class LoginStateManagerbk {
             System.Collections.Generic.List<RelatInfo> relatlst = new System.Collections.Generic.List<RelatInfo>();
             int Friendlength = actionResult.Get<int>("Friendlength");
             ActionResult[] m_reader;
-            m_reader = new ActionResult[Friendlength];
             m_reader = actionResult.Get<ActionResult[]>("Friendpack");
 
             for (int i = 0; i < Friendlength; i++)
@@ -461,7 +456,6 @@ public class LoginStateManagerbk {
             System.Collections.Generic.List<userScore> scoreData = new System.Collections.Generic.List<userScore>();
             int scorelength = actionResult.Get<int>("scorelength");
             ActionResult[] m_reader;
-            m_reader = new ActionResult[scorelength];
             m_reader = actionResult.Get<ActionResult[]>("ScorePack");
             for (int i = 0; i < scorelength; i++)
             { //同步分数
@@ -491,7 +485,6 @@ public class LoginStateManagerbk {
             JMFUtils.UserMgr.MessageInfoLst.Clear();
 
             ActionResult[] m_reader;
-            m_reader = new ActionResult[mailLength];
             m_reader = actionResult.Get<ActionResult[]>("MailPack");
             for (int i = 0; i < mailLength; i++)
             {

@@ -174,8 +174,7 @@ public class MessageControlUI : MonoBehaviour {
 	void handleCallback(ActionResult actionResult){
 		if (actionResult != null) {
 			int itemlength = actionResult.Get <int > ("MailLength");
-			ActionResult[] mailPack = new ActionResult[itemlength];
-			mailPack = actionResult.Get<ActionResult[]>("MailPack");
+			ActionResult[] mailPack = actionResult.Get<ActionResult[]>("MailPack");
 			for(int i=0;i<itemlength;i++){
 				MessageInfo messageInfo=new MessageInfo();
 				messageInfo.MessageID=mailPack[i].Get<string>("MailID");
@@ -400,8 +399,7 @@ public class MessageControlUI : MonoBehaviour {
 		CheckServiceMail (delegate(ActionResult result){
 			if (result != null) {
 				int itemlength = result.Get <int> ("MailLength");
-				ActionResult[] mailPack = new ActionResult[itemlength];
-				mailPack = result.Get<ActionResult[]>("MailPack");
+				ActionResult[] mailPack = result.Get<ActionResult[]>("MailPack");
 				JMFUtils.UserMgr.MessageInfoLst.Clear();
 					
 				for (int i = 0; i < itemlength; i++) {
