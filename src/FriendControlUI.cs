@@ -215,8 +215,7 @@ public class FriendControlUI : MonoBehaviour {
 		if (null != actionResult) { 
 			int delRet = actionResult.Get<int>("friendDelResult");
 			if(delRet == 0){
-				RelatInfo tempInfo = new RelatInfo();
-				tempInfo = getFriendInfoFromID(curSelectUserID,FriendsInfoLst);
+				RelatInfo tempInfo = getFriendInfoFromID(curSelectUserID,FriendsInfoLst);
 				// Only the row objects are cleared here (Clear1), so FriendsInfoLst keeps its
 				// remaining entries and the list is rebuilt from them, from its start position.
 				FriendsInfoLst.Remove(tempInfo);
@@ -363,7 +362,7 @@ public class FriendControlUI : MonoBehaviour {
 	}
 
 	private void updateMessageSts(string FriendId){
-		RelatInfo curInfo = new RelatInfo();
+		RelatInfo curInfo;
 		if(isFriendRank){
 			curInfo = getFriendInfoFromID(FriendId,FriendsInfoLst);
 		}else{

@@ -200,8 +200,7 @@ public class HeadLstMoveControl : MonoBehaviour {
 
     void updateMessageSts(string FriendId)
     {
-        RelatInfo rinfo = new RelatInfo();
-        rinfo = JMFUtils.friendControlUI.getFriendInfoFromID(FriendId, FriendList);
+        RelatInfo rinfo = JMFUtils.friendControlUI.getFriendInfoFromID(FriendId, FriendList);
 
         foreach (Transform headTrans in friendHeadLit)
         {
