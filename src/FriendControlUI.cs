@@ -216,10 +216,10 @@ public class FriendControlUI : MonoBehaviour {
 			int delRet = actionResult.Get<int>("friendDelResult");
 			if(delRet == 0){
 				RelatInfo tempInfo = getFriendInfoFromID(curSelectUserID,FriendsInfoLst);
-				// Only the row objects are cleared here (Clear1), so FriendsInfoLst keeps its
+				// Only the row objects are cleared here (ClearRows), so FriendsInfoLst keeps its
 				// remaining entries and the list is rebuilt from them, from its start position.
 				FriendsInfoLst.Remove(tempInfo);
-				Clear1();
+				ClearRows();
 				dragTransform.localPosition = originPos;
 
 				InitData(FriendsInfoLst);
@@ -537,7 +537,7 @@ public class FriendControlUI : MonoBehaviour {
 
 	}
 
-	private void Clear1(){
+	private void ClearRows(){
 		// Only the rows are removed; the data lists are kept.
 		foreach(Transform tr in TrLst){
 			Destroy(tr.gameObject);
