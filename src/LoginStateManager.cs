@@ -305,8 +305,7 @@ public class LoginStateManager {
             // Items travel as a JSON array string, for example
             // [{"PropsEquipName":3,"PropsEquipNum":2}], written with LitJson into the same param
             // object as the stats.
-            string propackg = strWrite.GetStringBuilder().ToString();
-            actionParam["propPack"] = propackg;
+            actionParam["propPack"] = strWrite.GetStringBuilder().ToString();
             Net.Instance.Send(8055, Cli2Callback, actionParam);
         }
         Net.Instance.Send(8501, getMailcallback);

@@ -288,8 +288,7 @@ public class LoginStateManagerbk {
             }
             jsonWrite.WriteArrayEnd();
             // Items are sent as a LitJson array string of {PropsEquipName, PropsEquipNum} objects.
-            string propackg = strWrite.GetStringBuilder().ToString();
-            actionParam["propPack"] = propackg;
+            actionParam["propPack"] = strWrite.GetStringBuilder().ToString();
             Net.Instance.Send(8055, Cli2Callback, actionParam);
         }
         Net.Instance.Send(8501, getMailcallback);

@@ -575,8 +575,7 @@ public class ShopDataManager
     {
         if (result != null)
         {
-            string str = result.Get<string>("GetMode");
-            mode = str;
+            mode = result.Get<string>("GetMode");
         }
         if (isPush)
         {
