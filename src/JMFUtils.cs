@@ -102,7 +102,7 @@ public class JMFUtils
     /// <summary>
     /// 0到99的随机数
     /// </summary>
-    public static int Randow()
+    public static int RandomPercent()
     {
         return Random.Range(0, 100);
     }

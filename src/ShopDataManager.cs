@@ -585,7 +585,7 @@ public class ShopDataManager
             }
             else
             {
-                int r = JMFUtils.Randow();
+                int r = JMFUtils.RandomPercent();
                 if (r > 40)
                 {
                     Debug.Log(r);
