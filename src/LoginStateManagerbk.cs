@@ -195,8 +195,8 @@ public class LoginStateManagerbk {
                 JMFUtils.transAtionBack -= NetErrorBack;
                 // Upload when the stored id is this account's or the default "999999" and login info
                 // was loaded. Otherwise download from the server.
-                bool savS = (preUserId == curUserID || preUserId == ArchiveManager.LocalUserId) && (saveDataF == re);
-                if (savS)
+                bool uploadLocal = (preUserId == curUserID || preUserId == ArchiveManager.LocalUserId) && (saveDataF == re);
+                if (uploadLocal)
                 { //将本机数据与账号数据合并
                     // Local progress is merged into the account only for a device still on the
                     // default id "999999".
