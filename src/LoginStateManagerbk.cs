@@ -172,8 +172,6 @@ public class LoginStateManagerbk {
     /// </summary>
     /// <param name="actionResult"></param>
     private void LoginCallback(ActionResult actionResult) {
-        // re is always true, so saveDataF == re only checks that saveDataF is set.
-        bool re = true;
         if (actionResult != null) {
             // GuideID 1005 means no role exists yet. A role is created with the device name, sex
             // "0" and HeadID 1 to 4, because int Random.Range excludes its upper bound.
@@ -195,7 +193,7 @@ public class LoginStateManagerbk {
                 JMFUtils.transAtionBack -= NetErrorBack;
                 // Upload when the stored id is this account's or the default "999999" and login info
                 // was loaded. Otherwise download from the server.
-                bool uploadLocal = (preUserId == curUserID || preUserId == ArchiveManager.LocalUserId) && (saveDataF == re);
+                bool uploadLocal = (preUserId == curUserID || preUserId == ArchiveManager.LocalUserId) && saveDataF;
                 if (uploadLocal)
                 { //将本机数据与账号数据合并
                     // Local progress is merged into the account only for a device still on the
