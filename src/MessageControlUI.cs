@@ -458,9 +458,7 @@ public class MessageControlUI : MonoBehaviour {
 		Vector3 localTgPos = dragTransform.parent.InverseTransformPoint(tgpos);
 		if ((localTgPos.y > maxPos.y && distince.y >0) || (localTgPos.y < minPos.y&& distince.y <0)) return;
 		//在世界坐标中拖动
-		Vector3 tetemp = Vector3.zero;
-		tetemp = new Vector3(dragTransform.position.x, tgpos.y, dragTransform.position.z);
-		dragTransform.position = tetemp;
+		dragTransform.position = new Vector3(dragTransform.position.x, tgpos.y, dragTransform.position.z);
 	}
 
 	
