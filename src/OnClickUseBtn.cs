@@ -19,7 +19,7 @@ public class OnClickUseBtn : MonoBehaviour
         JMFUtils.audioScript.playSound(PlayFx.BUTTONCLICK);
         int id = int.Parse(propId);
         PropInfo info = JMFUtils.propDataMgr.GetPropInfoFromID(id);
-        if (info.type == PropType.vigorBottle && JMFUtils.propDataMgr.UseProp1(id, -1))
+        if (info.type == PropType.vigorBottle && JMFUtils.propDataMgr.UseProp(id, -1))
         {
             // UpdateVigorNum 会存档
             JMFUtils.UserMgr.UpdateVigorNum(vigorPerBottle, true);

@@ -24,7 +24,7 @@ public class OnGamePropEvent : MonoBehaviour
         {
             return;
         }
-        else if (!JMFUtils.propDataMgr.UseProp1(propId, -1))
+        else if (!JMFUtils.propDataMgr.UseProp(propId, -1))
         {
             ShopInfo item = JMFUtils.shopDataMgr.GetSaveData().Find(s => s.canUpdateInPack && s.propLst.Count == 1 && s.propLst[0].id == propId);
             JMFUtils.AllGameTipUI.onGameShopUI(item.id);

@@ -46,7 +46,7 @@ public class PropDataManager
     /// <summary>
     /// 使用道具，num为负数；数量不够时不使用并返回false
     /// </summary>
-    public bool UseProp1(int id, int num)
+    public bool UseProp(int id, int num)
     {
         if (GetPropNumFromID(id) + num < 0)
         {

@@ -167,9 +167,9 @@ public class VigorPushTip : MonoBehaviour
     public void UseClick()
     {
         JMFUtils.audioScript.playSound(PlayFx.BUTTONCLICK);
-        // Life props are used in groups of 5, and lives are added only when UseProp1 reports
+        // Life props are used in groups of 5, and lives are added only when UseProp reports
         // success.
-        if (JMFUtils.propDataMgr.UseProp1(propVigorId, -5))
+        if (JMFUtils.propDataMgr.UseProp(propVigorId, -5))
         {
             JMFUtils.UserMgr.UpdateVigorNum(5, true);
         }
